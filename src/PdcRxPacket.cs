@@ -1,0 +1,87 @@
+using System;
+using System.Windows.Forms;
+using System.Text;
+
+namespace MeterView
+{
+    public delegate void OnPacketReceived();
+
+    public class PdcRxPacket
+    {
+        public StringBuilder dataReceived;
+        private string         retVal;
+        public string          address;
+        public event OnPacketReceived PacketReceived;
+        public MVLogger MVLogWriter = MVLogger.Instance;
+
+        public PdcRxPacket()
+        {
+            dataReceived = new StringBuilder();
+        }
+
+        /// <summary>
+        /// Listeners must read DataReceived inside the handler.
+        /// </summary>
+        private void raise_event()
+        {
+            if (PacketReceived != null) PacketReceived();
+        }
+
+        public void Clear()
+        {
+            dataReceived.Clear();
+        }
+
+        public string DataReceived
+        {
+            get
+            {
+                return retVal;
+            }
+
+            set
+            {
+                try
+                {
+                    dataReceived.Append(value);
+                    // Appending an empty string to an empty buffer leaves length 0, so an empty
+                    // first chunk is reported as "Err".
+                    if (dataReceived.ToString()   == "Err" || dataReceived.Length == 0)
+                    {
+                        retVal = "Err";
+                        raise_event();
+                        dataReceived.Clear();
+                    }
+                    else if ((dataReceived.ToString().Contains("02") == true) && (dataReceived.ToString().Contains("03") == true)
+                              && (dataReceived.ToString().IndexOf("02") < dataReceived.ToString().IndexOf("03")))
+                    {
+                        // A packet is complete once both "02" and "03" text occur with the first
+                        // "02" before the first "03"; the whole buffer, including any text before
+                        // "02" or after "03", becomes the packet.
+                        retVal = dataReceived.ToString();
+                        // Clean up code to make sure the ETX was not missed.
+                        if (retVal.Length > 45  && (retVal.IndexOf("03") > 45))
+                        {
+                            MVLogWriter.LogEvent("ETX (03) missed, discarding packet...", false);
+                        }
+                        raise_event();
+                        dataReceived.Clear();
+                    }
+
+                    else if (dataReceived.ToString().IndexOf("02") != dataReceived.ToString().LastIndexOf("02"))
+                        retVal = null;
+                    else if (dataReceived.ToString().IndexOf("03") != dataReceived.ToString().LastIndexOf("03"))
+                        retVal = null;
+                }
+                catch (Exception)
+                {
+                    // Any exception while scanning is reported as an error and drops the buffered
+                    // text.
+                    retVal = "Err";
+                    raise_event();
+                    dataReceived.Clear();                    
+                }
+            }
+        }
+    }
+}
