@@ -74,11 +74,11 @@ namespace MeterView
         }
 
         /// <summary>
-        /// Explicit typecast from int to type
+        /// Implicit typecast from int to type
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
-        public static explicit operator Counter(int value)
+        public static implicit operator Counter(int value)
         {
             // Always gives a new instance, so changing it never affects another counter.
             return new Counter(value);

@@ -4,8 +4,6 @@ using System.Text;
 
 namespace MeterView
 {
-    public delegate void OnPacketReceived();
-
     public class PdcRxPacket
     {
         public StringBuilder dataReceived;

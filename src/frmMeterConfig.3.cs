@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using MeterView.BSUSBStreaming;
-using CommunicationLib;
 
 namespace MeterView
 {

@@ -7,6 +7,64 @@ namespace MeterView
 {
     public partial class frmMeterConfig : Form
     {
+        private int TotalQueries { get; set; }
+        private double PercentDone { get; set; }
+        private string LockoutCode { get; set; }
+        private string ConfigFileName { get; set; }
+        private FileStream cfgFileStream;
+        private frmProgress frmProgress;
+        private Label[] lblGainValues;
+        private Label[] lblOffsetValues;
+        private Label[] lblCJrValues;
+
+        // Row captions of the calibration table, in the order of lblGain1..lblGain9.
+        private readonly string[] strCalConstantArrayVals = { "4 to 20 mA", "0 to 10 V", "Test", "Type J", "Type K", "Type T", "Type E", "100 Ohm Pt RTD (385)", "100 Ohm Pt RTD (392)" };
+
+        /// <summary>
+        /// The program's version and the meter's firmware version, as the exported report prints
+        /// them.
+        /// </summary>
+        private class VersionInfo
+        {
+            public int Major;
+            public int Minor;
+            public int Revision;
+            public string FirmwareRevision;
+        }
+
+        private VersionInfo Version
+        {
+            get
+            {
+                System.Version assemblyVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+                return new VersionInfo { Major = assemblyVersion.Major, Minor = assemblyVersion.Minor, Revision = assemblyVersion.Revision, FirmwareRevision = txtFirmwareRev.Text };
+            }
+        }
+
+        /// <summary>
+        /// Builds the dialog only: the meter's settings are filled in later by
+        /// SyncFormControlsToConfigSettings, since this runs inside frmSingle's constructor.
+        /// </summary>
+        public frmMeterConfig(frmSingle parent)
+        {
+            InitializeComponent();
+            FormParent = parent;
+            MVLogWriter = MVLogger.Instance;
+            lblGainValues = new Label[] { lblGain1, lblGain2, lblGain3, lblGain4, lblGain5, lblGain6, lblGain7, lblGain8, lblGain9, lblGain10 };
+            lblOffsetValues = new Label[] { lblOffset1, lblOffset2, lblOffset3, lblOffset4, lblOffset5, lblOffset6, lblOffset7, lblOffset8, lblOffset9, lblOffset10 };
+            lblCJrValues = new Label[] { lblCJr1, lblCJr2, lblCJr3, lblCJr4 };
+        }
+
+        /// <summary>
+        /// Enables or disables every control whose handler talks to the meter.
+        /// </summary>
+        public void EnableReadWriteButtons(bool enable)
+        {
+            btnReadMeter.Enabled = btnWriteToMeter.Enabled = picImageLock.Enabled = enable;
+            restoreMeterToolStripMenuItem.Enabled = lockMeterToolStripMenuItem.Enabled = enable;
+            unlockMeterToolStripMenuItem.Enabled = changePasswordToolStripMenuItem.Enabled = enable;
+        }
+
         private void loadConfigurationCtrlToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string initDirectory = "";
@@ -25,6 +83,125 @@ namespace MeterView
                 // current configuration unchanged.
                 LoadConfigFromFile(openFileDialog1.FileName);
             }
+        }
+
+        private void saveConfigurationToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            saveFileDialog1.Filter = Properties.Settings.Default.CompanyModelName + " Config File (*.pdc)|*.pdc";
+            saveFileDialog1.FileName = "";
+            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+            {
+                // A configuration file holds the same JSON as the meter's stored configuration.
+                File.WriteAllText(saveFileDialog1.FileName, SyncConfigSettingsToFormControls(-1).ToJSON());
+                toolStripStatusLabel1.Text = "Configuration saved to " + saveFileDialog1.FileName;
+                MVLogWriter.LogEvent("Configuration saved to " + saveFileDialog1.FileName, false);
+            }
+        }
+
+        /// <summary>
+        /// Fills the form from a configuration file written by Save configuration. The meter's
+        /// stored configuration is left as it was: only a write to the meter stores the new one.
+        /// </summary>
+        public bool LoadConfigFromFile(string path)
+        {
+            ConfigSettings loaded = null;
+            try
+            {
+                loaded = MVHelper.FromJSON<ConfigSettings>(File.ReadAllText(path));
+            }
+            catch (Exception ex)
+            {
+                MVLogWriter.LogEvent("Exception caught in LoadConfigFromFile: " + ex.Message, false);
+            }
+            if (loaded == null || loaded.InputType == null || loaded.UISettings == null)
+            {
+                MessageBox.Show(path + " is not a configuration file.", "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+
+            int id = FormParent.GetCurrentMeterId();
+            string key = "Meter" + id.ToString("00");
+            ConfigSettings stored = MVHelper.GetConfigSettings(key);
+            MVHelper.WriteConfig(key, loaded);
+            SyncFormControlsToConfigSettings(-1, FormParent.GetRelayVisibleStatus(id));
+            MVHelper.WriteConfig(key, stored);
+            FormParent.configArray[id] = stored;
+            toolStripStatusLabel1.Text = "Source of configuration: File " + path;
+            return true;
+        }
+
+        /// <summary>
+        /// The value ExportToHTML wrote between the marker pair &lt;tag&gt;...&lt;tagEND&gt;, or null when
+        /// the page has no such pair. Where a marker stands twice, the last one counts.
+        /// </summary>
+        private static string HtmlMarkerValue(string html, string tag)
+        {
+            int start = html.LastIndexOf("<" + tag + ">");
+            int end = html.LastIndexOf("<" + tag + "END>");
+            if (start < 0 || end < start)
+            {
+                return null;
+            }
+            start += tag.Length + 2;
+            return html.Substring(start, end - start);
+        }
+
+        /// <summary>
+        /// Reads a page written by Export to HTML back into the controls it was written from.
+        /// </summary>
+        private void ImportFromHTML()
+        {
+            openFileDialog1.Filter = "HTML Files (*.htm;*.html)|*.htm;*.html";
+            openFileDialog1.FileName = "";
+            if (openFileDialog1.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
+            string html = File.ReadAllText(openFileDialog1.FileName);
+            if (HtmlMarkerValue(html, "INPUTYPE") == null)
+            {
+                MessageBox.Show(openFileDialog1.FileName + " is not an exported configuration.", "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            // The input type comes first, since its handler refills the sensors and resets the
+            // decimal point, and the decimal point before the values that it reformats.
+            string sensor = HtmlMarkerValue(html, "TS");
+            var fields = new (string Tag, System.Windows.Forms.Control Target)[] {
+                ("INPUTYPE", cbInputType), ("TS", cbTempSensor), ("DP", cbDecimal), ("FUNCTIONTYPE", cbFunctionType),
+                ("INPUT0", txtScalingCurrentInput1), ("DISPLAY0", txtScalingCurrentDisplay1), ("INPUT1", txtScalingCurrentInput2), ("DISPLAY1", txtScalingCurrentDisplay2),
+                ("INPUT2", txtScalingVoltageInput1), ("DISPLAY2", txtScalingVoltageDisplay1), ("INPUT3", txtScalingVoltageInput2), ("DISPLAY3", txtScalingVoltageDisplay2),
+                ("RELAYMODE1", cbRA1Mode), ("RELAYMODE2", cbRA2Mode), ("RELAYSET1", txtRA1SetPoint), ("RELAYSET2", txtRA2SetPoint),
+                ("RELAYRESET1", txtRA1Reset), ("RELAYRESET2", txtRA2Reset), ("RELAYON1", txtRA1Delay), ("RELAYON2", txtRA2Delay),
+                ("RELAYOFF1", txtRA1OffDelay), ("RELAYOFF2", txtRA2OffDelay), ("ADJUST", txtAdjust), ("FILTER", txtFilter),
+                ("BYPASS", txtBypass), ("TTD", txtTransDelay), ("CUTOFF", txtCutoff), ("DISPLAYDIMMING", cbIntensity),
+                ("OUTPUTOPTION", txtAnalogOutput), ("DACDISPLAY1", txtAnalogOutDisplay1), ("DACOUTPUT1", txtAnalogOutOutput1),
+                ("DACDISPLAY2", txtAnalogOutDisplay2), ("DACOUTPUT2", txtAnalogOutOutput2), ("SENSORBREAK", txtSensorBreak) };
+            foreach (var field in fields)
+            {
+                string value = field.Tag == "TS" && sensor == "Type T, 0.1 deg" ? "Type T (0.1°)" : HtmlMarkerValue(html, field.Tag);
+                ComboBox combo = field.Target as ComboBox;
+                if (value == null)
+                    continue;
+                if (combo != null)
+                    combo.SelectedItem = value;
+                else
+                    field.Target.Text = value;
+            }
+            cbTemperature.SelectedIndex = HtmlMarkerValue(html, "FC") == "degrees C" ? 1 : 0;
+            cbFailSafe1.Checked = HtmlMarkerValue(html, "RELAYSAFE1") == "On";
+            cbFailSafe2.Checked = HtmlMarkerValue(html, "RELAYSAFE2") == "On";
+            cbRS422.Checked = HtmlMarkerValue(html, "RS422") == "True";
+            for (int i = 0; i < 10; i++)
+            {
+                lblGainValues[i].Text = HtmlMarkerValue(html, "GAIN" + i) ?? lblGainValues[i].Text;
+                lblOffsetValues[i].Text = HtmlMarkerValue(html, "OFFSET" + i) ?? lblOffsetValues[i].Text;
+            }
+            for (int i = 0; i < 4; i++)
+            {
+                lblCJrValues[i].Text = HtmlMarkerValue(html, "CJCREF" + i) ?? lblCJrValues[i].Text;
+            }
+            toolStripStatusLabel1.Text = "Source of configuration: File " + openFileDialog1.FileName;
         }
 
         private void exportToHTMLCtrlEToolStripMenuItem_Click(object sender, EventArgs e)

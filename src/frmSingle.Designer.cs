@@ -471,7 +471,7 @@ namespace MeterView
             // 
             this.pictureBox1.BackColor = System.Drawing.SystemColors.ButtonHighlight;
             this.pictureBox1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.pictureBox1.Image = global::MeterView.Properties.Resources.BELSAVIA_128x37;
+            this.pictureBox1.Image = global::MeterView.Properties.Resources.logo;
             this.pictureBox1.Location = new System.Drawing.Point(433, 138);
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.Size = new System.Drawing.Size(48, 39);

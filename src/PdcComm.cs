@@ -19,28 +19,28 @@ using System.ComponentModel;
 
 namespace MeterView {
     [Guid("E73C671D-460A-4AAB-A2DB-5434E841B69C")]
-    public class TelnodorComm : IDisposable {
+    public class PdcComm : IDisposable {
         private const string MsgBoxCaption = "MeterView 3";
-        private static TelnodorComm _instance;
+        private static PdcComm _instance;
         private StringBuilder receivedDataString = new StringBuilder();
         private SerialPort comPort;
         private System.Windows.Forms.Timer dialogTimer;
         private System.Windows.Forms.Timer KeepAliveTimer = new System.Windows.Forms.Timer();
-        private TelnodorRxPacket receivedPacket = new TelnodorRxPacket();
+        private PdcRxPacket receivedPacket = new PdcRxPacket();
         private Queue<string> queuedData = new Queue<string>();
-        private readonly BlockingCollection<TelnodorRxPacket> bcQueue = new BlockingCollection<TelnodorRxPacket>();
+        private readonly BlockingCollection<PdcRxPacket> bcQueue = new BlockingCollection<PdcRxPacket>();
         private float[] floatParams = new float[28];
         private string[] floatTableParams = new string[25];
         private string[] strFloatParams = new string[27];
         public Counter Counter { get; set; }
 
         public MVLogger MVLogWriter = MVLogger.Instance;
-        public BlockingCollection<TelnodorRxPacket> GetBCQueue() { return bcQueue; }
+        public BlockingCollection<PdcRxPacket> GetBCQueue() { return bcQueue; }
         public Queue<string> GetQueue() { return queuedData; }
 
         public int PacketsEnqueued { get; set; }
         private DataMode DataMode { get; set; }
-        public TelnodorMeter ParentMeter { get; set; }
+        public PdcMeter ParentMeter { get; set; }
 
         private int MeterId { get; set; }
 
@@ -49,7 +49,7 @@ namespace MeterView {
         /// comPort's name. The address and inPort arguments are not used here. The port name always
         /// comes from detection or from stored settings.
         /// </summary>
-        private TelnodorComm(TelnodorMeter parentMeter, int baud = 2400, string address = "00", string inPort = "COM1") {
+        private PdcComm(PdcMeter parentMeter, int baud = 2400, string address = "00", string inPort = "COM1") {
             ParentMeter = parentMeter;
             _eventReceived = new AutoResetEvent(false);
             KeepAliveTimer.Interval = 2000;
@@ -83,7 +83,7 @@ namespace MeterView {
             comPort.WriteTimeout = 5000;
             comPort.DataReceived += serialPort_GMR_DataReceived;
             comPort.ErrorReceived += comPort_ErrorReceived;
-            ReceiveCompleted += TelnodorComm_ReceiveCompleted;
+            ReceiveCompleted += PdcComm_ReceiveCompleted;
             receivedPacket.PacketReceived += OnPacketRecieved;
             // Replies are handled as hex text rather than raw characters, so WriteData expects
             // hex-digit strings in this mode.
@@ -169,15 +169,16 @@ namespace MeterView {
             // No read timeout on the probe port. Replies are taken only through the DataReceived
             // event and the wait handle, never by a blocking read.
             port.ReadTimeout = -1;
-            // DataReceived is raised only after eight bytes are buffered, so short noise on an
-            // unrelated port does not signal a reply.
-            port.ReceivedBytesThreshold = 8;
             port.DataReceived += serialPort_Rx;
             // Subscribes to the same packet event the constructor subscribes to. Both paths end in
             // setting _eventReceived, which is what the waits below depend on.
             receivedPacket.PacketReceived += OnPacketRecieved;
 
             try {
+                // DataReceived is raised only after eight bytes are buffered, so short noise on an
+                // unrelated port does not signal a reply. Mono's SerialPort does not implement
+                // the threshold, and the catch below logs that.
+                port.ReceivedBytesThreshold = 8;
                 StringBuilder cmd = new StringBuilder();
                 String binAddr = "";
                 port.PortName = Settings.Default.PortName;
@@ -469,7 +470,7 @@ namespace MeterView {
         /// <summary>
         /// Clears the accumulator after listeners run, so they still see the collected text.
         /// </summary>
-        void TelnodorComm_ReceiveCompleted(object sender, EventArgs e) {
+        void PdcComm_ReceiveCompleted(object sender, EventArgs e) {
             OnReceiveCompleted(e);
             receivedDataString.Clear();
         }
@@ -592,8 +593,8 @@ namespace MeterView {
         /// arguments apply for the life of the program. Later calls return that same object and
         /// ignore their arguments.
         /// </summary>
-        public static TelnodorComm Instance(TelnodorMeter parentMeter, int baud = 2400, string address = "00", string inPort = "COM1") {
-            return _instance ?? (_instance = new TelnodorComm(parentMeter, baud, address, inPort));
+        public static PdcComm Instance(PdcMeter parentMeter, int baud = 2400, string address = "00", string inPort = "COM1") {
+            return _instance ?? (_instance = new PdcComm(parentMeter, baud, address, inPort));
         }
 
         /// <summary>
@@ -865,7 +866,7 @@ namespace MeterView {
         /// </summary>
         public void ResetPacket() {
             receivedPacket.Clear();
-            receivedPacket = new TelnodorRxPacket();
+            receivedPacket = new PdcRxPacket();
             receivedPacket.PacketReceived += OnPacketRecieved;
         }
         /// <summary>
@@ -3037,7 +3038,7 @@ namespace MeterView {
                     
                     // A timeout still enqueues a packet tagged with the address, so the consumer
                     // marks that meter as failed instead of skipping it.
-                    var errReceived = new TelnodorRxPacket {DataReceived = "Err",address = address};
+                    var errReceived = new PdcRxPacket {DataReceived = "Err",address = address};
                     bcQueue.Add(errReceived);
                     ParentMeter.ParentSingleForm.Consume();
                      return;

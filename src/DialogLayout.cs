@@ -1,0 +1,50 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace MeterView
+{
+    /// <summary>
+    /// The plain layout the small dialogs share: captioned fields one under another, then OK and
+    /// Cancel.
+    /// </summary>
+    internal static class DialogLayout
+    {
+        public static T AddField<T>(Form form, string caption, T control, int row) where T : Control
+        {
+            Label label = new Label();
+            label.Text = caption;
+            label.Location = new Point(12, 15 + row * 30);
+            label.AutoSize = true;
+            control.Location = new Point(150, 12 + row * 30);
+            control.Width = 180;
+            form.Controls.Add(label);
+            form.Controls.Add(control);
+            return control;
+        }
+
+        /// <summary>
+        /// Adds OK (which runs onOk) and Cancel below the given number of rows and sizes the form.
+        /// onOk sets DialogResult to close the dialog, or leaves it open after refusing a value.
+        /// </summary>
+        public static void AddButtons(Form form, string title, int rows, System.EventHandler onOk)
+        {
+            Button btnOk = new Button();
+            btnOk.Text = "OK";
+            btnOk.Location = new Point(150, 20 + rows * 30);
+            btnOk.Click += onOk;
+            Button btnCancel = new Button();
+            btnCancel.Text = "Cancel";
+            btnCancel.Location = new Point(255, 20 + rows * 30);
+            btnCancel.DialogResult = DialogResult.Cancel;
+            form.Controls.Add(btnOk);
+            form.Controls.Add(btnCancel);
+            form.AcceptButton = btnOk;
+            form.CancelButton = btnCancel;
+            form.ClientSize = new Size(345, 60 + rows * 30);
+            form.FormBorderStyle = FormBorderStyle.FixedDialog;
+            form.MaximizeBox = form.MinimizeBox = false;
+            form.StartPosition = FormStartPosition.CenterParent;
+            form.Text = title;
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace MeterView
+{
+    /// <summary>
+    /// Shows the event log that MVLogger writes, recent events included.
+    /// </summary>
+    public class frmLogViewer : Form
+    {
+        private TextBox txtLog;
+
+        public frmLogViewer(frmSingle parent)
+        {
+            this.txtLog = new TextBox();
+            this.txtLog.Multiline = true;
+            this.txtLog.ReadOnly = true;
+            this.txtLog.ScrollBars = ScrollBars.Both;
+            this.txtLog.WordWrap = false;
+            this.txtLog.Dock = DockStyle.Fill;
+            this.Controls.Add(this.txtLog);
+            this.ClientSize = new System.Drawing.Size(640, 400);
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Text = "Event Log";
+
+            parent.MVLogWriter.FlushLog();
+            string logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                Properties.Settings.Default.CompanyName, "Logs", "eventlog.dat");
+            try
+            {
+                // The logger may hold the file open for append.
+                using (FileStream stream = new FileStream(logFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (StreamReader reader = new StreamReader(stream))
+                {
+                    this.txtLog.Text = reader.ReadToEnd();
+                }
+            }
+            catch (IOException ex)
+            {
+                this.txtLog.Text = "The event log could not be read: " + ex.Message;
+            }
+            this.txtLog.Select(this.txtLog.TextLength, 0);
+        }
+    }
+}
