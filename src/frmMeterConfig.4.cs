@@ -306,7 +306,7 @@ namespace MeterView
 
         public void SetLocked()
         {
-            var lockIcon = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
+            var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
             picImageLock.Image = lockIcon;
             this.IsLocked = true;
 
@@ -315,7 +315,7 @@ namespace MeterView
 
         public void SetUnlocked()
         {
-            var lockIcon = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
+            var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
             picImageLock.Image = lockIcon;
             this.IsLocked = false;
 
@@ -444,7 +444,7 @@ namespace MeterView
             if (LockoutCode == "0000") // Unlocked
             {
                 // Set Icon to unlocked
-                var lockIcon = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
+                var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
                 picImageLock.Image = lockIcon;
                 this.IsLocked = false;
                 // The key "Lock" is written here, while SetLocked and SetUnlocked write "Locked".
@@ -455,7 +455,7 @@ namespace MeterView
             else    // Locked
             {
                 // Set Icon to locked
-                var lockIcon = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
+                var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
                 picImageLock.Image = lockIcon;
                 this.IsLocked = true;
                 MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Lock", "True");

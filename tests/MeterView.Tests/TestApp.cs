@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using MeterView;
+
+namespace MeterView.Tests
+{
+    /// <summary>
+    /// Starts the main window the way Program does, with the setup already answered, and reaches
+    /// the private members the tests look at.
+    /// </summary>
+    internal static class TestApp
+    {
+        public static frmSingle Start(int totalMeters, string activeMeters = "0", bool debugMode = false)
+        {
+            // PdcComm is one instance per process; each window gets its own, as at a real start.
+            typeof(PdcComm).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            // The same version as the program's, so that the start does not upgrade (reload) them.
+            Properties.Settings.Default.ApplicationVersion = typeof(frmSingle).Assembly.GetName().Version.ToString();
+            Properties.Settings.Default.Configured = true;
+            Properties.Settings.Default.TotalMeters = totalMeters;
+            Properties.Settings.Default.ActiveMeters = activeMeters;
+            frmSingle form = null;
+            string[] boxes = AnswerMessageBoxes(() =>
+            {
+                form = new frmSingle(debugMode);
+                form.Show();
+                Application.DoEvents();
+            });
+            if (boxes.Length > 0)
+                throw new InvalidOperationException("The start showed: " + string.Join(" | ", boxes));
+            return form;
+        }
+
+        public static T Get<T>(object target, string name)
+        {
+            Type type = target.GetType();
+            while (type != null)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                if (field != null)
+                    return (T)field.GetValue(target);
+                PropertyInfo property = type.GetProperty(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                if (property != null)
+                    return (T)property.GetValue(target);
+                type = type.BaseType;
+            }
+            throw new MissingMemberException(target.GetType().Name, name);
+        }
+
+        public static object Call(object target, string name, params object[] args)
+        {
+            MethodInfo method = target.GetType().GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance)
+                .First(m => m.Name == name && m.GetParameters().Length == args.Length);
+            return method.Invoke(target, args);
+        }
+
+        /// <summary>
+        /// Runs action and answers every message box it opens with its default button, returning
+        /// the texts they showed.
+        /// </summary>
+        public static string[] AnswerMessageBoxes(Action action)
+        {
+            var texts = new System.Collections.Generic.List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                    {
+                        texts.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)) + " " + Get<string>(box, "msgbox_text"));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return texts.ToArray();
+        }
+    }
+}
