@@ -1144,11 +1144,11 @@ namespace MeterView {
                 // password and marks the meter locked.
                 if (Lockout != "0000") {
                     ParentMeter.ParentSingleForm.frmConfig.Password = Lockout;
-                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Lock", "True");
+                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Locked", "True");
                     ParentMeter.ParentSingleForm.config.Locked = "True";
                 }
                 else {
-                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Lock", "False");
+                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Locked", "False");
                     ParentMeter.ParentSingleForm.config.Locked = "False";
                 }
             }
@@ -1712,11 +1712,11 @@ namespace MeterView {
                                      queryResult.Substring(9, 5));
                 if (Lockout != "0000") {
                     ParentMeter.ParentSingleForm.frmConfig.Password = Lockout;
-                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Lock", "True");
+                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Locked", "True");
                     ParentMeter.ParentSingleForm.config.Locked = "True";
                 }
                 else {
-                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Lock", "False");
+                    MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Locked", "False");
                     ParentMeter.ParentSingleForm.config.Locked = "False";
                 }
             }
@@ -2265,8 +2265,6 @@ namespace MeterView {
                                                                queryResult.Substring(9, 5));
                     if (queryResult != "0000") {
                         ParentMeter.ParentSingleForm.frmConfig.Password = queryResult;
-                        // This path saves the lock state under "Locked", whereas the other
-                        // versions use "Lock".
                         MVHelper.UpdateConfigSetting(ParentMeter.ParentSingleForm.GetCurrentMeterId(), "Locked", "True");
                         ParentMeter.ParentSingleForm.config.Locked = "True";
                     }

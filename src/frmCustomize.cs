@@ -68,8 +68,8 @@ namespace MeterView
                 parent.ShowTag(id, this.chkShowTag.Checked, ui.Tag);
             parent.SetEngUnits(id, ui.DisplayUnits);
             parent.ShowDisplayUnits(id, this.chkShowUnits.Checked, ui.DisplayUnits);
-            // The relay buttons show the caption and colour of the state they are in now.
-            if (parent.meterList[id].Relay1Status == "1")
+            // The relay buttons show the caption and colour of the state they are in now ("0" is on).
+            if (parent.meterList[id].Relay1Status == "0")
             {
                 parent.SetRelay1OnTag(id, ui.Relay1OnTag);
                 parent.SetRelay1OnColor(id, ui.Relay1OnColor);
@@ -79,7 +79,7 @@ namespace MeterView
                 parent.SetRelay1OffTag(id, ui.Relay1OffTag);
                 parent.SetRelay1OffColor(id, ui.Relay1OffColor);
             }
-            if (parent.meterList[id].Relay2Status == "1")
+            if (parent.meterList[id].Relay2Status == "0")
             {
                 parent.SetRelay2OnTag(id, ui.Relay2OnTag);
                 parent.SetRelay2OnColor(id, ui.Relay2OnColor);

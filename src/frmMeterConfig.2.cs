@@ -359,6 +359,7 @@ public partial class frmMeterConfig : Form
 
             // The meter address is taken from the meter list using the resolved index; an index
             // outside the list throws here.
+            newConfig = MVHelper.GetConfigSettings("Meter" + theMeter.ToString("00")) ?? newConfig;
             newConfig.MeterAddress = FormParent.meterList[theMeter].Address;
 
 

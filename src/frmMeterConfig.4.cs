@@ -447,9 +447,7 @@ namespace MeterView
                 var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
                 picImageLock.Image = lockIcon;
                 this.IsLocked = false;
-                // The key "Lock" is written here, while SetLocked and SetUnlocked write "Locked".
-                // The two keys are stored separately.
-                MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Lock", "False");
+                MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "False");
                 oPwd = "0000";
             }
             else    // Locked
@@ -458,7 +456,7 @@ namespace MeterView
                 var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
                 picImageLock.Image = lockIcon;
                 this.IsLocked = true;
-                MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Lock", "True");
+                MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "True");
                 oPwd = this.LockoutCode;
             }
             return true;

@@ -420,6 +420,7 @@ namespace MeterView
 
         public frmSingle(Boolean debugMode)
         {
+            this.DebugMode = debugMode;
             this.InitializeComponent();
 
             //protect this code from running inside a designer environment
@@ -1149,7 +1150,7 @@ namespace MeterView
                         tooltip.SetToolTip(this.btnRelay1[idx], "");
 
                         //update current status
-                        meterList[idx].Relay1Status = "OFF";
+                        meterList[idx].Relay1Status = "1";
 
                         // log it
                         MVLogWriter.LogEvent("Relay1 status set to OFF", false);
@@ -1171,7 +1172,7 @@ namespace MeterView
                     this.btnRelay1[idx].BackColor = Color.FromName("red");
                     this.btnRelay1[idx].Text = configArray[idx].UISettings.Relay1OnTag;
                     //update current status
-                    meterList[idx].Relay1Status = "ON";
+                    meterList[idx].Relay1Status = "0";
                 };
 
                 if (this.btnRelay1[idx].InvokeRequired)
@@ -1299,7 +1300,7 @@ namespace MeterView
                 Boolean showAlerts = Properties.Settings.Default.ShowRelayAlerts;
 
                 // check user settingsfor fail safe
-                ConfigSettings currSetting = MVHelper.GetConfigSettings("Meter" + GetCurrentMeterId().ToString("00"));
+                ConfigSettings currSetting = MVHelper.GetConfigSettings("Meter" + idx.ToString("00"));
                 if (!String.IsNullOrEmpty(currSetting.UISettings.Tag))
                 {
                     strInfo = configArray[idx].UISettings.Tag + " at address " + meterList[idx].Address +
@@ -1865,7 +1866,7 @@ namespace MeterView
                                             this.meterList[meterId].IsAlive = false;
                                             UpdateMeterDisplay(Convert.ToInt32(packetMeterId), "Err");
 
-                                            ConfigSettings config = MVHelper.GetConfigSettings("Meter" + GetCurrentMeterId().ToString("00"));
+                                            ConfigSettings config = MVHelper.GetConfigSettings("Meter" + Convert.ToInt32(packetMeterId).ToString("00"));
                                             if (config == null)
                                             {
                                                 config = configArray[Convert.ToInt32(packetMeterId)];
@@ -2015,8 +2016,8 @@ namespace MeterView
             }
             try
             {
-                // manage any chnges made within Setup form
-                frmConfig.SyncConfigSettingsToFormControls(meterId);
+                // store this meter's own configuration, which every change updates
+                MVHelper.UpdateConfig("Meter" + meterId.ToString("00"), configArray[meterId]);
 
                 // save the current window positions, they are automatically
                 // read at the next startup
@@ -2303,14 +2304,22 @@ namespace MeterView
             }
         }
 
+        /// <summary>
+        /// Acknowledges relay 1 of the meter whose button was clicked (its Tag is the meter index);
+        /// the meter is selected first, since QueryMeter addresses the selected meter.
+        /// </summary>
         private void btnRelay1_Click(object sender, EventArgs e)
         {
-            // relay display is handled by SetRelay1Status
+            int idx = Convert.ToInt32(((Control)sender).Tag);
+            CurrentMeter = idx;
+            meterList[idx].PdcComm.Relay1Acknowledge(idx);
         }
 
         private void btnRelay2_Click(object sender, EventArgs e)
         {
-            // relay display is handled by SetRelay2Status
+            int idx = Convert.ToInt32(((Control)sender).Tag);
+            CurrentMeter = idx;
+            meterList[idx].PdcComm.Relay2Acknowledge(idx);
         }
 
         private void noRelaysToolStripMenuItem_Click(object sender, EventArgs e)
@@ -2857,6 +2866,7 @@ namespace MeterView
                             }
                         }
                         tw1ext.WriteLine("");
+                        tw1ext.Close();
                     }
                     else
                     {
@@ -2929,8 +2939,6 @@ namespace MeterView
 
                     if (DebugMode)
                     {
-                        this.logFileWriter.Close();
-
                         // start the logging timer
                         this.loggingTimer.Start();
                     }
@@ -2969,6 +2977,8 @@ namespace MeterView
                     {
                         TextWriter tw3 = File.AppendText(this.TxtLogFileName);
                         tw3.Close();
+                        // a text log has no closing tags
+                        return;
                     }
 
                     // close the HTML document
