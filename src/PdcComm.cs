@@ -145,10 +145,17 @@ namespace MeterView {
             }
             var buffer = MVHelper.StringToByteArray(binAddr);
             // The timer can fire after the port was closed elsewhere, so the port is reopened
-            // before the write instead of letting Write throw.
-            if (!comPort.IsOpen)
-                comPort.Open();
-            comPort.Write(buffer, 0, buffer.Length);
+            // before the write instead of letting Write throw. A port that cannot be opened stops
+            // the keep-alive and is logged.
+            try {
+                if (!comPort.IsOpen)
+                    comPort.Open();
+                comPort.Write(buffer, 0, buffer.Length);
+            }
+            catch (Exception x) {
+                KeepAliveTimer.Enabled = false;
+                MVLogWriter.LogEvent("Exception caught in KeepAliveTimer_Tick: " + x.Message, false);
+            }
         }
 
         private AutoResetEvent _eventReceived;

@@ -276,6 +276,9 @@ public partial class frmMeterConfig : Form
         {
             this.Text = "MeterView Configuration - Meter #" + FormParent.GetCurrentMeterId().ToString("00");
 
+            // The dialog opens on the meter's stored configuration.
+            SyncFormControlsToConfigSettings(-1, FormParent.GetRelayVisibleStatus(FormParent.GetCurrentMeterId()));
+
             // The keep-alive timer is turned on for as long as this form stays open; the close
             // button turns it off again.
             FormParent.GetCurrentMeter().PdcComm.SetKeepAliveTimerState(true);

@@ -200,7 +200,7 @@ namespace MeterView
             // buttons and status line
             this.btnReadMeter = NewButton("Read from meter", 8, this.btnReadMeter_Click);
             this.btnWriteToMeter = NewButton("Write to meter", 138, this.btnWriteToMeter_Click);
-            this.button3 = NewButton("Close", 528, this.button3_Click);
+            this.button3 = NewButton("Close", 500, this.button3_Click);
             this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.statusStrip1.Items.Add(this.toolStripStatusLabel1);
