@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -22,7 +23,7 @@ namespace MeterView.Tests
             Properties.Settings.Default.TotalMeters = totalMeters;
             Properties.Settings.Default.ActiveMeters = activeMeters;
             frmSingle form = null;
-            string[] boxes = AnswerMessageBoxes(() =>
+            string[] boxes = Answer(() =>
             {
                 form = new frmSingle(debugMode);
                 form.Show();
@@ -31,6 +32,11 @@ namespace MeterView.Tests
             if (boxes.Length > 0)
                 throw new InvalidOperationException("The start showed: " + string.Join(" | ", boxes));
             return form;
+        }
+
+        public static void Select(frmSingle form, int meterId)
+        {
+            typeof(frmSingle).GetProperty("CurrentMeter", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, meterId);
         }
 
         public static T Get<T>(object target, string name)
@@ -57,20 +63,36 @@ namespace MeterView.Tests
         }
 
         /// <summary>
-        /// Runs action and answers every message box it opens with its default button, returning
-        /// the texts they showed.
+        /// Runs action, answering every message box it opens with its default button and each
+        /// file dialog with the next of fileNames (cancelled when none is left); returns the texts
+        /// the message boxes showed.
         /// </summary>
-        public static string[] AnswerMessageBoxes(Action action)
+        public static string[] Answer(Action action, params string[] fileNames)
         {
-            var texts = new System.Collections.Generic.List<string>();
+            var texts = new List<string>();
+            var files = new Queue<string>(fileNames);
             using (var timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                    foreach (Form box in Application.OpenForms.Cast<Form>().ToArray())
                     {
-                        texts.Add(string.Join(" ", box.Controls.Cast<Control>().Select(c => c.Text)) + " " + Get<string>(box, "msgbox_text"));
-                        box.Close();
+                        string type = box.GetType().Name;
+                        if (type == "MessageBoxForm")
+                        {
+                            texts.Add(Get<string>(box, "msgbox_text"));
+                            box.Close();
+                        }
+                        else if (type == "DialogForm" && files.Count == 0)
+                        {
+                            box.Close();
+                        }
+                        else if (type == "DialogForm")
+                        {
+                            Label caption = box.Controls.OfType<Label>().First(l => l.Text == "File name:");
+                            box.Controls.OfType<ComboBox>().OrderBy(c => Math.Abs(c.Top - caption.Top)).First().Text = files.Dequeue();
+                            box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+                        }
                     }
                 };
                 timer.Start();
