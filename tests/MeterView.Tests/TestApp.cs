@@ -63,7 +63,7 @@ namespace MeterView.Tests
         }
 
         /// <summary>
-        /// Runs action, answering every message box it opens with its default button and each
+        /// Runs action, answering every message box it opens with its default button (Yes, OK, Retry) and each
         /// file dialog with the next of fileNames (cancelled when none is left); returns the texts
         /// the message boxes showed.
         /// </summary>
@@ -81,7 +81,10 @@ namespace MeterView.Tests
                         if (type == "MessageBoxForm")
                         {
                             texts.Add(Get<string>(box, "msgbox_text"));
-                            box.Close();
+                            if (box.AcceptButton != null)
+                                box.AcceptButton.PerformClick();
+                            else
+                                box.Close();
                         }
                         else if (type == "DialogForm" && files.Count == 0)
                         {
