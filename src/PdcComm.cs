@@ -3000,8 +3000,16 @@ namespace MeterView {
         /// </summary>
         public void OneShotRead(string address) {
             String query = "";
+            // A port that cannot be opened is logged, and the caller's next query reports the
+            // failure in its own message.
+            try {
                 if (!comPort.IsOpen)
                     comPort.Open();
+            }
+            catch (Exception x) {
+                MVLogWriter.LogEvent("Exception caught in OneShotRead: " + x.Message, false);
+                return;
+            }
                 comPort.DiscardInBuffer();
                 StringBuilder cmd = new StringBuilder();
                 receivedPacket.Clear();

@@ -42,6 +42,32 @@ namespace MeterView.Tests
         }
 
         [Fact]
+        public void WriteToMeterWithNoMeterEndsInTheLockStatusMessages()
+        {
+            using (frmSingle form = TestApp.Start(1))
+            {
+                var config = new frmMeterConfig(form);
+                string[] messages = TestApp.Answer(() => TestApp.Call(config, "btnWriteToMeter_Click", null, System.EventArgs.Empty));
+                Assert.Equal(new[] { "Error retrieving Lockout status", "Error retrieving lock status from meter. Please try again at a later time." }, messages);
+            }
+        }
+
+        [Fact]
+        public void TheLockFlagIsStoredAndTheNextDialogOpensLocked()
+        {
+            using (frmSingle form = TestApp.Start(1))
+            {
+                new frmMeterConfig(form).SetLocked();
+                Assert.Equal("True", MVHelper.ReadConfig("Meter00").Locked);
+                var next = new frmMeterConfig(form);
+                next.SyncFormControlsToConfigSettings(-1, true);
+                Assert.True(TestApp.Get<bool>(next, "IsLocked"));
+                next.SetUnlocked();
+                Assert.Equal("False", MVHelper.ReadConfig("Meter00").Locked);
+            }
+        }
+
+        [Fact]
         public void TheTimedMessageClosesItself()
         {
             Stopwatch watch = Stopwatch.StartNew();
