@@ -3435,8 +3435,8 @@ namespace MeterView
             Properties.Settings.Default.ActiveMeters = result1;
             Properties.Settings.Default.Save();
 
-            // log it
-            MVLogWriter.LogEvent("Program closing.", false);
+            // log it, writing out the queued events before the program ends
+            MVLogWriter.LogEvent("Program closing.", true);
         }
 
         // support form key events

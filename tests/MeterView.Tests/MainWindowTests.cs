@@ -31,7 +31,7 @@ namespace MeterView.Tests
         }
 
         [Fact]
-        public void TheEnabledMetersAreStoredAtExitAndRestoredAtTheNextStart()
+        public void TheEnabledMetersAndTheEventLogAreStoredAtExitAndTheMetersRestoredAtTheNextStart()
         {
             using (frmSingle form = TestApp.Start(10, "0"))
             {
@@ -39,6 +39,9 @@ namespace MeterView.Tests
                 Assert.Equal("05", form.IdToAddressMap["Meter05"]);
                 TestApp.Answer(() => TestApp.Call(form, "frmSingle_FormClosing", form, new FormClosingEventArgs(CloseReason.UserClosing, false)));
                 Assert.Equal("0,5", Properties.Settings.Default.ActiveMeters);
+                string log = System.IO.File.ReadAllText(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData),
+                    Properties.Settings.Default.CompanyName, "Logs", "eventlog.dat"));
+                Assert.EndsWith("Program closing." + System.Environment.NewLine, log);
             }
             using (frmSingle form = TestApp.Start(10, Properties.Settings.Default.ActiveMeters))
             {
