@@ -3042,8 +3042,11 @@ namespace MeterView
                 invoker.RaiseMe += new ElapsedEventHandler(loggingTimer_Elapsed);
                 loggingState = eLoggingState.eLoggingManual;
 
-                //handle the insertion of the manual log event
-                loggingTimer_Elapsed(new object(), null);
+                //handle the insertion of the manual log event, into the log of the current mode
+                if (DebugMode)
+                    loggingTimerText_Elapsed(new object(), null);
+                else
+                    loggingTimer_Elapsed(new object(), null);
 
                 this.Refresh();
                 MVLogWriter.LogEvent("Manual log invoked.", false);

@@ -51,6 +51,24 @@ namespace MeterView.Tests
         }
 
         [Fact]
+        public void AManualLogInDebugModeAddsARowToTheTextLog()
+        {
+            using (frmSingle form = TestApp.Start(1, "0", debugMode: true))
+            {
+                string file = Path.Combine(Path.GetTempPath(), "manual.txt");
+                File.Delete(file);
+                TestApp.Get<ComboBox>(form, "cbInterval").SelectedItem = "Manual";
+                ClickStart(form, file);
+                Button log = TestApp.Get<Button>(form, "btnPauseLog");
+                Assert.Equal("&Log", log.Text);
+                Assert.Empty(TestApp.Answer(() => TestApp.Call(form, "btnPauseLog_Click", log, System.EventArgs.Empty)));
+                ClickStart(form);
+
+                Assert.Equal(2, File.ReadAllLines(file).Length);
+            }
+        }
+
+        [Fact]
         public void ACancelledFileDialogLeavesLoggingStopped()
         {
             using (frmSingle form = TestApp.Start(1))
