@@ -46,5 +46,18 @@ namespace MeterView
             form.StartPosition = FormStartPosition.CenterParent;
             form.Text = title;
         }
+
+        /// <summary>
+        /// Paints the form and each control at once, for a window shown while the UI thread pumps
+        /// no messages; under Mono a form's Refresh does not paint its child windows.
+        /// </summary>
+        public static void RepaintNow(Form form)
+        {
+            form.Refresh();
+            foreach (Control control in form.Controls)
+            {
+                control.Refresh();
+            }
+        }
     }
 }

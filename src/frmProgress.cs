@@ -30,7 +30,7 @@ namespace MeterView
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Progress";
-            this.Shown += (s, e) => this.RepaintNow();
+            this.Shown += (s, e) => DialogLayout.RepaintNow(this);
         }
 
         public void SetLabelText(int percent)
@@ -41,20 +41,7 @@ namespace MeterView
             }
             this.progressBar.Value = Math.Max(0, Math.Min(100, percent));
             this.lblPercent.Text = percent + "%";
-            this.RepaintNow();
-        }
-
-        /// <summary>
-        /// Paints the form and each control at once; under Mono a form's Refresh does not paint
-        /// its child windows.
-        /// </summary>
-        private void RepaintNow()
-        {
-            this.Refresh();
-            foreach (Control control in this.Controls)
-            {
-                control.Refresh();
-            }
+            DialogLayout.RepaintNow(this);
         }
     }
 }

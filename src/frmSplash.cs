@@ -33,27 +33,14 @@ namespace MeterView
             this.ClientSize = new Size(360, 135);
             this.FormBorderStyle = FormBorderStyle.None;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Shown += (s, e) => this.RepaintNow();
+            this.Shown += (s, e) => DialogLayout.RepaintNow(this);
         }
 
         public void UpdateProgressBar(int percent)
         {
             this.progressBar.Value = Math.Max(0, Math.Min(100, percent));
             this.lblProgress.Text = "Loading meters... " + this.progressBar.Value + "%";
-            this.RepaintNow();
-        }
-
-        /// <summary>
-        /// Paints the form and each control at once; under Mono a form's Refresh does not paint
-        /// its child windows.
-        /// </summary>
-        private void RepaintNow()
-        {
-            this.Refresh();
-            foreach (Control control in this.Controls)
-            {
-                control.Refresh();
-            }
+            DialogLayout.RepaintNow(this);
         }
     }
 }

@@ -7,15 +7,6 @@ namespace MeterView.Tests
 {
     public class ConfigDialogTests
     {
-        private static frmMeterConfig OpenFor(frmSingle form, int meterId)
-        {
-            TestApp.Select(form, meterId);
-            var dialog = new frmMeterConfig(form);
-            // What frmMeterConfig_Load does first, before it asks the meter anything.
-            dialog.SyncFormControlsToConfigSettings(-1, true);
-            return dialog;
-        }
-
         [Fact]
         public void TheDialogShowsTheMetersStoredConfigurationAndTheInputTypeSwitchesTheScaling()
         {
@@ -27,7 +18,7 @@ namespace MeterView.Tests
                 stored.VoltageDisplay2 = "55.5";
                 MVHelper.WriteConfig("Meter03", stored);
 
-                frmMeterConfig dialog = OpenFor(form, 3);
+                frmMeterConfig dialog = TestApp.OpenConfig(form, 3);
                 Assert.Equal("0 to 10 V", dialog.cbInputType.SelectedItem);
                 Assert.Equal("Latched Operation", TestApp.Get<ComboBox>(dialog, "cbRA1Mode").SelectedItem);
                 Assert.Equal("55.5", TestApp.Get<TextBox>(dialog, "txtScalingVoltageDisplay2").Text);
@@ -46,7 +37,7 @@ namespace MeterView.Tests
         {
             using (frmSingle form = TestApp.Start(1))
             {
-                frmMeterConfig dialog = OpenFor(form, 0);
+                frmMeterConfig dialog = TestApp.OpenConfig(form, 0);
                 TextBox setPoint = TestApp.Get<TextBox>(dialog, "txtRA1SetPoint");
                 string file = Path.Combine(Path.GetTempPath(), "saved.pdc");
                 File.Delete(file);
@@ -75,7 +66,7 @@ namespace MeterView.Tests
         {
             using (frmSingle form = TestApp.Start(1))
             {
-                frmMeterConfig dialog = OpenFor(form, 0);
+                frmMeterConfig dialog = TestApp.OpenConfig(form, 0);
                 string file = Path.Combine(Path.GetTempPath(), "export.html");
                 File.Delete(file);
                 dialog.cbInputType.SelectedItem = "0 to 10 V";

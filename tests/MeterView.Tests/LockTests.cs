@@ -59,8 +59,7 @@ namespace MeterView.Tests
             {
                 new frmMeterConfig(form).SetLocked();
                 Assert.Equal("True", MVHelper.ReadConfig("Meter00").Locked);
-                var next = new frmMeterConfig(form);
-                next.SyncFormControlsToConfigSettings(-1, true);
+                frmMeterConfig next = TestApp.OpenConfig(form, 0);
                 Assert.True(TestApp.Get<bool>(next, "IsLocked"));
                 next.SetUnlocked();
                 Assert.Equal("False", MVHelper.ReadConfig("Meter00").Locked);

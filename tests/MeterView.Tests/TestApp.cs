@@ -39,6 +39,15 @@ namespace MeterView.Tests
             typeof(frmSingle).GetProperty("CurrentMeter", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, meterId);
         }
 
+        public static frmMeterConfig OpenConfig(frmSingle form, int meterId)
+        {
+            Select(form, meterId);
+            var dialog = new frmMeterConfig(form);
+            // What frmMeterConfig_Load does first, before it asks the meter anything.
+            dialog.SyncFormControlsToConfigSettings(-1, true);
+            return dialog;
+        }
+
         public static T Get<T>(object target, string name)
         {
             Type type = target.GetType();
