@@ -21,13 +21,15 @@ namespace MeterView.Properties
     {
       // Mono's settings provider writes a setting that was never read as an empty value, so each
       // one is read before a save.
-      SettingsSaving += (sender, e) =>
+      SettingsSaving += new SettingsSavingEventHandler(this.Settings_SettingsSaving);
+    }
+
+    private void Settings_SettingsSaving(object sender, System.ComponentModel.CancelEventArgs e)
+    {
+      foreach (SettingsProperty property in Properties)
       {
-        foreach (SettingsProperty property in Properties)
-        {
-          object value = this[property.Name];
-        }
-      };
+        object value = this[property.Name];
+      }
     }
 
     // Placeholder company values: they name no real company. CompanyName is also the folder

@@ -30,14 +30,6 @@ namespace MeterView
                 MessageBox.Show("The address must be two digits, 00 to 99.", "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            for (int i = 0; i < parent.meterList.Count; i++)
-            {
-                if (i != id && parent.meterList[i].IsEnabled && parent.meterList[i].Address == address)
-                {
-                    MessageBox.Show("Address " + address + " is already used by meter #" + i.ToString("00") + ".", "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                    return;
-                }
-            }
 
             string key = "Meter" + id.ToString("00");
             parent.meterList[id].Address = address;

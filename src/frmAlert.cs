@@ -21,7 +21,7 @@ namespace MeterView
             Button btnOk = new Button();
             btnOk.Text = "OK";
             btnOk.Location = new Point(150, 80);
-            btnOk.Click += (s, e) => this.Close();
+            btnOk.Click += new EventHandler(this.btnOk_Click);
             this.Controls.Add(this.lblMessage);
             this.Controls.Add(btnOk);
             this.AcceptButton = btnOk;
@@ -30,6 +30,11 @@ namespace MeterView
             this.MaximizeBox = this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Relay/Alarm Alert";
+        }
+
+        private void btnOk_Click(object sender, EventArgs e)
+        {
+            this.Close();
         }
 
         public void setDisplayMessage(string message)

@@ -61,12 +61,7 @@ namespace MeterView
             ui.Relay2OnColor = this.cbColors[2].Text;
             ui.Relay2OffColor = this.cbColors[3].Text;
 
-            // An empty tag falls back to the meter's number.
-            if (ui.Tag.Length == 0)
-                parent.UpdateGroupBoxTag(id, id.ToString("00"));
-            else
-                parent.ShowTag(id, this.chkShowTag.Checked, ui.Tag);
-            parent.SetEngUnits(id, ui.DisplayUnits);
+            parent.ShowTag(id, this.chkShowTag.Checked, ui.Tag);
             parent.ShowDisplayUnits(id, this.chkShowUnits.Checked, ui.DisplayUnits);
             // The relay buttons show the caption and colour of the state they are in now ("0" is on).
             if (parent.meterList[id].Relay1Status == "0")

@@ -27,19 +27,7 @@ namespace MeterView
             parent.MVLogWriter.FlushLog();
             string logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
                 Properties.Settings.Default.CompanyName, "Logs", "eventlog.dat");
-            try
-            {
-                // The logger may hold the file open for append.
-                using (FileStream stream = new FileStream(logFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                using (StreamReader reader = new StreamReader(stream))
-                {
-                    this.txtLog.Text = reader.ReadToEnd();
-                }
-            }
-            catch (IOException ex)
-            {
-                this.txtLog.Text = "The event log could not be read: " + ex.Message;
-            }
+            this.txtLog.Text = File.ReadAllText(logFile);
             this.txtLog.Select(this.txtLog.TextLength, 0);
         }
     }

@@ -360,9 +360,9 @@ public partial class frmMeterConfig : Form
                 theMeter = meterId;
             }
 
+            newConfig = MVHelper.GetConfigSettings("Meter" + theMeter.ToString("00")) ?? newConfig;
             // The meter address is taken from the meter list using the resolved index; an index
             // outside the list throws here.
-            newConfig = MVHelper.GetConfigSettings("Meter" + theMeter.ToString("00")) ?? newConfig;
             newConfig.MeterAddress = FormParent.meterList[theMeter].Address;
 
 
@@ -839,10 +839,6 @@ public partial class frmMeterConfig : Form
                 txtSensorBreak.Text = value.ToString("0.00");
             }
 
-            // This runs whether or not the value was reformatted above, so the shown text is
-            // always moved by the decimal offset. Each call to UpdateToolTips applies the shift
-            // again to whatever the box already holds.
-            txtSensorBreak.Text = MVHelper.MoveDecimalPoint(txtSensorBreak.Text, intDecimalPointPosition);
             toolTip1.SetToolTip(txtSensorBreak, "Allowed values: " + MVHelper.MoveDecimalPoint("0.00", intDecimalPointPosition) + " to " +
                 MVHelper.MoveDecimalPoint("23.99", intDecimalPointPosition));
         }

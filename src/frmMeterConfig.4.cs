@@ -193,12 +193,11 @@ namespace MeterView
                     for (int i = 0; i < 9; i++)
                     {
                         strConfigFile.WriteLine("<tr><tr><td><center>" + strCalConstantArrayVals[i] + "</center></td><td><center><GAIN" + i + ">" + this.lblGainValues[i].Text + "<GAIN" + i + "END></center></td><td><center><OFFSET" + i + ">" + this.lblOffsetValues[i].Text + "<OFFSET" + i + "END></center></td>");
-                        // Rows 0-2 and 7-8 have no CJC reference and get an empty cell without
-                        // a marker. Rows 3-6 use lblCJrValues[0..3], so row 5 is written with tag
-                        // CJCREF2.
+                        // Rows 0-2 and 7-8 have no CJC reference and get an empty cell. Rows 3-6
+                        // use lblCJrValues[0..3], so row 5 is written with tag CJCREF2.
                         if (i <= 2 || i >= 7)
                         {
-                            strConfigFile.WriteLine("<td><center></center></td>");
+                            strConfigFile.WriteLine("<td><center><CJCREF" + i + "><CJCREF" + i + "END></center></td>");
                             continue;
                         }
                         int n = i - 3;

@@ -560,8 +560,13 @@ namespace MeterView
 
         private void cbTempSensor_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Only sensor index 3 allows the decimal setting, and it forces index 2. Every other
-            // sensor locks cbDecimal at whatever it last held.
+            // The sensor decides the decimal setting for temperature inputs only. Of those, only
+            // sensor index 3 allows it, and it forces index 2; every other sensor locks cbDecimal
+            // at whatever it last held.
+            if (cbInputType.SelectedIndex != 2 && cbInputType.SelectedIndex != 3)
+            {
+                return;
+            }
             if (cbTempSensor.SelectedIndex == 3) 
             {
                 cbDecimal.Enabled = true;

@@ -91,8 +91,13 @@ namespace MeterView
             saveFileDialog1.FileName = "";
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                // A configuration file holds the same JSON as the meter's stored configuration.
+                // A configuration file holds the same JSON as the meter's stored configuration,
+                // which is left as it was: only a write to the meter stores the new one.
+                int id = FormParent.GetCurrentMeterId();
+                ConfigSettings stored = MVHelper.GetConfigSettings("Meter" + id.ToString("00"));
                 File.WriteAllText(saveFileDialog1.FileName, SyncConfigSettingsToFormControls(-1).ToJSON());
+                MVHelper.WriteConfig("Meter" + id.ToString("00"), stored);
+                FormParent.configArray[id] = stored;
                 toolStripStatusLabel1.Text = "Configuration saved to " + saveFileDialog1.FileName;
                 MVLogWriter.LogEvent("Configuration saved to " + saveFileDialog1.FileName, false);
             }
@@ -167,26 +172,36 @@ namespace MeterView
             // The input type comes first, since its handler refills the sensors and resets the
             // decimal point, and the decimal point before the values that it reformats.
             string sensor = HtmlMarkerValue(html, "TS");
-            var fields = new (string Tag, System.Windows.Forms.Control Target)[] {
-                ("INPUTYPE", cbInputType), ("TS", cbTempSensor), ("DP", cbDecimal), ("FUNCTIONTYPE", cbFunctionType),
-                ("INPUT0", txtScalingCurrentInput1), ("DISPLAY0", txtScalingCurrentDisplay1), ("INPUT1", txtScalingCurrentInput2), ("DISPLAY1", txtScalingCurrentDisplay2),
-                ("INPUT2", txtScalingVoltageInput1), ("DISPLAY2", txtScalingVoltageDisplay1), ("INPUT3", txtScalingVoltageInput2), ("DISPLAY3", txtScalingVoltageDisplay2),
-                ("RELAYMODE1", cbRA1Mode), ("RELAYMODE2", cbRA2Mode), ("RELAYSET1", txtRA1SetPoint), ("RELAYSET2", txtRA2SetPoint),
-                ("RELAYRESET1", txtRA1Reset), ("RELAYRESET2", txtRA2Reset), ("RELAYON1", txtRA1Delay), ("RELAYON2", txtRA2Delay),
-                ("RELAYOFF1", txtRA1OffDelay), ("RELAYOFF2", txtRA2OffDelay), ("ADJUST", txtAdjust), ("FILTER", txtFilter),
-                ("BYPASS", txtBypass), ("TTD", txtTransDelay), ("CUTOFF", txtCutoff), ("DISPLAYDIMMING", cbIntensity),
-                ("OUTPUTOPTION", txtAnalogOutput), ("DACDISPLAY1", txtAnalogOutDisplay1), ("DACOUTPUT1", txtAnalogOutOutput1),
-                ("DACDISPLAY2", txtAnalogOutDisplay2), ("DACOUTPUT2", txtAnalogOutOutput2), ("SENSORBREAK", txtSensorBreak) };
-            foreach (var field in fields)
+            string[] tags = {
+                "INPUTYPE", "TS", "DP", "FUNCTIONTYPE",
+                "INPUT0", "DISPLAY0", "INPUT1", "DISPLAY1",
+                "INPUT2", "DISPLAY2", "INPUT3", "DISPLAY3",
+                "RELAYMODE1", "RELAYMODE2", "RELAYSET1", "RELAYSET2",
+                "RELAYRESET1", "RELAYRESET2", "RELAYON1", "RELAYON2",
+                "RELAYOFF1", "RELAYOFF2", "ADJUST", "FILTER",
+                "BYPASS", "TTD", "CUTOFF", "DISPLAYDIMMING",
+                "OUTPUTOPTION", "DACDISPLAY1", "DACOUTPUT1",
+                "DACDISPLAY2", "DACOUTPUT2", "SENSORBREAK" };
+            System.Windows.Forms.Control[] targets = {
+                cbInputType, cbTempSensor, cbDecimal, cbFunctionType,
+                txtScalingCurrentInput1, txtScalingCurrentDisplay1, txtScalingCurrentInput2, txtScalingCurrentDisplay2,
+                txtScalingVoltageInput1, txtScalingVoltageDisplay1, txtScalingVoltageInput2, txtScalingVoltageDisplay2,
+                cbRA1Mode, cbRA2Mode, txtRA1SetPoint, txtRA2SetPoint,
+                txtRA1Reset, txtRA2Reset, txtRA1Delay, txtRA2Delay,
+                txtRA1OffDelay, txtRA2OffDelay, txtAdjust, txtFilter,
+                txtBypass, txtTransDelay, txtCutoff, cbIntensity,
+                txtAnalogOutput, txtAnalogOutDisplay1, txtAnalogOutOutput1,
+                txtAnalogOutDisplay2, txtAnalogOutOutput2, txtSensorBreak };
+            for (int i = 0; i < tags.Length; i++)
             {
-                string value = field.Tag == "TS" && sensor == "Type T, 0.1 deg" ? "Type T (0.1°)" : HtmlMarkerValue(html, field.Tag);
-                ComboBox combo = field.Target as ComboBox;
+                string value = tags[i] == "TS" && sensor == "Type T, 0.1 deg" ? "Type T (0.1°)" : HtmlMarkerValue(html, tags[i]);
+                ComboBox combo = targets[i] as ComboBox;
                 if (value == null)
                     continue;
                 if (combo != null)
                     combo.SelectedItem = value;
                 else
-                    field.Target.Text = value;
+                    targets[i].Text = value;
             }
             cbTemperature.SelectedIndex = HtmlMarkerValue(html, "FC") == "degrees C" ? 1 : 0;
             cbFailSafe1.Checked = HtmlMarkerValue(html, "RELAYSAFE1") == "On";

@@ -12,27 +12,20 @@ namespace MeterView
         private frmMeterConfig owner;
         private TextBox txtCurrent;
         private TextBox txtNew;
-        private TextBox txtConfirm;
 
         public frmPassword(frmMeterConfig owner)
         {
             this.owner = owner;
             this.txtCurrent = DialogLayout.AddField(this, "Current code", new TextBox(), 0);
             this.txtNew = DialogLayout.AddField(this, "New code", new TextBox(), 1);
-            this.txtConfirm = DialogLayout.AddField(this, "Confirm new code", new TextBox(), 2);
-            this.txtCurrent.MaxLength = this.txtNew.MaxLength = this.txtConfirm.MaxLength = 4;
-            DialogLayout.AddButtons(this, "Change Password", 3, this.btnOk_Click);
+            this.txtCurrent.MaxLength = this.txtNew.MaxLength = 4;
+            DialogLayout.AddButtons(this, "Change Password", 2, this.btnOk_Click);
         }
 
         private void btnOk_Click(object sender, EventArgs e)
         {
             if (!frmLockMeter.IsValidCode(this.txtNew.Text))
             {
-                return;
-            }
-            if (this.txtNew.Text != this.txtConfirm.Text)
-            {
-                MessageBox.Show("The new code and its confirmation differ.", "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
 

@@ -6,8 +6,7 @@ namespace MeterView
 {
     /// <summary>
     /// The modeless progress of a read from or write to the meter. The UI thread waits on the
-    /// serial line between updates, so the form paints itself each time. The user may close it;
-    /// later updates then go nowhere.
+    /// serial line between updates, so the form paints itself each time.
     /// </summary>
     public class frmProgress : Form
     {
@@ -30,18 +29,28 @@ namespace MeterView
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "Progress";
-            this.Shown += (s, e) => DialogLayout.RepaintNow(this);
+            this.Shown += new EventHandler(this.frmProgress_Shown);
+        }
+
+        private void frmProgress_Shown(object sender, EventArgs e)
+        {
+            DialogLayout.RepaintNow(this);
         }
 
         public void SetLabelText(int percent)
         {
-            if (this.IsDisposed)
-            {
-                return;
-            }
-            this.progressBar.Value = Math.Max(0, Math.Min(100, percent));
+            this.progressBar.Value = percent;
             this.lblPercent.Text = percent + "%";
             DialogLayout.RepaintNow(this);
+        }
+
+        /// <summary>
+        /// Removes the window. Mono ignores a Close of this modeless window while the
+        /// configuration dialog is shown modal, so it is disposed instead.
+        /// </summary>
+        public new void Close()
+        {
+            this.Dispose();
         }
     }
 }

@@ -745,8 +745,8 @@ namespace MeterView
                     {
                         // update existing polling map
                         IdToAddressMap[key] = newConfig.MeterAddress;
-                        meterList[i].Address = newConfig.MeterAddress;
                     }
+                    meterList[i].Address = newConfig.MeterAddress;
 
                     // synchronize controls with presistant setup
                     frmConfig.SyncFormControlsToConfigSettings(i, true);
@@ -985,9 +985,6 @@ namespace MeterView
             }
             // set the tag to the current value
             this.groupBox[meterId].ForeColor = Color.Blue;
-            // enabledToolStripMenuItem_Click takes the last two characters of this Tag as the
-            // meter index, so the tag has to end with the meter's two-digit number. A tag ending
-            // otherwise makes Convert.ToInt32 throw, and that toggle is only logged.
             this.groupBox[meterId].Tag = config.UISettings.Tag;
         }
 
@@ -1145,7 +1142,7 @@ namespace MeterView
                     // stopToolStripMenuItem_Click can EndInvoke the last queued update.
                     this.AsyncResult = this.btnRelay1[idx].BeginInvoke((MethodInvoker)delegate()
                     {
-                        this.btnRelay1[idx].BackColor = Color.FromName("lime");
+                        this.btnRelay1[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay1OffColor);
                         this.btnRelay1[idx].Text = configArray[idx].UISettings.Relay1OffTag;
                         tooltip.SetToolTip(this.btnRelay1[idx], "");
 
@@ -1158,7 +1155,7 @@ namespace MeterView
                 }
                 else
                 {
-                    this.btnRelay1[idx].BackColor = Color.FromName("lime");
+                    this.btnRelay1[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay1OffColor);
                     this.btnRelay1[idx].Text = configArray[idx].UISettings.Relay1OffTag;
                     meterList[idx].Tag = configArray[idx].UISettings.Tag;
                     tooltip.SetToolTip(this.btnRelay1[idx], "");
@@ -1169,7 +1166,7 @@ namespace MeterView
                 // action to update the relay control on the UI thread
                 MethodInvoker actionToGuiControl = (MethodInvoker)delegate()
                 {
-                    this.btnRelay1[idx].BackColor = Color.FromName("red");
+                    this.btnRelay1[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay1OnColor);
                     this.btnRelay1[idx].Text = configArray[idx].UISettings.Relay1OnTag;
                     //update current status
                     meterList[idx].Relay1Status = "0";
@@ -1182,7 +1179,7 @@ namespace MeterView
                 else
                 {
                     // else if we're already on the main thread update directly
-                    this.btnRelay1[idx].BackColor = Color.FromName("red");
+                    this.btnRelay1[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay1OnColor);
                     this.btnRelay1[idx].Text = configArray[idx].UISettings.Relay1OnTag;
                 }
             }
@@ -1257,7 +1254,7 @@ namespace MeterView
                     {
                         this.AsyncResult = this.btnRelay2[idx].BeginInvoke((MethodInvoker)delegate()
                         {
-                            this.btnRelay2[idx].BackColor = Color.FromName("lime");
+                            this.btnRelay2[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay2OffColor);
                             this.btnRelay2[idx].Text = configArray[idx].UISettings.Relay2OffTag;
                             tooltip.SetToolTip(this.btnRelay2[idx], "");
 
@@ -1267,7 +1264,7 @@ namespace MeterView
                     }
                     else
                     {
-                        this.btnRelay2[idx].BackColor = Color.FromName("lime");
+                        this.btnRelay2[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay2OffColor);
                         this.btnRelay2[idx].Text = configArray[idx].UISettings.Relay2OffTag;
                         tooltip.SetToolTip(this.btnRelay2[idx], "");
                     }
@@ -1278,7 +1275,7 @@ namespace MeterView
                     {
                         this.AsyncResult = this.btnRelay2[idx].BeginInvoke((MethodInvoker)delegate()
                         {
-                            this.btnRelay2[idx].BackColor = Color.FromName("red");
+                            this.btnRelay2[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay2OnColor);
                             this.btnRelay2[idx].Text = configArray[idx].UISettings.Relay2OnTag;
 
                             //update current status
@@ -1287,7 +1284,7 @@ namespace MeterView
                     }
                     else
                     {
-                        this.btnRelay2[idx].BackColor = Color.FromName("red");
+                        this.btnRelay2[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay2OnColor);
                         this.btnRelay2[idx].Text = configArray[idx].UISettings.Relay2OnTag;
                     }
                 }
@@ -2242,10 +2239,9 @@ namespace MeterView
                     ContextMenuStrip owner = item.Owner as ContextMenuStrip;
                     if (owner != null)
                     {
-                        // The index comes from the last two characters of the group box Tag. The
-                        // single-meter Tag "groupbox00" and the default "Meter #07" give "00" and
-                        // "07".
-                        groupBoxName = owner.SourceControl.Tag.ToString();
+                        // The index comes from the last two characters of the group box Name,
+                        // "groupboxNN", which a customized tag leaves as it is.
+                        groupBoxName = owner.SourceControl.Name;
                     }
                 }
 
@@ -2498,6 +2494,12 @@ namespace MeterView
 
         private void cbIntervalUnits_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // a manual interval has no timer to set
+            if (this.cbInterval.SelectedItem.ToString() == "Manual")
+            {
+                return;
+            }
+
             // get the selected units from the control
             string units = (string)this.cbIntervalUnits.SelectedItem;
 
@@ -2932,14 +2934,12 @@ namespace MeterView
                                 }
                             }
                             tw13.Close();
-                            // start the logging timer
-                            this.loggingTimer.Start();
                         }
                     }
 
-                    if (DebugMode)
+                    // start the logging timer; a manual log writes a row at each Log press only
+                    if (this.cbInterval.Text != "Manual")
                     {
-                        // start the logging timer
                         this.loggingTimer.Start();
                     }
                 }
@@ -3158,9 +3158,8 @@ namespace MeterView
             this.groupBox[index].BackColor = System.Drawing.SystemColors.Control;
             this.groupBox[index].Name = name;
             this.groupBox[index].Click += new EventHandler(this.GroupBox_Click);
-            // The Tag ends with the two-digit index, which enabledToolStripMenuItem_Click relies
-            // on until UpdateMeterUI replaces it with the configured tag. The name "groupboxNN" is
-            // what GroupBox_Click, EnableMeter and the context menu parse.
+            // The name "groupboxNN" is what GroupBox_Click, EnableMeter and the context menu
+            // parse; UpdateMeterUI replaces the Tag with the configured tag.
             this.groupBox[index].Text = "Meter #" + index.ToString("00");
             this.groupBox[index].Tag = "Meter #" + index.ToString("00");
             this.groupBox[index].Enabled = true;

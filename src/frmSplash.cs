@@ -33,13 +33,18 @@ namespace MeterView
             this.ClientSize = new Size(360, 135);
             this.FormBorderStyle = FormBorderStyle.None;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Shown += (s, e) => DialogLayout.RepaintNow(this);
+            this.Shown += new EventHandler(this.frmSplash_Shown);
+        }
+
+        private void frmSplash_Shown(object sender, EventArgs e)
+        {
+            DialogLayout.RepaintNow(this);
         }
 
         public void UpdateProgressBar(int percent)
         {
-            this.progressBar.Value = Math.Max(0, Math.Min(100, percent));
-            this.lblProgress.Text = "Loading meters... " + this.progressBar.Value + "%";
+            this.progressBar.Value = percent;
+            this.lblProgress.Text = "Loading meters... " + percent + "%";
             DialogLayout.RepaintNow(this);
         }
     }

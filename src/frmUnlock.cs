@@ -18,11 +18,13 @@ namespace MeterView
             this.txtCode = DialogLayout.AddField(this, "Lock code", new TextBox(), 0);
             this.txtCode.MaxLength = 4;
             this.txtCode.UseSystemPasswordChar = true;
-            DialogLayout.AddButtons(this, "Unlock Meter", 1, (s, e) =>
-            {
-                this.Password = this.txtCode.Text;
-                this.DialogResult = DialogResult.OK;
-            });
+            DialogLayout.AddButtons(this, "Unlock Meter", 1, this.btnOk_Click);
+        }
+
+        private void btnOk_Click(object sender, EventArgs e)
+        {
+            this.Password = this.txtCode.Text;
+            this.DialogResult = DialogResult.OK;
         }
     }
 }

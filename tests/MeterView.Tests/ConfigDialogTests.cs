@@ -8,7 +8,7 @@ namespace MeterView.Tests
     public class ConfigDialogTests
     {
         [Fact]
-        public void TheDialogShowsTheMetersStoredConfigurationAndTheInputTypeSwitchesTheScaling()
+        public void TheDialogShowsTheMetersStoredConfigurationAndTheInputTypeSwitchesTheScalingAndDecimalPoint()
         {
             using (frmSingle form = TestApp.Start(10, "0,3"))
             {
@@ -23,17 +23,20 @@ namespace MeterView.Tests
                 Assert.Equal("Latched Operation", TestApp.Get<ComboBox>(dialog, "cbRA1Mode").SelectedItem);
                 Assert.Equal("55.5", TestApp.Get<TextBox>(dialog, "txtScalingVoltageDisplay2").Text);
 
-                dialog.cbInputType.SelectedIndex = 0;
-                Assert.True(TestApp.Get<GroupBox>(dialog, "grpCurrentScaling").Enabled);
-                Assert.False(TestApp.Get<GroupBox>(dialog, "grpVoltageScaling").Enabled);
                 dialog.cbInputType.SelectedIndex = 2;
                 Assert.False(TestApp.Get<GroupBox>(dialog, "grpCurrentScaling").Enabled);
                 Assert.Equal(5, dialog.cbTempSensor.Items.Count);
+                dialog.cbTempSensor.SelectedIndex = 1;
+                Assert.False(dialog.cbDecimal.Enabled);
+                dialog.cbInputType.SelectedIndex = 0;
+                Assert.True(TestApp.Get<GroupBox>(dialog, "grpCurrentScaling").Enabled);
+                Assert.False(TestApp.Get<GroupBox>(dialog, "grpVoltageScaling").Enabled);
+                Assert.True(dialog.cbDecimal.Enabled);
             }
         }
 
         [Fact]
-        public void ASavedConfigurationLoadsBackAndAFileThatIsNotOneChangesNothing()
+        public void ASavedConfigurationLeavesTheStoredOneAndLoadsBackAndAFileThatIsNotOneChangesNothing()
         {
             using (frmSingle form = TestApp.Start(1))
             {
@@ -41,9 +44,11 @@ namespace MeterView.Tests
                 TextBox setPoint = TestApp.Get<TextBox>(dialog, "txtRA1SetPoint");
                 string file = Path.Combine(Path.GetTempPath(), "saved.pdc");
                 File.Delete(file);
+                string stored = MVHelper.ReadConfig("Meter00").ToJSON();
                 setPoint.Text = "8.5";
                 TestApp.Answer(() => TestApp.Call(dialog, "saveConfigurationToolStripMenuItem_Click", null, System.EventArgs.Empty), file);
                 Assert.True(File.Exists(file));
+                Assert.Equal(stored, MVHelper.ReadConfig("Meter00").ToJSON());
 
                 setPoint.Text = "1.25";
                 Assert.True(dialog.LoadConfigFromFile(file));

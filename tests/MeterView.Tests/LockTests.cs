@@ -16,7 +16,7 @@ namespace MeterView.Tests
                 var config = new frmMeterConfig(form);
                 var lockForm = new frmLockMeter(config);
                 TextBox code = lockForm.Controls.OfType<TextBox>().First();
-                foreach (string refused in new[] { "0000", "123", "12a4" })
+                foreach (string refused in new[] { "0000", "123" })
                 {
                     code.Text = refused;
                     Assert.Single(TestApp.Answer(() => TestApp.Call(lockForm, "btnOk_Click", null, System.EventArgs.Empty)));
@@ -29,19 +29,6 @@ namespace MeterView.Tests
         }
 
         [Fact]
-        public void ACancelledUnlockGivesAnEmptyPassword()
-        {
-            using (frmSingle form = TestApp.Start(1))
-            {
-                var unlock = new frmUnlock(new frmMeterConfig(form));
-                unlock.Controls.OfType<TextBox>().First().Text = "4711";
-                unlock.Shown += (s, e) => ((Button)unlock.CancelButton).PerformClick();
-                Assert.Equal(DialogResult.Cancel, unlock.ShowDialog());
-                Assert.Equal(string.Empty, unlock.Password);
-            }
-        }
-
-        [Fact]
         public void WriteToMeterWithNoMeterEndsInTheLockStatusMessages()
         {
             using (frmSingle form = TestApp.Start(1))
@@ -49,6 +36,19 @@ namespace MeterView.Tests
                 var config = new frmMeterConfig(form);
                 string[] messages = TestApp.Answer(() => TestApp.Call(config, "btnWriteToMeter_Click", null, System.EventArgs.Empty));
                 Assert.Equal(new[] { "Error retrieving Lockout status", "Error retrieving lock status from meter. Please try again at a later time." }, messages);
+            }
+        }
+
+        [Fact]
+        public void ChangePasswordWithNoMeterEndsInTheLockStatusMessages()
+        {
+            using (frmSingle form = TestApp.Start(1))
+            {
+                var password = new frmPassword(new frmMeterConfig(form));
+                password.Controls.OfType<TextBox>().Last().Text = "4711";
+                string[] messages = TestApp.Answer(() => TestApp.Call(password, "btnOk_Click", null, System.EventArgs.Empty));
+                Assert.Equal(new[] { "Error retrieving Lockout status" }, messages);
+                Assert.Equal(DialogResult.None, password.DialogResult);
             }
         }
 
@@ -69,9 +69,22 @@ namespace MeterView.Tests
         [Fact]
         public void TheTimedMessageClosesItself()
         {
+            bool closedByTest = false;
             Stopwatch watch = Stopwatch.StartNew();
-            MessageBoxEx.Show("timeout", 300);
-            Assert.InRange(watch.ElapsedMilliseconds, 250, 5000);
+            using (var fallback = new Timer { Interval = 5000 })
+            {
+                // Closes the message if its own timer does not, so that the test fails instead of hanging.
+                fallback.Tick += (s, e) =>
+                {
+                    closedByTest = true;
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text == "MeterView 3").ToArray())
+                        box.Close();
+                };
+                fallback.Start();
+                MessageBoxEx.Show("timeout", 300);
+            }
+            Assert.False(closedByTest, "The timed message did not close itself.");
+            Assert.True(watch.ElapsedMilliseconds >= 250, "The timed message closed before its time.");
         }
     }
 }

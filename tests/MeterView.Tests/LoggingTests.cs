@@ -33,7 +33,7 @@ namespace MeterView.Tests
         }
 
         [Fact]
-        public void TheDebugModeTextLogGetsAFirstRowAndTimerRowsWithoutClosingTags()
+        public void TheDebugModeTextLogGetsAFirstRowAndATimerRow()
         {
             using (frmSingle form = TestApp.Start(1, "0", debugMode: true))
             {
@@ -51,14 +51,16 @@ namespace MeterView.Tests
         }
 
         [Fact]
-        public void AManualLogInDebugModeAddsARowToTheTextLog()
+        public void AManualIntervalTakesOtherUnitsStartsNoTimerAndItsLogPressAddsARowToTheTextLog()
         {
             using (frmSingle form = TestApp.Start(1, "0", debugMode: true))
             {
                 string file = Path.Combine(Path.GetTempPath(), "manual.txt");
                 File.Delete(file);
                 TestApp.Get<ComboBox>(form, "cbInterval").SelectedItem = "Manual";
+                TestApp.Get<ComboBox>(form, "cbIntervalUnits").SelectedItem = "minutes";
                 ClickStart(form, file);
+                Assert.False(TestApp.Get<System.Timers.Timer>(form, "loggingTimer").Enabled);
                 Button log = TestApp.Get<Button>(form, "btnPauseLog");
                 Assert.Equal("&Log", log.Text);
                 Assert.Empty(TestApp.Answer(() => TestApp.Call(form, "btnPauseLog_Click", log, System.EventArgs.Empty)));

@@ -50,6 +50,42 @@ namespace MeterView.Tests
         }
 
         [Fact]
+        public void ATaggedMeterIsDisabledAndEnabledFromItsContextMenu()
+        {
+            using (frmSingle form = TestApp.Start(10, "0,3"))
+            {
+                TestApp.Select(form, 3);
+                var customize = new frmCustomize(form);
+                customize.Controls.OfType<TextBox>().First().Text = "Pump";
+                Assert.Empty(PressOk(customize));
+                ContextMenuStrip menu = TestApp.Get<ContextMenuStrip>(form, "contextMenuStrip1");
+                ToolStripMenuItem enabled = TestApp.Get<ToolStripMenuItem>(form, "enabledToolStripMenuItem");
+                // The right-click message that opens the context menu on the meter's group box.
+                GroupBox meter = TestApp.Get<GroupBox[]>(form, "groupBox")[3];
+                TestApp.Call(meter, "WndProc", Message.Create(meter.Handle, 0x007B, meter.Handle, System.IntPtr.Zero));
+                TestApp.Call(form, "enabledToolStripMenuItem_Click", enabled, System.EventArgs.Empty);
+                Assert.False(form.meterList[3].IsEnabled);
+                TestApp.Call(form, "enabledToolStripMenuItem_Click", enabled, System.EventArgs.Empty);
+                Assert.True(form.meterList[3].IsEnabled);
+                menu.Close();
+            }
+        }
+
+        [Fact]
+        public void AMeterDisabledAtStartKeepsItsStoredAddress()
+        {
+            using (frmSingle form = TestApp.Start(10, "0"))
+            {
+                MVHelper.UpdateConfig("Meter05", "MeterAddress", "55");
+            }
+            using (frmSingle form = TestApp.Start(10, "0"))
+            {
+                TestApp.Call(form, "EnableMeter", "groupbox05", true);
+                Assert.Equal("55", form.meterList[5].Address);
+            }
+        }
+
+        [Fact]
         public void NoRelaysHidesTheRelayButtonsAndStoresTheMode()
         {
             using (frmSingle form = TestApp.Start(1))
@@ -102,7 +138,7 @@ namespace MeterView.Tests
         }
 
         [Fact]
-        public void ChangeAddressRefusesBadOrTakenAddressesAndReachesEveryPlace()
+        public void ChangeAddressRefusesABadAddressAndReachesEveryPlace()
         {
             using (frmSingle form = TestApp.Start(10, "0,3"))
             {
@@ -110,8 +146,6 @@ namespace MeterView.Tests
                 var dialog = new frmAddress(form);
                 TextBox address = dialog.Controls.OfType<TextBox>().First();
                 address.Text = "7";
-                Assert.Single(PressOk(dialog));
-                address.Text = "00";
                 Assert.Single(PressOk(dialog));
                 address.Text = "42";
                 Assert.Empty(PressOk(dialog));

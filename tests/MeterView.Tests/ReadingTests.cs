@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using MeterView;
 using Xunit;
@@ -20,10 +23,33 @@ namespace MeterView.Tests
         }
 
         /// <summary>
+        /// Runs each task on the thread that starts it, so that Consume's task runs at once on the
+        /// UI thread.
+        /// </summary>
+        private class InlineScheduler : TaskScheduler
+        {
+            protected override void QueueTask(Task task)
+            {
+                TryExecuteTask(task);
+            }
+
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued)
+            {
+                return TryExecuteTask(task);
+            }
+
+            protected override IEnumerable<Task> GetScheduledTasks()
+            {
+                return new Task[0];
+            }
+        }
+
+        /// <summary>
         /// Hands each reply to a PdcRxPacket in two pieces, as the serial handler does, queues it
         /// on PdcComm's receive queue and lets Consume take it to the display. No port opens on
-        /// these machines, so polling is off while Consume's poll runs and on once the queue is
-        /// taken, as it is when a meter answers.
+        /// these machines, so polling is off while Consume's poll runs and on from the moment
+        /// Consume takes the first reply (it shows that reply's address), as it is when a meter
+        /// answers. Consume's task runs on this thread, so the order is fixed and nothing waits.
         /// </summary>
         private static void Receive(frmSingle form, params string[] replies)
         {
@@ -35,14 +61,16 @@ namespace MeterView.Tests
                 packet.DataReceived = reply.Substring(reply.Length / 2);
                 queue.Add(packet);
             }
+            ToolStripStatusLabel address = TestApp.Get<ToolStripStatusLabel>(form, "tsStatusAddr");
+            address.Text = "";
+            EventHandler pollAnswered = (s, e) => form.CommStarted = true;
+            address.TextChanged += pollAnswered;
             form.CommStarted = false;
             typeof(frmSingle).GetProperty("Run", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
-            form.Consume();
-            while (queue.Count > 0)
-                Thread.Sleep(10);
-            form.CommStarted = true;
-            while (!form.Consumer.IsCompleted)
-                Application.DoEvents();
+            Task.Factory.StartNew(form.Consume, CancellationToken.None, TaskCreationOptions.None, new InlineScheduler());
+            address.TextChanged -= pollAnswered;
+            Assert.True(form.Consumer.IsCompleted, "Consume did not finish.");
+            Assert.True(queue.Count == 0, "Consume left replies in the queue.");
             Application.DoEvents();
             form.CommStarted = false;
         }
@@ -53,6 +81,7 @@ namespace MeterView.Tests
             ConfigSettings stored = MVHelper.ReadConfig("Meter00");
             stored.InputType = inputType;
             stored.DecimalPoint = decimalPoint;
+            stored.UISettings = new UISettings();
             stored.UISettings.Tag = "Tank 1";
             MVHelper.WriteConfig("Meter00", stored);
             form.configArray[0] = stored;
@@ -102,6 +131,28 @@ namespace MeterView.Tests
                 frmAlert alert = Application.OpenForms.OfType<frmAlert>().Single();
                 Assert.Equal("Tank 1 at address " + form.meterList[0].Address + " relay/alarm 1 on.", TestApp.Get<Label>(alert, "lblMessage").Text);
                 CloseMessages();
+            }
+        }
+
+        [Fact]
+        public void ACustomizedOnColourIsPaintedAndTheRelayButtonAcknowledgesIt()
+        {
+            using (frmSingle form = Start("4 to 20 mA", "dd.dd"))
+            {
+                TestApp.Select(form, 0);
+                var customize = new frmCustomize(form);
+                customize.Controls.OfType<ComboBox>().First().Text = "Orange";
+                TestApp.Call(customize, "btnOk_Click", null, EventArgs.Empty);
+                Button relay1 = TestApp.Get<Button[]>(form, "btnRelay1")[0];
+
+                Receive(form, Frame('3', "+0012.34"));
+                Receive(form, Frame('2', "+0012.34"));
+                Assert.Equal(System.Drawing.Color.FromName("Orange"), relay1.BackColor);
+
+                form.CommStarted = true;
+                TestApp.Answer(() => TestApp.Call(form, "btnRelay1_Click", relay1, EventArgs.Empty));
+                CloseMessages();
+                Assert.Contains("User acknowledged relay/alarm 1 on Tank 1", new frmLogViewer(form).Controls.OfType<TextBox>().First().Text);
             }
         }
 

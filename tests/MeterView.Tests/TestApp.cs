@@ -43,8 +43,13 @@ namespace MeterView.Tests
         {
             Select(form, meterId);
             var dialog = new frmMeterConfig(form);
-            // What frmMeterConfig_Load does first, before it asks the meter anything.
-            dialog.SyncFormControlsToConfigSettings(-1, true);
+            form.Disposed += (s, e) => dialog.Dispose();
+            // Shown so that its Load runs; the messages it shows with no meter are answered.
+            Answer(() =>
+            {
+                dialog.Show();
+                Application.DoEvents();
+            });
             return dialog;
         }
 
