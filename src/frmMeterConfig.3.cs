@@ -380,10 +380,17 @@ namespace MeterView
             FormParent.SetLabelDisplay(id2, config.UISettings.ForeColor);
             FormParent.ShowDisplayUnits(id2, string.Equals(config.UISettings.ShowDisplayUnits, "True", StringComparison.CurrentCultureIgnoreCase), config.UISettings.DisplayUnits);
             FormParent.ShowTag(id2, string.Equals(config.UISettings.ShowTag, "True", StringComparison.CurrentCultureIgnoreCase), config.UISettings.Tag);
-            FormParent.SetRelay1OffTag(id2, config.UISettings.Relay1OffTag);
-            FormParent.SetRelay1OffColor(id2, config.UISettings.Relay1OffColor);
-            FormParent.SetRelay2OffTag(id2, config.UISettings.Relay2OffTag);
-            FormParent.SetRelay2OffColor(id2, config.UISettings.Relay2OffColor);
+            // A relay that is on ("0") keeps the on caption and colour it shows.
+            if (FormParent.meterList[id2].Relay1Status != "0")
+            {
+                FormParent.SetRelay1OffTag(id2, config.UISettings.Relay1OffTag);
+                FormParent.SetRelay1OffColor(id2, config.UISettings.Relay1OffColor);
+            }
+            if (FormParent.meterList[id2].Relay2Status != "0")
+            {
+                FormParent.SetRelay2OffTag(id2, config.UISettings.Relay2OffTag);
+                FormParent.SetRelay2OffColor(id2, config.UISettings.Relay2OffColor);
+            }
 
             // Relays are shown only when the caller asks for it, the meter is enabled and the
             // stored relay mode is "True". Every other case hides them, so this call always sets a
