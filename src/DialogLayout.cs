@@ -24,14 +24,22 @@ namespace MeterView
 
         /// <summary>
         /// Adds OK (which runs onOk) and Cancel below the given number of rows and sizes the form.
-        /// onOk sets DialogResult to close the dialog, or leaves it open after refusing a value.
+        /// onOk sets DialogResult to close the dialog, or leaves it open after refusing a value;
+        /// without onOk, OK closes the dialog with DialogResult.OK.
         /// </summary>
         public static void AddButtons(Form form, string title, int rows, System.EventHandler onOk)
         {
             Button btnOk = new Button();
             btnOk.Text = "OK";
             btnOk.Location = new Point(150, 20 + rows * 30);
-            btnOk.Click += onOk;
+            if (onOk == null)
+            {
+                btnOk.DialogResult = DialogResult.OK;
+            }
+            else
+            {
+                btnOk.Click += onOk;
+            }
             Button btnCancel = new Button();
             btnCancel.Text = "Cancel";
             btnCancel.Location = new Point(255, 20 + rows * 30);

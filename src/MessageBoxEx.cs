@@ -18,18 +18,13 @@ namespace MeterView
                 lblText.Location = new System.Drawing.Point(12, 15);
                 lblText.AutoSize = true;
                 box.Controls.Add(lblText);
-                DialogLayout.AddButtons(box, "MeterView 3", 1, new EventHandler(btnOk_Click));
+                DialogLayout.AddButtons(box, "MeterView 3", 1, null);
                 timer.Interval = milliseconds;
                 timer.Tag = box;
                 timer.Tick += new EventHandler(timer_Tick);
                 timer.Start();
                 box.ShowDialog();
             }
-        }
-
-        private static void btnOk_Click(object sender, EventArgs e)
-        {
-            ((Control)sender).FindForm().DialogResult = DialogResult.OK;
         }
 
         private static void timer_Tick(object sender, EventArgs e)

@@ -18,12 +18,7 @@ namespace MeterView
             lblInfo.Location = new System.Drawing.Point(12, 12);
             lblInfo.Size = new System.Drawing.Size(320, 110);
             this.Controls.Add(lblInfo);
-            DialogLayout.AddButtons(this, "About " + settings.CompanyProgramName, 4, this.btnOk_Click);
-        }
-
-        private void btnOk_Click(object sender, EventArgs e)
-        {
-            this.DialogResult = DialogResult.OK;
+            DialogLayout.AddButtons(this, "About " + settings.CompanyProgramName, 4, null);
         }
     }
 }

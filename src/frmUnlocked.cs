@@ -15,12 +15,7 @@ namespace MeterView
             lblInfo.Location = new System.Drawing.Point(12, 15);
             lblInfo.AutoSize = true;
             this.Controls.Add(lblInfo);
-            DialogLayout.AddButtons(this, "Unlock Meter", 1, this.btnOk_Click);
-        }
-
-        private void btnOk_Click(object sender, EventArgs e)
-        {
-            this.DialogResult = DialogResult.OK;
+            DialogLayout.AddButtons(this, "Unlock Meter", 1, null);
         }
     }
 }
