@@ -342,8 +342,9 @@ public partial class frmMeterConfig : Form
     /// <summary>
     /// Code for Syncing the config data in MeterView to on-screen elements in frmMeterConfig
     /// </summary>
+    /// <param name="store">false only builds the configuration, leaving the stored one as it was</param>
     /// <returns></returns>
-    public ConfigSettings SyncConfigSettingsToFormControls(int meterId = -1)
+    public ConfigSettings SyncConfigSettingsToFormControls(int meterId = -1, bool store = true)
     {
         ConfigSettings newConfig;
         try
@@ -622,6 +623,10 @@ public partial class frmMeterConfig : Form
             newConfig.TCTypeTCJRef = lblCJr3.Text;
             newConfig.TCTypeECJRef = lblCJr4.Text;
             #endregion
+            if (!store)
+            {
+                return newConfig;
+            }
 
             #region XML File
 

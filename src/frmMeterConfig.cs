@@ -93,12 +93,7 @@ namespace MeterView
             {
                 // A configuration file holds the same JSON as the meter's stored configuration,
                 // which is left as it was: only a write to the meter stores the new one.
-                int id = FormParent.GetCurrentMeterId();
-                string key = "Meter" + id.ToString("00");
-                ConfigSettings stored = MVHelper.GetConfigSettings(key);
-                File.WriteAllText(saveFileDialog1.FileName, SyncConfigSettingsToFormControls(-1).ToJSON());
-                MVHelper.WriteConfig(key, stored);
-                FormParent.configArray[id] = stored;
+                File.WriteAllText(saveFileDialog1.FileName, SyncConfigSettingsToFormControls(-1, false).ToJSON());
                 toolStripStatusLabel1.Text = "Configuration saved to " + saveFileDialog1.FileName;
                 MVLogWriter.LogEvent("Configuration saved to " + saveFileDialog1.FileName, false);
             }
