@@ -5,20 +5,34 @@ namespace MeterView
 {
     /// <summary>
     /// The plain layout the small dialogs share: captioned fields one under another, then OK and
-    /// Cancel.
+    /// Cancel; the configuration dialog places its captions and fields with the same helpers.
     /// </summary>
     internal static class DialogLayout
     {
         public static T AddField<T>(Form form, string caption, T control, int row) where T : Control
         {
+            return NewField(form, control, caption, 12, 12 + row * 30, 138, 180);
+        }
+
+        public static Label NewCaption(Control parent, string text, int x, int y)
+        {
             Label label = new Label();
-            label.Text = caption;
-            label.Location = new Point(12, 15 + row * 30);
+            label.Text = text;
+            label.Location = new Point(x, y);
             label.AutoSize = true;
-            control.Location = new Point(150, 12 + row * 30);
-            control.Width = 180;
-            form.Controls.Add(label);
-            form.Controls.Add(control);
+            parent.Controls.Add(label);
+            return label;
+        }
+
+        /// <summary>
+        /// Places a captioned control: the caption at (x, y), the control labelWidth to its right.
+        /// </summary>
+        public static T NewField<T>(Control parent, T control, string caption, int x, int y, int labelWidth, int width) where T : Control
+        {
+            NewCaption(parent, caption, x, y + 3);
+            control.Location = new Point(x + labelWidth, y);
+            control.Width = width;
+            parent.Controls.Add(control);
             return control;
         }
 

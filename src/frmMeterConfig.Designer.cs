@@ -85,8 +85,8 @@ namespace MeterView
             System.Windows.Forms.Panel header = new System.Windows.Forms.Panel();
             header.Location = new System.Drawing.Point(8, 28);
             header.Size = new System.Drawing.Size(620, 36);
-            this.txtProductId = NewField(header, new System.Windows.Forms.TextBox(), "Product ID", 0, 6, 80, 110);
-            this.txtFirmwareRev = NewField(header, new System.Windows.Forms.TextBox(), "Firmware version", 200, 6, 110, 60);
+            this.txtProductId = DialogLayout.NewField(header, new System.Windows.Forms.TextBox(), "Product ID", 0, 6, 80, 110);
+            this.txtFirmwareRev = DialogLayout.NewField(header, new System.Windows.Forms.TextBox(), "Firmware version", 200, 6, 110, 60);
             this.txtProductId.ReadOnly = this.txtFirmwareRev.ReadOnly = true;
             this.picImageLock = new System.Windows.Forms.PictureBox();
             this.picImageLock.Location = new System.Drawing.Point(560, 0);
@@ -105,90 +105,90 @@ namespace MeterView
 
             // INPUT TAB
             System.Windows.Forms.TabPage tabInput = NewTab("Input");
-            this.cbInputType = NewField(tabInput, NewCombo("4 to 20 mA", "0 to 10 V", "Thermocouple", "RTD"), "Input type", 10, 12, 100, 160);
+            this.cbInputType = DialogLayout.NewField(tabInput, NewCombo("4 to 20 mA", "0 to 10 V", "Thermocouple", "RTD"), "Input type", 10, 12, 100, 160);
             this.cbInputType.SelectedIndexChanged += new System.EventHandler(this.cbInputType_SelectedIndexChanged);
-            this.cbDecimal = NewField(tabInput, NewCombo("d.ddd", "dd.dd", "ddd.d", "dddd"), "Decimal point", 10, 40, 100, 160);
+            this.cbDecimal = DialogLayout.NewField(tabInput, NewCombo("d.ddd", "dd.dd", "ddd.d", "dddd"), "Decimal point", 10, 40, 100, 160);
             this.cbDecimal.SelectedIndexChanged += new System.EventHandler(this.cbDecimal_SelectedIndexChanged);
-            this.cbTempSensor = NewField(tabInput, NewCombo("Type J", "Type K", "Type T", "Type T (0.1°)", "Type E", "100 Ohm Pt RTD (385)", "100 Ohm Pt RTD (392)"), "Temperature sensor", 300, 12, 120, 170);
+            this.cbTempSensor = DialogLayout.NewField(tabInput, NewCombo("Type J", "Type K", "Type T", "Type T (0.1°)", "Type E", "100 Ohm Pt RTD (385)", "100 Ohm Pt RTD (392)"), "Temperature sensor", 300, 12, 120, 170);
             this.cbTempSensor.SelectedIndexChanged += new System.EventHandler(this.cbTempSensor_SelectedIndexChanged);
-            this.cbTemperature = NewField(tabInput, NewCombo("Degrees F", "Degrees C"), "Temperature units", 300, 40, 120, 170);
+            this.cbTemperature = DialogLayout.NewField(tabInput, NewCombo("Degrees F", "Degrees C"), "Temperature units", 300, 40, 120, 170);
             this.grpCurrentScaling = NewGroup(tabInput, "Current scaling (4 to 20 mA)", 10, 80);
             this.txtInputCurrent = new System.Windows.Forms.Label();
             this.txtInputCurrent.Text = "Input (mA) and display";
             this.txtInputCurrent.Location = new System.Drawing.Point(10, 20);
             this.txtInputCurrent.AutoSize = true;
             this.grpCurrentScaling.Controls.Add(this.txtInputCurrent);
-            this.txtScalingCurrentInput1 = NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentInput1_Validating), "Input 1", 10, 44, 70, 80);
-            this.txtScalingCurrentDisplay1 = NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentDisplay1_Validating), "Display 1", 10, 72, 70, 80);
-            this.txtScalingCurrentInput2 = NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentInput2_Validating), "Input 2", 10, 100, 70, 80);
-            this.txtScalingCurrentDisplay2 = NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentDisplay2_Validating), "Display 2", 10, 128, 70, 80);
+            this.txtScalingCurrentInput1 = DialogLayout.NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentInput1_Validating), "Input 1", 10, 44, 70, 80);
+            this.txtScalingCurrentDisplay1 = DialogLayout.NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentDisplay1_Validating), "Display 1", 10, 72, 70, 80);
+            this.txtScalingCurrentInput2 = DialogLayout.NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentInput2_Validating), "Input 2", 10, 100, 70, 80);
+            this.txtScalingCurrentDisplay2 = DialogLayout.NewField(this.grpCurrentScaling, NewTextBox(this.txtScalingCurrentDisplay2_Validating), "Display 2", 10, 128, 70, 80);
             this.grpVoltageScaling = NewGroup(tabInput, "Voltage scaling (0 to 10 V)", 300, 80);
-            this.txtScalingVoltageInput1 = NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageInput1_Validating), "Input 1", 10, 44, 70, 80);
-            this.txtScalingVoltageDisplay1 = NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageDisplay1_Validating), "Display 1", 10, 72, 70, 80);
-            this.txtScalingVoltageInput2 = NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageInput2_Validating), "Input 2", 10, 100, 70, 80);
-            this.txtScalingVoltageDisplay2 = NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageDisplay2_Validating), "Display 2", 10, 128, 70, 80);
+            this.txtScalingVoltageInput1 = DialogLayout.NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageInput1_Validating), "Input 1", 10, 44, 70, 80);
+            this.txtScalingVoltageDisplay1 = DialogLayout.NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageDisplay1_Validating), "Display 1", 10, 72, 70, 80);
+            this.txtScalingVoltageInput2 = DialogLayout.NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageInput2_Validating), "Input 2", 10, 100, 70, 80);
+            this.txtScalingVoltageDisplay2 = DialogLayout.NewField(this.grpVoltageScaling, NewTextBox(this.txtScalingVoltageDisplay2_Validating), "Display 2", 10, 128, 70, 80);
 
             // RELAY TAB
             System.Windows.Forms.TabPage tabRelays = NewTab("Relays");
             string[] relayModes = { "Automatic Reset", "Automatic and Manual Reset", "Latched Operation", "Latched Operation with Clear", "Alternating Operation", "Relay Off (Disabled)" };
             System.Windows.Forms.GroupBox grpRelay1 = NewGroup(tabRelays, "Relay 1", 10, 10);
-            this.cbRA1Mode = NewField(grpRelay1, NewCombo(relayModes), "Mode", 10, 24, 70, 190);
+            this.cbRA1Mode = DialogLayout.NewField(grpRelay1, NewCombo(relayModes), "Mode", 10, 24, 70, 190);
             this.cbRA1Mode.SelectedIndexChanged += new System.EventHandler(this.cbRA1Mode_SelectedIndexChanged);
-            this.txtRA1SetPoint = NewField(grpRelay1, NewTextBox(null), "Set point", 10, 52, 70, 80);
-            this.txtRA1Reset = NewField(grpRelay1, NewTextBox(null), "Reset point", 10, 80, 70, 80);
-            this.txtRA1Delay = NewField(grpRelay1, NewTextBox(this.txtRA1Delay_Validating), "On delay", 10, 108, 70, 80);
-            this.txtRA1OffDelay = NewField(grpRelay1, NewTextBox(this.txtRA1OffDelay_Validating), "Off delay", 10, 136, 70, 80);
+            this.txtRA1SetPoint = DialogLayout.NewField(grpRelay1, NewTextBox(null), "Set point", 10, 52, 70, 80);
+            this.txtRA1Reset = DialogLayout.NewField(grpRelay1, NewTextBox(null), "Reset point", 10, 80, 70, 80);
+            this.txtRA1Delay = DialogLayout.NewField(grpRelay1, NewTextBox(this.txtRA1Delay_Validating), "On delay", 10, 108, 70, 80);
+            this.txtRA1OffDelay = DialogLayout.NewField(grpRelay1, NewTextBox(this.txtRA1OffDelay_Validating), "Off delay", 10, 136, 70, 80);
             this.cbFailSafe1 = NewCheckBox(grpRelay1, "Fail-safe", 10, 164);
             System.Windows.Forms.GroupBox grpRelay2 = NewGroup(tabRelays, "Relay 2", 300, 10);
-            this.cbRA2Mode = NewField(grpRelay2, NewCombo(relayModes), "Mode", 10, 24, 70, 190);
+            this.cbRA2Mode = DialogLayout.NewField(grpRelay2, NewCombo(relayModes), "Mode", 10, 24, 70, 190);
             this.cbRA2Mode.SelectedIndexChanged += new System.EventHandler(this.cbRA2Mode_SelectedIndexChanged);
-            this.txtRA2SetPoint = NewField(grpRelay2, NewTextBox(null), "Set point", 10, 52, 70, 80);
-            this.txtRA2Reset = NewField(grpRelay2, NewTextBox(null), "Reset point", 10, 80, 70, 80);
-            this.txtRA2Delay = NewField(grpRelay2, NewTextBox(this.txtRA2Delay_Validating), "On delay", 10, 108, 70, 80);
-            this.txtRA2OffDelay = NewField(grpRelay2, NewTextBox(this.txtRA2OffDelay_Validating), "Off delay", 10, 136, 70, 80);
+            this.txtRA2SetPoint = DialogLayout.NewField(grpRelay2, NewTextBox(null), "Set point", 10, 52, 70, 80);
+            this.txtRA2Reset = DialogLayout.NewField(grpRelay2, NewTextBox(null), "Reset point", 10, 80, 70, 80);
+            this.txtRA2Delay = DialogLayout.NewField(grpRelay2, NewTextBox(this.txtRA2Delay_Validating), "On delay", 10, 108, 70, 80);
+            this.txtRA2OffDelay = DialogLayout.NewField(grpRelay2, NewTextBox(this.txtRA2OffDelay_Validating), "Off delay", 10, 136, 70, 80);
             this.cbFailSafe2 = NewCheckBox(grpRelay2, "Fail-safe", 10, 164);
 
             // PROCESS SETTINGS TAB
             System.Windows.Forms.TabPage tabSettings = NewTab("Process Settings");
-            this.txtAdjust = NewField(tabSettings, NewTextBox(this.txtAdjust_Validating), "Adjust", 10, 12, 130, 80);
-            this.txtFilter = NewField(tabSettings, NewTextBox(this.txtFilter_Validating), "Filter", 10, 40, 130, 80);
-            this.txtBypass = NewField(tabSettings, NewTextBox(this.txtBypass_Validating), "Bypass", 10, 68, 130, 80);
-            this.txtTransDelay = NewField(tabSettings, NewTextBox(this.txtTransDelay_Validating), "Transmit delay", 10, 96, 130, 80);
-            this.txtCutoff = NewField(tabSettings, NewTextBox(this.txtCutoff_Validating), "Cutoff", 10, 124, 130, 80);
+            this.txtAdjust = DialogLayout.NewField(tabSettings, NewTextBox(this.txtAdjust_Validating), "Adjust", 10, 12, 130, 80);
+            this.txtFilter = DialogLayout.NewField(tabSettings, NewTextBox(this.txtFilter_Validating), "Filter", 10, 40, 130, 80);
+            this.txtBypass = DialogLayout.NewField(tabSettings, NewTextBox(this.txtBypass_Validating), "Bypass", 10, 68, 130, 80);
+            this.txtTransDelay = DialogLayout.NewField(tabSettings, NewTextBox(this.txtTransDelay_Validating), "Transmit delay", 10, 96, 130, 80);
+            this.txtCutoff = DialogLayout.NewField(tabSettings, NewTextBox(this.txtCutoff_Validating), "Cutoff", 10, 124, 130, 80);
             this.cbRS422 = NewCheckBox(tabSettings, "RS422 mode", 10, 152);
 
             // INITIALIZE TAB
             System.Windows.Forms.TabPage tabInitialize = NewTab("Initialize");
-            this.cbIntensity = NewField(tabInitialize, NewCombo("1", "2", "3", "4", "5", "6", "7", "8"), "Display intensity", 10, 12, 130, 80);
-            this.cbFunctionType = NewField(tabInitialize, NewCombo("Linear", "Square Root"), "Function type", 10, 40, 130, 120);
-            this.txtAnalogOutput = NewField(tabInitialize, new System.Windows.Forms.Label(), "Output option", 10, 71, 130, 120);
-            this.cbInstalledOption = NewField(tabInitialize, NewCombo("Installed", "Not installed"), "Installed option", 10, 96, 130, 120);
+            this.cbIntensity = DialogLayout.NewField(tabInitialize, NewCombo("1", "2", "3", "4", "5", "6", "7", "8"), "Display intensity", 10, 12, 130, 80);
+            this.cbFunctionType = DialogLayout.NewField(tabInitialize, NewCombo("Linear", "Square Root"), "Function type", 10, 40, 130, 120);
+            this.txtAnalogOutput = DialogLayout.NewField(tabInitialize, new System.Windows.Forms.Label(), "Output option", 10, 71, 130, 120);
+            this.cbInstalledOption = DialogLayout.NewField(tabInitialize, NewCombo("Installed", "Not installed"), "Installed option", 10, 96, 130, 120);
             this.cbInstalledOption.SelectedIndexChanged += new System.EventHandler(this.cbInstalledOption_SelectedIndexChanged);
             System.Windows.Forms.GroupBox grpAnalog = NewGroup(tabInitialize, "Analog output", 300, 10);
-            this.txtAnalogOutDisplay1 = NewField(grpAnalog, NewTextBox(null), "Display 1", 10, 24, 90, 80);
-            this.txtAnalogOutOutput1 = NewField(grpAnalog, NewTextBox(null), "Output 1", 10, 52, 90, 80);
-            this.txtAnalogOutDisplay2 = NewField(grpAnalog, NewTextBox(null), "Display 2", 10, 80, 90, 80);
-            this.txtAnalogOutOutput2 = NewField(grpAnalog, NewTextBox(null), "Output 2", 10, 108, 90, 80);
-            this.txtSensorBreak = NewField(grpAnalog, NewTextBox(this.txtSensorBreak_Validating), "Sensor break", 10, 136, 90, 80);
+            this.txtAnalogOutDisplay1 = DialogLayout.NewField(grpAnalog, NewTextBox(null), "Display 1", 10, 24, 90, 80);
+            this.txtAnalogOutOutput1 = DialogLayout.NewField(grpAnalog, NewTextBox(null), "Output 1", 10, 52, 90, 80);
+            this.txtAnalogOutDisplay2 = DialogLayout.NewField(grpAnalog, NewTextBox(null), "Display 2", 10, 80, 90, 80);
+            this.txtAnalogOutOutput2 = DialogLayout.NewField(grpAnalog, NewTextBox(null), "Output 2", 10, 108, 90, 80);
+            this.txtSensorBreak = DialogLayout.NewField(grpAnalog, NewTextBox(this.txtSensorBreak_Validating), "Sensor break", 10, 136, 90, 80);
 
             // CALIBRATION TAB
             System.Windows.Forms.TabPage tabCalibration = NewTab("Calibration");
-            NewCaption(tabCalibration, "Input", 10, 8);
-            NewCaption(tabCalibration, "Gain", 200, 8);
-            NewCaption(tabCalibration, "Offset", 330, 8);
-            NewCaption(tabCalibration, "CJC reference", 460, 8);
+            DialogLayout.NewCaption(tabCalibration, "Input", 10, 8);
+            DialogLayout.NewCaption(tabCalibration, "Gain", 200, 8);
+            DialogLayout.NewCaption(tabCalibration, "Offset", 330, 8);
+            DialogLayout.NewCaption(tabCalibration, "CJC reference", 460, 8);
             System.Windows.Forms.Label[] gains = new System.Windows.Forms.Label[10];
             System.Windows.Forms.Label[] offsets = new System.Windows.Forms.Label[10];
             System.Windows.Forms.Label[] cjrs = new System.Windows.Forms.Label[4];
             for (int i = 0; i < 10; i++)
             {
                 int y = 30 + i * 26;
-                NewCaption(tabCalibration, i < 9 ? this.strCalConstantArrayVals[i] : "Analog Output", 10, y);
-                gains[i] = NewCaption(tabCalibration, "", 200, y);
-                offsets[i] = NewCaption(tabCalibration, "", 330, y);
+                DialogLayout.NewCaption(tabCalibration, i < 9 ? this.strCalConstantArrayVals[i] : "Analog Output", 10, y);
+                gains[i] = DialogLayout.NewCaption(tabCalibration, "", 200, y);
+                offsets[i] = DialogLayout.NewCaption(tabCalibration, "", 330, y);
                 if (i >= 3 && i <= 6)
                 {
-                    cjrs[i - 3] = NewCaption(tabCalibration, "", 460, y);
+                    cjrs[i - 3] = DialogLayout.NewCaption(tabCalibration, "", 460, y);
                 }
             }
             this.lblGain1 = gains[0]; this.lblGain2 = gains[1]; this.lblGain3 = gains[2]; this.lblGain4 = gains[3]; this.lblGain5 = gains[4];
@@ -248,28 +248,6 @@ namespace MeterView
             group.Size = new System.Drawing.Size(280, 196);
             parent.Controls.Add(group);
             return group;
-        }
-
-        private System.Windows.Forms.Label NewCaption(System.Windows.Forms.Control parent, string text, int x, int y)
-        {
-            System.Windows.Forms.Label label = new System.Windows.Forms.Label();
-            label.Text = text;
-            label.Location = new System.Drawing.Point(x, y);
-            label.AutoSize = true;
-            parent.Controls.Add(label);
-            return label;
-        }
-
-        /// <summary>
-        /// Places a captioned control: the caption at (x, y), the control labelWidth to its right.
-        /// </summary>
-        private T NewField<T>(System.Windows.Forms.Control parent, T control, string caption, int x, int y, int labelWidth, int width) where T : System.Windows.Forms.Control
-        {
-            NewCaption(parent, caption, x, y + 3);
-            control.Location = new System.Drawing.Point(x + labelWidth, y);
-            control.Width = width;
-            parent.Controls.Add(control);
-            return control;
         }
 
         private System.Windows.Forms.ComboBox NewCombo(params string[] items)
