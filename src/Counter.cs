@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 
 namespace MeterView
 {
@@ -33,17 +34,17 @@ namespace MeterView
 
         /// <summary>
         /// The same instance is changed and returned, so c++ and ++c both leave c holding the new
-        /// count, e.g. 4 becomes 5 either way.
+        /// count, e.g. 4 becomes 5 either way. The change is atomic, so no thread's step is lost.
         /// </summary>
         public static Counter operator ++(Counter c)
         {
-            c._count++;
+            Interlocked.Increment(ref c._count);
             return c;
         }
 
         public static Counter operator --(Counter c)
         {
-            c._count--;
+            Interlocked.Decrement(ref c._count);
             return c;
         }
         /// <summary>

@@ -42,12 +42,13 @@ namespace MeterView
         public static void ClearConfigSetting(string settingName)
         {
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-            //Iterate through all settings 
+            // Only the named setting is removed; the others stay.
             foreach (String key in ConfigurationManager.AppSettings)
             {
-                config.AppSettings.Settings.Remove(key);
+                if (key == settingName)
+                    config.AppSettings.Settings.Remove(key);
             }
-            // ForceSave writes the section even when no change is detected, so the removals reach
+            // ForceSave writes the section even when no change is detected, so the removal reaches
             // the file.
             config.AppSettings.SectionInformation.ForceSave = true;
             config.Save(ConfigurationSaveMode.Modified);
@@ -93,11 +94,12 @@ namespace MeterView
 
         /// <summary>
         /// Sets one named setting through the ConfigSettings indexer. Here meterId is the file name
-        /// stem, such as "Meter05", not a number.
+        /// stem, such as "Meter05", not a number. A meter with no saved file starts from the
+        /// default settings.
         /// </summary>
         public static void UpdateConfig(String meterId, String settingName, String settingValue)
         {
-            ConfigSettings thisConfig = MVHelper.GetConfigSettings(meterId);
+            ConfigSettings thisConfig = MVHelper.GetConfigSettings(meterId) ?? new ConfigSettings();
             thisConfig[settingName] = settingValue;
             try
             {
@@ -122,11 +124,12 @@ namespace MeterView
         }
         /// <summary>
         /// Unlike the string overload, failures in the indexer also land in the message box,
-        /// because it runs inside the try.
+        /// because it runs inside the try. A meter with no saved file starts from the default
+        /// settings.
         /// </summary>
         public static void UpdateConfigSetting(Int32 meterId, String settingName, String settingValue)
         {
-            ConfigSettings thisConfig = MVHelper.GetConfigSettings("Meter" + meterId.ToString("00"));
+            ConfigSettings thisConfig = MVHelper.GetConfigSettings("Meter" + meterId.ToString("00")) ?? new ConfigSettings();
             try
             {
                 thisConfig[settingName] = settingValue;
@@ -274,14 +277,14 @@ namespace MeterView
 
         /// <summary>
         /// Turns space-separated hex codes into characters: "41 42" gives "AB". Empty tokens from
-        /// doubled spaces are skipped.
+        /// doubled spaces are skipped, and so is anything after an ETX ("03").
         /// </summary>
         public static string Hex2DecString(string strHex)
         {
             string outString = "";
-            if (strHex.Length > (strHex.IndexOf("03") + 2))
+            if (strHex.Contains("03") && strHex.Length > (strHex.IndexOf("03") + 2))
             {
-                strHex.Remove(strHex.IndexOf("03") + 2, strHex.Length - strHex.IndexOf("03") - 2);
+                strHex = strHex.Remove(strHex.IndexOf("03") + 2, strHex.Length - strHex.IndexOf("03") - 2);
             }
             string[] sSplit = strHex.Split(' ');
             foreach (string s in sSplit)
@@ -347,7 +350,7 @@ namespace MeterView
 
         /// <summary>
         /// Each character code has 19 added, is XORed with 82 (0x52) and is written as hex: '0' is
-        /// 48, 67 is 0x43, and XOR gives 0x11, so "11".
+        /// 48, 67 is 0x43, and XOR gives 0x11, so "11". A value below 0x10 keeps its leading zero.
         /// </summary>
         public static String EncodeData(String dataToEncode)
         {
@@ -357,7 +360,7 @@ namespace MeterView
             {
                 TXdata = (Strings.Asc(dataToEncode.Substring(i, 1)));
                 TXdata = (TXdata + (int)19) ^ (int)82;
-                outString = outString + Strings.Right(Dec2Hex(TXdata), 2);
+                outString = outString + Strings.Right("0" + Dec2Hex(TXdata), 2);
             }
             return outString;
         }
@@ -431,7 +434,7 @@ namespace MeterView
 
         /// <summary>
         /// Each digit maps to exactly four bits and leading zeros are kept: "1F" gives "00011111".
-        /// Only uppercase letters are matched.
+        /// Lowercase letters are matched as uppercase.
         /// </summary>
         public static string Hex2Bin(string strHex)
         {
@@ -439,7 +442,7 @@ namespace MeterView
             String b = "";
             for (int i = 0; i < strHex.Length; i++)
             {
-                switch (strHex[i])
+                switch (Char.ToUpper(strHex[i]))
                 {
                     case '0':
                         b = "0000";
@@ -919,7 +922,7 @@ namespace MeterView
               string eventLogFilePath = rootDir + "\\" + "eventLog.dat";
               if (!System.IO.File.Exists(eventLogFilePath))
               {
-                  System.IO.File.Create(eventLogFilePath);
+                  System.IO.File.Create(eventLogFilePath).Dispose();
               }
           }
           catch (Exception ex)

@@ -151,6 +151,7 @@ namespace MeterView
         /// </summary>
         public void FlushLog()
         {
+            lock (logQueue)
             while (logQueue.Count > 0)
             {
                 MVLog log = logQueue.Dequeue();

@@ -108,6 +108,7 @@ namespace MeterView {
             if (!comPort.IsOpen) {
                 try {
                     comPort.Open();
+                    ConnectionState = eConnectionState.eConnected;
                     return eConnectionState.eConnected;
                 } catch (Exception) {
                     ConnectionState = eConnectionState.eDisconnected;
@@ -188,27 +189,34 @@ namespace MeterView {
                 port.ReceivedBytesThreshold = 8;
                 StringBuilder cmd = new StringBuilder();
                 String binAddr = "";
-                port.PortName = Settings.Default.PortName;
-                if (!port.IsOpen) {
-                    port.Open();
-                    // DTR is raised after opening so the line is active before the poll frame is
-                    // written.
-                    port.DtrEnable = true;
+                // A stored port that is missing, empty or cannot be opened is logged, and the
+                // listed ports are still scanned.
+                try {
+                    port.PortName = Settings.Default.PortName;
+                    if (!port.IsOpen) {
+                        port.Open();
+                        // DTR is raised after opening so the line is active before the poll frame is
+                        // written.
+                        port.DtrEnable = true;
+                    }
+                    cmd.Append((Char) 0x01).Append("00109F").Append((Char) 0x03);
+                    foreach (char c in cmd.ToString()) {
+                        binAddr += string.Format("{0:X2}", Convert.ToInt32(c));
+                    }
+                    byte[] buffer = MVHelper.StringToByteArray(binAddr);
+                    port.Write(buffer, 0, buffer.Length);
+                    // WaitOne returns true only if serialPort_Rx or OnPacketRecieved set the event
+                    // within 2000 ms. It is an AutoResetEvent, so a success consumes the signal.
+                    if (_eventReceived.WaitOne(2000, false)) {
+                        MVLogWriter.LogEvent("Port " + port.PortName + " connection detected", false);
+                        // Clears the detection reply so it is not mistaken for the first answer on the
+                        // real port.
+                        receivedPacket.Clear();
+                        return port.PortName;
+                    }
                 }
-                cmd.Append((Char) 0x01).Append("00109F").Append((Char) 0x03);
-                foreach (char c in cmd.ToString()) {
-                    binAddr += string.Format("{0:X2}", Convert.ToInt32(c));
-                }
-                byte[] buffer = MVHelper.StringToByteArray(binAddr);
-                port.Write(buffer, 0, buffer.Length);
-                // WaitOne returns true only if serialPort_Rx or OnPacketRecieved set the event
-                // within 2000 ms. It is an AutoResetEvent, so a success consumes the signal.
-                if (_eventReceived.WaitOne(2000, false)) {
-                    MVLogWriter.LogEvent("Port " + port.PortName + " connection detected", false);
-                    // Clears the detection reply so it is not mistaken for the first answer on the
-                    // real port.
-                    receivedPacket.Clear();
-                    return port.PortName;
+                catch (Exception x) {
+                    MVLogWriter.LogEvent("Exception caught in DetectAvailablePort: " + x.Message, false);
                 }
                 // The probe port is closed before the scan, because the same SerialPort object is
                 // reused with a new name, and PortName cannot change while the port is open.
@@ -400,7 +408,7 @@ namespace MeterView {
                         receivedDataString.Remove(0, receivedDataString.ToString().IndexOf("02"));
                         receivedDataString.Remove(0, receivedDataString.ToString().LastIndexOf("02"));
                         if (tmpData.Contains("03") && (tmpData.Length > tmpData.IndexOf("03") + 2))
-                            tmpData.Remove(tmpData.IndexOf("03") + 2, tmpData.Length - tmpData.IndexOf("03") - 2);
+                            tmpData = tmpData.Remove(tmpData.IndexOf("03") + 2, tmpData.Length - tmpData.IndexOf("03") - 2);
                         receivedDataString.Append(tmpData);
                         if (receivedDataString.ToString().Contains("03") &&
                             receivedDataString.ToString().IndexOf("02") < receivedDataString.ToString().IndexOf("03")) {
@@ -758,16 +766,17 @@ namespace MeterView {
                 var productResult = string.Empty;
                 while (queryCount < 2) {
                     try {
-                        // An empty reply to F1 makes the next query use code 32. The counter
-                        // limits the loop to two attempts in total.
+                        // An empty reply to F1 makes the next query use code 32, whose reply is
+                        // then read in its place. The counter limits the loop to two attempts in
+                        // total.
                         firmWareResult = QueryMeter("F1", "", true);
                         if (string.IsNullOrEmpty(firmWareResult)) {
                             queryCount++;
                             firmWareResult = QueryMeter("32", "", true);
                             if (string.IsNullOrEmpty(firmWareResult)) {
                                 queryCount++;
+                                continue;
                             }
-                            continue;
                         }
                         productResult = extractMsg(firmWareResult);
                         // A usable reply carries a double quote. The value is the six characters
@@ -930,7 +939,7 @@ namespace MeterView {
                 while (settingCount < 3) {
                     var productResult = extractMsg(queryResult);
                     if (productResult.IndexOf('\"') == -1) {
-                        if (settingCount++ >= 3) {
+                        if (++settingCount >= 3) {
                             MessageBox.Show("Error obtaining meter result. Please verify that the port, address, and Baud rate are correct.");
                             ParentMeter.ParentSingleForm.frmConfig.HideProgressButton(false);
                             return;
@@ -950,7 +959,7 @@ namespace MeterView {
                     queryResult = QueryMeter("F1", "", true);
                     if (!string.IsNullOrEmpty(queryResult))
                         break;
-                    if (settingCount++ >= 2) {
+                    if (++settingCount >= 2) {
                         const String strMessage = "Failure communicating with meter. Please retry again later.";
                         MessageBox.Show(strMessage, "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
@@ -1431,7 +1440,7 @@ namespace MeterView {
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
                     floatParams[j] = MVHelper.HexToFloat(queryResult);
-                    strFloatParams[j] = string.Format("{0:0.0000000}", MVHelper.HexToFloat(queryResult).ToString());
+                    strFloatParams[j] = string.Format("{0:0.0000000}", MVHelper.HexToFloat(queryResult));
                 }
             }
             // The 25 reads advance progress by 24.
@@ -1960,7 +1969,7 @@ namespace MeterView {
                 ParentMeter.ParentSingleForm.config.Cutoff = cutoff;
             }
             progress++;
-            PercentDone = progress / (totalQueries + 0.0);
+            PercentDone = progress / (totalQueries + 0.0) * 100;
             ParentMeter.ParentSingleForm.frmConfig.UpdateProgressButton(PercentDone);
             receivedPacket.Clear();
             //Query 48
@@ -2014,7 +2023,7 @@ namespace MeterView {
                     ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.00");
             }
             progress++;
-            PercentDone = progress / (totalQueries + 0.0);
+            PercentDone = progress / (totalQueries + 0.0) * 100;
             ParentMeter.ParentSingleForm.frmConfig.UpdateProgressButton(PercentDone);
             receivedPacket.Clear();
             //Query 79
@@ -2045,7 +2054,7 @@ namespace MeterView {
                     ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.00");
             }
             progress++;
-            PercentDone = progress / (totalQueries + 0.0);
+            PercentDone = progress / (totalQueries + 0.0) * 100;
             ParentMeter.ParentSingleForm.frmConfig.UpdateProgressButton(PercentDone);
             receivedPacket.Clear();
             //Query 81
@@ -2076,7 +2085,7 @@ namespace MeterView {
                 ParentMeter.ParentSingleForm.config.VoltageInput1 = val1B.ToString();
             }
             progress++;
-            PercentDone = progress / (totalQueries + 0.0);
+            PercentDone = progress / (totalQueries + 0.0) * 100;
             ParentMeter.ParentSingleForm.frmConfig.UpdateProgressButton(PercentDone);
             receivedPacket.Clear();
             //Query 83
@@ -2089,7 +2098,7 @@ namespace MeterView {
                 ParentMeter.ParentSingleForm.config.VoltageInput2 = val1C.ToString();
             }
             progress++;
-            PercentDone = progress / (totalQueries + 0.0);
+            PercentDone = progress / (totalQueries + 0.0) * 100;
             ParentMeter.ParentSingleForm.frmConfig.UpdateProgressButton(PercentDone);
             receivedPacket.Clear();
             //Query 84
@@ -2102,7 +2111,7 @@ namespace MeterView {
                 ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString();
             }
             progress++;
-            PercentDone = progress / (totalQueries + 0.0);
+            PercentDone = progress / (totalQueries + 0.0) * 100;
             ParentMeter.ParentSingleForm.frmConfig.UpdateProgressButton(PercentDone);
             
             ParentMeter.ParentSingleForm.config.TCTypeJGain = strFloatParams[0];

@@ -42,6 +42,10 @@ namespace MeterView
                 try
                 {
                     dataReceived.Append(value);
+                    // A stray "03" before the first "02" is dropped with the text before that "02",
+                    // so that it cannot keep the next packet from completing.
+                    if (dataReceived.ToString().IndexOf("03") >= 0 && dataReceived.ToString().IndexOf("03") < dataReceived.ToString().IndexOf("02"))
+                        dataReceived.Remove(0, dataReceived.ToString().IndexOf("02"));
                     // Appending an empty string to an empty buffer leaves length 0, so an empty
                     // first chunk is reported as "Err".
                     if (dataReceived.ToString()   == "Err" || dataReceived.Length == 0)
@@ -62,7 +66,8 @@ namespace MeterView
                         {
                             MVLogWriter.LogEvent("ETX (03) missed, discarding packet...", false);
                         }
-                        raise_event();
+                        else
+                            raise_event();
                         dataReceived.Clear();
                     }
 
