@@ -216,7 +216,7 @@ public partial class frmMeterConfig : Form
 
             // The sensor list is cleared and refilled, so SelectedIndex now points into the
             // thermocouple list. SyncConfigSettingsToFormControls maps indexes 0-4 to thermocouple
-            // names and 5-6 to RTD names.
+            // names.
             cbTempSensor.Items.Clear();
             cbTempSensor.Items.Add("Type J");
             cbTempSensor.Items.Add("Type K");
@@ -249,8 +249,8 @@ public partial class frmMeterConfig : Form
         else if (cbInputType.SelectedIndex == 3) //RTD
         {
             // Once this refill runs, the RTD sensors sit at indexes 0 and 1 of the list.
-            // SyncConfigSettingsToFormControls reads those indexes through the same switch, where
-            // 0 and 1 map to thermocouple names.
+            // SyncConfigSettingsToFormControls reads them as 5 and 6 of the same switch, the RTD
+            // names.
             cbTempSensor.Items.Clear();
             cbTempSensor.Items.Add("100 Ohm Pt RTD (385)");
             cbTempSensor.Items.Add("100 Ohm Pt RTD (392)");
@@ -397,8 +397,8 @@ public partial class frmMeterConfig : Form
                     break;
             }
 
-            //Temperature Sensor
-            switch (cbTempSensor.SelectedIndex)
+            //Temperature Sensor: the RTD list's two entries are the names at 5 and 6.
+            switch (cbTempSensor.SelectedIndex + (cbInputType.SelectedIndex == 3 ? 5 : 0))
             {
                 case 0:
                     newConfig.TemperatureSensor = "Type J";
@@ -658,10 +658,9 @@ public partial class frmMeterConfig : Form
         {
             if (value.IndexOf(".") == 0)
             {
-                // A leading dot, four or more digits before the dot, or no dot at all goes through
-                // Convert.ToInt32. That call throws on text containing a dot, such as ".5", and on
-                // text that is not numeric.
-                formattedValue = String.Format("{0:####.}", Convert.ToInt32(value));
+                // A leading dot or four or more digits before the dot round to a whole number; no
+                // dot at all goes through Convert.ToInt32, which throws on text that is not numeric.
+                formattedValue = String.Format("{0:####.}", Convert.ToDecimal(value));
             }
             else if ((value.IndexOf(".") == 1))
             {
@@ -677,7 +676,7 @@ public partial class frmMeterConfig : Form
             }
             else
             {
-                formattedValue = String.Format("{0:####.}", Convert.ToInt32(value));
+                formattedValue = String.Format("{0:####.}", Convert.ToDecimal(value));
             }
         }
         else

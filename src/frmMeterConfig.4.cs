@@ -43,7 +43,7 @@ namespace MeterView
                     strHeader = "<h1><center>" + Properties.Settings.Default.CompanyModelName + " Configuration File</center></h1>";
                     strConfigFile.WriteLine(strHeader);
                     strConfigFile.WriteLine("<FONT SIZE = 4><center><table border=0><tr><td width=350 nowrap=\"nowrap\"><b>Filename:</b> " + this.ConfigFileName + "</td>");
-                    strTimeFormat = "yyyy-MM-dd hh:mm:ss";
+                    strTimeFormat = "yyyy-MM-dd HH:mm:ss";
                     dtTime = DateTime.Now;
                     strBlankSpace = "&nbsp";
                     strSpace3 = "&nbsp&nbsp&nbsp";
@@ -57,8 +57,8 @@ namespace MeterView
                     // and ends.
                     strConfigFile.WriteLine("<tr><td><center><INPUTYPE>" + this.cbInputType.SelectedItem + "<INPUTYPEEND></center></td>");
                     strConfigFile.WriteLine("<td><center><DP>" + this.cbDecimal.SelectedItem + "<DPEND></center></td>");
-                    // Only input type index 3 writes the RTD variant cell. After this, a second
-                    // sensor cell is always written.
+                    // Input type index 3 writes the RTD variant cell; any other writes the
+                    // thermocouple sensor cell.
                     if (this.cbInputType.SelectedIndex == 3)
                     {
                         if (this.cbTempSensor.SelectedIndex == 0)
@@ -67,7 +67,7 @@ namespace MeterView
                             strConfigFile.WriteLine("<td><center><TS>100 ohm RTD, 392<TSEND></center></td>");
                     }
                     // Hack into using "Type T, 0.1 deg" as the string for "Copper 0.1 degree"
-                    if (this.cbTempSensor.SelectedIndex == 3)
+                    else if (this.cbTempSensor.SelectedIndex == 3)
                         strConfigFile.WriteLine("<td><center><TS>Type T, 0.1 deg<TSEND></center></td>");
                     else
                         strConfigFile.WriteLine("<td><center><TS>" + this.cbTempSensor.SelectedItem + "<TSEND></center></td>");
@@ -193,11 +193,11 @@ namespace MeterView
                     for (int i = 0; i < 9; i++)
                     {
                         strConfigFile.WriteLine("<tr><tr><td><center>" + strCalConstantArrayVals[i] + "</center></td><td><center><GAIN" + i + ">" + this.lblGainValues[i].Text + "<GAIN" + i + "END></center></td><td><center><OFFSET" + i + ">" + this.lblOffsetValues[i].Text + "<OFFSET" + i + "END></center></td>");
-                        // Rows 0-2 and 7-8 have no CJC reference and get an empty cell. Rows 3-6
-                        // use lblCJrValues[0..3], so row 5 is written with tag CJCREF2.
+                        // Rows 0-2 and 7-8 have no CJC reference and get an empty cell with no tag.
+                        // Rows 3-6 use lblCJrValues[0..3], so row 5 is written with tag CJCREF2.
                         if (i <= 2 || i >= 7)
                         {
-                            strConfigFile.WriteLine("<td><center><CJCREF" + i + "><CJCREF" + i + "END></center></td>");
+                            strConfigFile.WriteLine("<td><center></center></td>");
                             continue;
                         }
                         int n = i - 3;
@@ -252,17 +252,16 @@ namespace MeterView
             strSaveToDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             ConfigFileName = Path.Combine(strSaveToDirectory, strDefaultFileName);
 
-            this.saveFileDialog1.Filter = "HTML Files (*.htm)|*.html";
+            this.saveFileDialog1.Filter = "HTML Files (*.htm)|*.htm";
             this.saveFileDialog1.FileName = strDefaultFileName;
             if (this.saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 try
                 {
-                    // This check uses the bare file name, which is resolved against the current
-                    // directory rather than the folder chosen in the dialog. FileMode.Create
-                    // overwrites the chosen file in any case.
-                    if (File.Exists(strDefaultFileName))
-                        File.Delete(strDefaultFileName);
+                    // The file chosen in the dialog is replaced, and its path heads the report.
+                    ConfigFileName = this.saveFileDialog1.FileName;
+                    if (File.Exists(ConfigFileName))
+                        File.Delete(ConfigFileName);
                     cfgFileStream = new FileStream(this.saveFileDialog1.FileName, FileMode.Create);
                 }
                 catch (FileLoadException e)
@@ -346,8 +345,9 @@ namespace MeterView
                     if (!LockMeter(this.Password))
                     {
                         MessageBox.Show("Incorrect password. Meter is still locked.");
+                        return;
                     }
-                    // The log entry and SetLocked run whether or not LockMeter succeeded.
+                    // The log entry and SetLocked run only once LockMeter succeeded.
                     this.MVLogWriter.LogEvent("Meter " + FormParent.GetCurrentMeterId().ToString() + "locked", false);
 
                     SetLocked();
@@ -531,8 +531,8 @@ namespace MeterView
             try
             {
                 // Empty replies are retried, with at most 2 attempts. After both attempts come
-                // back empty the loop exits and the method still returns true; only an exception
-                // gives false.
+                // back empty the loop exits and the method returns false, as it does on an
+                // exception.
                 while (retry < 2)
                 {
                     pdcData = this.FormParent.GetCurrentMeter().PdcComm.QueryMeter(functionCode, value, true);
@@ -553,7 +553,7 @@ namespace MeterView
             {
                 return false;
             }
-            return true;
+            return retry < 2;
         }
 
     } //end frmMeterConfig

@@ -790,6 +790,7 @@ namespace MeterView
                 return isValid;
             }
 
+            isValid = true;
             return isValid;
         }
 

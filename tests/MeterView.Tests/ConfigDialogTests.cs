@@ -92,6 +92,42 @@ namespace MeterView.Tests
                 Assert.Equal("2.5", TestApp.Get<TextBox>(dialog, "txtScalingVoltageDisplay1").Text);
                 Assert.True(TestApp.Get<CheckBox>(dialog, "cbFailSafe2").Checked);
                 Assert.Equal(exportedCjRef, cjRef.Text);
+
+                // An RTD export has one sensor cell and one cell for each tag, and a saved RTD
+                // configuration names the sensor chosen.
+                dialog.cbInputType.SelectedIndex = 3;
+                dialog.cbTempSensor.SelectedIndex = 1;
+                File.Delete(file);
+                TestApp.Answer(() => TestApp.Call(dialog, "ExportToHTML"), file);
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "<TS>"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "<CJCREF0>"));
+                string saved = Path.Combine(Path.GetTempPath(), "rtd.pdc");
+                File.Delete(saved);
+                TestApp.Answer(() => TestApp.Call(dialog, "saveConfigurationToolStripMenuItem_Click", null, System.EventArgs.Empty), saved);
+                Assert.Contains("100 Ohm Pt RTD (392)", File.ReadAllText(saved));
+            }
+        }
+
+        [Fact]
+        public void NumericSettingsPassValidationAndScalingValuesRoundWhateverTheirDigits()
+        {
+            using (frmSingle form = TestApp.Start(1))
+            {
+                frmMeterConfig dialog = TestApp.OpenConfig(form, 0);
+                foreach (string field in new[] { "txtAdjust", "txtAnalogOutDisplay1", "txtAnalogOutOutput1", "txtAnalogOutDisplay2",
+                    "txtAnalogOutOutput2", "txtBypass", "txtCutoff", "txtFilter", "txtInputCurrent", "txtSensorBreak" })
+                    TestApp.Get<Control>(dialog, field).Text = "1";
+                bool valid = false;
+                Assert.Empty(TestApp.Answer(() => valid = (bool)TestApp.Call(dialog, "ValidateSettings")));
+                Assert.True(valid);
+
+                string shown;
+                dialog.FormatDisplayValue("1234.6", out shown);
+                Assert.Equal("1235", shown);
+                // With no meter the lock call gets no reply, and says so.
+                bool sent = true;
+                TestApp.Answer(() => sent = dialog.Upload("21", "0000"));
+                Assert.False(sent);
             }
         }
     }
