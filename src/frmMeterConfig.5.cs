@@ -15,24 +15,27 @@ namespace MeterView
         public int Upload20Settings()
         {
             int percent = 0;
-            // Sets the progress denominator for this block. Each step that succeeds adds one to
-            // percent, so 28 steps reach 100%.
-            TotalQueries = 28;
+            // Sets the progress denominator for this block, unless a longer sequence that runs it
+            // first has set its own. Each step that succeeds adds one to percent, so 28 steps reach
+            // 100%. PercentDone stays below 100 until every step is done.
+            TotalQueries = Math.Max(TotalQueries, 28);
+            PercentDone = 0;
 
             //============================
             //MV20 Super config
             string data;
             int intDecimalPos;
 
-            // The combo index runs opposite to the decimal position: index 0 gives 3 (bits "001"),
-            // and index 3 gives 0 (bits "110"). An index outside 0 to 3 appends no decimal bits,
-            // so the bit string comes out three bits short.
+            // The combo index runs opposite to the decimal position: index 0 gives 3 (bits "011",
+            // as the setup command sends and the download reads), and index 3 gives 0 (bits "110").
+            // An index outside 0 to 3 appends no decimal bits, so the bit string comes out three
+            // bits short.
             intDecimalPos = 3 - cbDecimal.SelectedIndex;
             //cmd_1 + compensate + 300DPS + Engineering Units + decimal point + temp display + ambient enable
             data = "000" + "1" + "00" + "1" + "1"; //set cmd_1, compensate, 300_DPS           
             if (intDecimalPos == 3) //set decimal point
             {
-                data += "001"; //No Decimal Point
+                data += "011";
             }
             else if (intDecimalPos == 2)
             {
@@ -40,7 +43,7 @@ namespace MeterView
             }
             else if (intDecimalPos == 1)
             {
-                data += "011";
+                data += "001";
             }
             else if (intDecimalPos == 0)
             {
@@ -574,8 +577,12 @@ namespace MeterView
                 data = "0" + (cbFailSafe1.Checked ? "1" : "0") + (cbRA1Mode.SelectedIndex).ToString();
             }
 
-            // The result of this call is not checked. Progress advances even if the call fails.
-            Upload("27", data);
+            if (Upload("27", data) == false)
+            {
+                MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                return percent;
+            }
 
             UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
 
@@ -784,10 +791,13 @@ namespace MeterView
         /// </summary>
         public int Upload25Settings()
         {
-            TotalQueries = 36;
-            // Upload20Settings runs first. Its returned count is the base for the steps below,
-            // even when it stopped early.
+            TotalQueries = Math.Max(TotalQueries, 36);
+            // Upload20Settings runs first. Its returned count is the base for the steps below; when
+            // it stopped early, this sequence stops too.
             int percent = Upload20Settings();
+            if (PercentDone < 100)
+                return percent;
+            PercentDone = 0;
             string data;
             //============================
             //MV20 Cutoff first
@@ -948,9 +958,9 @@ namespace MeterView
             }
             else // if Analog Output not installed
             {
-                // The skipped output steps are credited in one go, so the count still reaches the
-                // same total.
-                percent += 6;
+                // The five skipped output steps are credited in one go, so the count still reaches
+                // the same total.
+                percent += 5;
 
                 config.AnalogOutDisplay1 = "n/a";
                 config.AnalogOutOutput1 = "n/a";
@@ -962,6 +972,8 @@ namespace MeterView
                 UpdateProgressButton((((percent) / ((double)(TotalQueries))) * 100));
             }
 
+           // This runs only when every step above got past its failure check.
+           PercentDone = 100;
            return percent;
 
         }
@@ -975,6 +987,10 @@ namespace MeterView
             PercentDone = 0;
 
             int percent = Upload25Settings();
+            // A failure there ends the sequence, with the percentage reached.
+            if (PercentDone < 100)
+                return (((percent) / ((double)(TotalQueries))) * 100);
+            PercentDone = 0;
 
             //============================
             //MV20 Intensity
@@ -987,7 +1003,7 @@ namespace MeterView
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return (percent);
+                return (((percent) / ((double)(TotalQueries))) * 100);
             }
             else
             {

@@ -41,13 +41,13 @@ namespace MeterView
                 // 2.5–2.99 takes Upload25Settings, and 3.0 or above takes Upload30Settings. A
                 // value below 1.0 writes nothing, but the config is still resynced and saved
                 // afterwards.
-                var DetectedFirmware = Convert.ToSingle(nodeNumber);
+                var DetectedFirmware = Convert.ToSingle(nodeNumber, CultureInfo.InvariantCulture);
 
                 if (DetectedFirmware >= 1.0 && DetectedFirmware < 2.0)
                 {
                     // This is the number of steps used as the progress denominator for the 1.x
                     // sequence.
-                    TotalQueries = 17;
+                    TotalQueries = 16;
                     // COMMAND 20, 0-F - SMARTMPUT: scaling, type of input we're using. 
                     int dp = Convert.ToInt32(config.DecimalPointI);
 
@@ -81,16 +81,16 @@ namespace MeterView
                     Upload("20", DataToWrite);
 
                     i++;
-                    // The counter is divided as a double, so the result is a fraction of 1 rather
-                    // than a percentage. After the first of 17 steps it is 1 / 17 ≈ 0.0588.
-                    PercentDone = (i / ((TotalQueries + 0.0d) * 1.0d));
+                    // The counter is divided as a double and scaled to a percentage. After the first
+                    // of 16 steps it is 1 / 16 * 100 = 6.25.
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
 
                     UpdateProgressButton(PercentDone);
 
                     // COMMAND 32, 0-F - SMART: current scaling
                     Upload("32", "");
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
 
                     // display2     input2 
                     DataToWrite = "0000" + String.Format("{0:X}", MVHelper.MoveDecimalPoint(txtScalingCurrentDisplay1.Text, 0));
@@ -112,18 +112,18 @@ namespace MeterView
                     // sent.
                     config.CurrentDisplay1 = txtScalingCurrentDisplay1.Text;
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     // INPUT
-                    DataToWrite = String.Format("{0:X}", 48) + MVHelper.FloatToHex(100 * Convert.ToInt32(txtScalingCurrentInput1.Text));
+                    DataToWrite = String.Format("{0:X}", 48) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingCurrentInput1.Text));
                     Upload("EF", DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     // This trigger is sent after the input value has been written.
                     Upload("EF", "I"); //TRIGUPD_CHAR
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.CurrentInput1 = txtScalingCurrentInput1.Text;
 
@@ -155,13 +155,13 @@ namespace MeterView
                     DataToWrite = MVHelper.Bin2Hex(DataToWrite);
                     Upload("20", DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     // COMMAND 32, 0-F - SMART: current scaling
                     Upload("32", "");
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
 
@@ -174,30 +174,30 @@ namespace MeterView
 
                     Upload("EF", "48" + DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.VoltageDisplay1 = txtScalingVoltageDisplay1.Text;
                     
                     // INPUT 1: Low Span
-                    DataToWrite = String.Format("{0:X}", 64) + MVHelper.FloatToHex(100 * Convert.ToInt32(txtScalingVoltageInput1.Text));
+                    DataToWrite = String.Format("{0:X}", 64) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput1.Text));
                     Upload("EF", DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.VoltageInput1 = txtScalingVoltageInput1.Text;
 
                     // INPUT 2: High Span
-                    DataToWrite = String.Format("{0:X}", 68) + MVHelper.FloatToHex(100 * Convert.ToInt32(txtScalingVoltageInput2.Text));
+                    DataToWrite = String.Format("{0:X}", 68) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput2.Text));
                     Upload("EF", DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     txtScalingVoltageInput2.Text = txtScalingVoltageInput2.Text;
 
                     // TRIGGER UPDATE
                     Upload("33", "V");  
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     Thread.Sleep(500); //We have to give the meter a second before writing this command after writing the other one. 
@@ -276,7 +276,7 @@ namespace MeterView
                     Upload("20", DataToWrite);
 
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     // ******************* COMMAND 32, 0-F
                     if (cbDecimal.SelectedIndex == 0)
@@ -300,39 +300,39 @@ namespace MeterView
                     // command 32 is sent with an empty payload.
                     Upload("32", "");
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
 
                     UpdateProgressButton(PercentDone);
 
                     // ADJUST
-                    if (Convert.ToInt32(txtAdjust.Text) < 0)
+                    if (Convert.ToSingle(txtAdjust.Text) < 0)
                     {
-                        DataToWrite = "-000" + string.Format("000", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtAdjust.Text, 0))));
+                        DataToWrite = "-000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtAdjust.Text, 0))));
                     }
                     else
                     {
-                        DataToWrite = "+000" + string.Format("000", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtAdjust.Text, 0))));
+                        DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtAdjust.Text, 0))));
                     }
 
                     Upload("24", DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Adjust = txtAdjust.Text;
 
                     // FILTER
-                    DataToWrite = "+000" + string.Format("000", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtFilter.Text, 0))));
+                    DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtFilter.Text, 0))));
                     Upload("22", DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Filter = txtFilter.Text;
 
                     // BYPASS
-                    DataToWrite = "+000" + string.Format("000", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtBypass.Text, 0))));
+                    DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtBypass.Text, 0))));
                     Upload("23", DataToWrite);
                     i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d);
+                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Bypass = txtBypass.Text;
                     #endregion THINGS THAT WORK
@@ -388,10 +388,11 @@ namespace MeterView
                     MVLogWriter.LogEvent(sb.ToString(), false);
                 }
             
-                // A shorter summary of only the outermost exception is logged after the chain. No
-                // message is shown to the operator on failure.
+                // A shorter summary of only the outermost exception is logged after the chain and
+                // shown to the operator.
                 string ExceptionReceived = "Exception caught in UploadSettings: " + ex.Message;
                 MVLogWriter.LogEvent(ExceptionReceived, false);
+                MessageBox.Show(ExceptionReceived, "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -506,9 +507,9 @@ namespace MeterView
                 cbDecimal.SelectedIndex = 3;
             else if (inputDP.Equals("010"))
                 cbDecimal.SelectedIndex = 1;
-            else if (inputDP.Equals("101"))
-                cbDecimal.SelectedIndex = 2;
             else if (inputDP.Equals("001"))
+                cbDecimal.SelectedIndex = 2;
+            else if (inputDP.Equals("011"))
                 cbDecimal.SelectedIndex = 0;
         }
 

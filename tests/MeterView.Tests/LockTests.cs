@@ -86,5 +86,21 @@ namespace MeterView.Tests
             Assert.False(closedByTest, "The timed message did not close itself.");
             Assert.True(watch.ElapsedMilliseconds >= 250, "The timed message closed before its time.");
         }
+
+        [Fact]
+        public void AnUploadThatCannotReachTheMeterStopsAtTheFirstFailureAndSaysSo()
+        {
+            using (frmSingle form = TestApp.Start(1))
+            {
+                frmMeterConfig dialog = TestApp.OpenConfig(form, 0);
+                // The nested sequences stop with the first command that fails, on the full count.
+                string[] messages = TestApp.Answer(() => dialog.Upload30Settings());
+                Assert.Equal(new[] { "A communication error occurred. Please try your command again." }, messages);
+                Assert.Equal(37, TestApp.Get<int>(dialog, "TotalQueries"));
+
+                messages = TestApp.Answer(() => TestApp.Call(dialog, "UploadSettings"));
+                Assert.StartsWith("Exception caught in UploadSettings", messages.Last());
+            }
+        }
     }
 }
