@@ -331,7 +331,7 @@ namespace MeterView
             get
             {
                 DateTime now = DateTime.Now;
-                currentTimeStamp = now.Hour * 60 + now.Second;
+                currentTimeStamp = (now.Hour * 60 + now.Minute) * 60 + now.Second;
                 return currentTimeStamp;
             }
             set
@@ -1159,6 +1159,7 @@ namespace MeterView
                     this.btnRelay1[idx].Text = configArray[idx].UISettings.Relay1OffTag;
                     meterList[idx].Tag = configArray[idx].UISettings.Tag;
                     tooltip.SetToolTip(this.btnRelay1[idx], "");
+                    meterList[idx].Relay1Status = "1";
                 }
             }
             else
@@ -1383,6 +1384,7 @@ namespace MeterView
                 if (String.Equals(configArray[meterId].Relay1FailSafe, "True", StringComparison.CurrentCultureIgnoreCase) && CommStarted)
                 {
                     status = status.Substring(0, status.Length - 1) + Math.Abs(Convert.ToInt32(status.Substring(status.Length - 1, 1)) - 1);
+                    S1 = status.Substring(3, 1);
                 }
 
                 // only update the indicator if it has changed...even when showing alerts for the first time
@@ -1404,8 +1406,8 @@ namespace MeterView
 
                 if (updateStatus)
                 {
-                    // The status is passed through unchanged, so S1 keeps the raw bit; "1" is
-                    // shown as relay off (lime).
+                    // S1 is the bit after any fail-safe inversion above; "1" is shown as relay
+                    // off (lime).
                     S1 = SetRelay1Status(meterId, S1, (S1 == "1" ? true : false), firstUpdate);
                 }
 
@@ -1413,6 +1415,7 @@ namespace MeterView
                 if (String.Equals(configArray[meterId].Relay2FailSafe, "True", StringComparison.CurrentCultureIgnoreCase) && CommStarted)
                 {
                     status = status.Substring(0, 2) + Math.Abs(Convert.ToInt32(status.Substring(2, 1)) - 1) + status.Substring(3, 1);
+                    S2 = status.Substring(2, 1);
                 }
 
                 // only update the indicator if it has changed
@@ -1852,6 +1855,9 @@ namespace MeterView
                                     }
 
                                     UpdateStatusStripAddress(packet.address);
+                                    // The flags and counts below belong to the meter that replied,
+                                    // which need not be the one just polled.
+                                    meterId = Convert.ToInt32(packetMeterId);
 
                                     // run through the packet list, dispatch to UI
                                     if (s == "Err")
@@ -2254,7 +2260,7 @@ namespace MeterView
             }
             catch (Exception err)
             {
-                MVLogWriter.LogEvent("Exception caught in enabledToolStripMenuItem_Click: " + err.InnerException, false);
+                MVLogWriter.LogEvent("Exception caught in enabledToolStripMenuItem_Click: " + err.Message, false);
             }
         }
 
@@ -2755,9 +2761,9 @@ namespace MeterView
                             if (this.meterList[i].IsEnabled)
                             {
                                 tw3.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
-                                tw3.WriteLine("<td>" + this.meterList[i].Tag + "</td>");
+                                tw3.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
                                 tw3.WriteLine("<td>" + this.meterList[i].Address + "</td>");
-                                tw3.WriteLine("<td>" + this.meterList[i].CurrentValue + "</td>");
+                                tw3.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
                                 tw3.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
                                 // relay states
                                 if (this.meterList[i].Relay1Status == "1")
@@ -2910,9 +2916,9 @@ namespace MeterView
                                 if (this.meterList[i].IsEnabled)
                                 {
                                     tw13.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
-                                    tw13.WriteLine("<td>" + this.meterList[i].Tag + "</td>");
+                                    tw13.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
                                     tw13.WriteLine("<td>" + this.meterList[i].Address + "</td>");
-                                    tw13.WriteLine("<td>" + this.meterList[i].CurrentValue + "</td>");
+                                    tw13.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
                                     tw13.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
                                     // relay states
                                     if (this.meterList[i].Relay1Status == "1")

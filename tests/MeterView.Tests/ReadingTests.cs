@@ -171,5 +171,46 @@ namespace MeterView.Tests
                 CloseMessages();
             }
         }
+
+        [Fact]
+        public void AFailSafeRelayIsShownInvertedAndAThermocoupleRelayOffIsLoggedOff()
+        {
+            using (frmSingle form = Start("4 to 20 mA", "dd.dd"))
+            {
+                form.configArray[0].Relay1FailSafe = "True";
+                Receive(form, Frame('3', "+0012.34"));
+                Assert.Equal(System.Drawing.Color.FromName("red"), TestApp.Get<Button[]>(form, "btnRelay1")[0].BackColor);
+                CloseMessages();
+            }
+            using (frmSingle form = Start("Thermocouple", "dddd"))
+            {
+                Receive(form, Frame('2', "+00123.4"), Frame('3', "+00123.4"));
+                CloseMessages();
+                Assert.Equal("1", form.meterList[0].Relay1Status);
+            }
+        }
+
+        [Fact]
+        public void ErrRepliesCountAgainstTheMeterThatSentThem()
+        {
+            using (frmSingle form = TestApp.Start(10, "0,3"))
+            {
+                // The next meter polled is meter 0; the replies come from meter 3.
+                form.Counter = 9;
+                form.meterList[0].IsAlive = form.meterList[3].IsAlive = true;
+                var queue = form.meterList[0].PdcComm.GetBCQueue();
+                for (int i = 0; i < 3; i++)
+                    queue.Add(new PdcRxPacket { DataReceived = "Err", address = form.meterList[3].Address });
+                typeof(frmSingle).GetProperty("Run", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
+                Task.Factory.StartNew(form.Consume, CancellationToken.None, TaskCreationOptions.None, new InlineScheduler());
+                Application.DoEvents();
+                CloseMessages();
+                foreach (frmErrDialog notice in Application.OpenForms.OfType<frmErrDialog>().ToArray())
+                    notice.Close();
+
+                Assert.False(form.meterList[3].IsAlive);
+                Assert.True(form.meterList[0].IsAlive);
+            }
+        }
     }
 }
