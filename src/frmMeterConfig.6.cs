@@ -522,10 +522,10 @@ namespace MeterView
             switch (st)
             {
                 case "0101":
-                    cbTempSensor.SelectedItem = "100 Ohm Platinum RTD (385)";
+                    cbTempSensor.SelectedItem = "100 Ohm Pt RTD (385)";
                     break;
                 case "0110":
-                    cbTempSensor.SelectedItem = "100 Ohm Platinum RTD (392)";
+                    cbTempSensor.SelectedItem = "100 Ohm Pt RTD (392)";
                     break;
                 case "0000":
                     cbTempSensor.SelectedItem = "Type J";

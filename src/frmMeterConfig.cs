@@ -191,6 +191,9 @@ namespace MeterView
             for (int i = 0; i < tags.Length; i++)
             {
                 string value = tags[i] == "TS" && sensor == "Type T, 0.1 deg" ? "Type T (0.1°)" : HtmlMarkerValue(html, tags[i]);
+                // The RTD cell reads "100 ohm RTD, 385" for the sensor item "100 Ohm Pt RTD (385)".
+                if (tags[i] == "TS" && sensor != null && sensor.StartsWith("100 ohm RTD, "))
+                    value = "100 Ohm Pt RTD (" + sensor.Substring(13) + ")";
                 ComboBox combo = targets[i] as ComboBox;
                 if (value == null)
                     continue;

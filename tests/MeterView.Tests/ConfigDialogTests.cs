@@ -93,14 +93,17 @@ namespace MeterView.Tests
                 Assert.True(TestApp.Get<CheckBox>(dialog, "cbFailSafe2").Checked);
                 Assert.Equal(exportedCjRef, cjRef.Text);
 
-                // An RTD export has one sensor cell and one cell for each tag, and a saved RTD
-                // configuration names the sensor chosen.
+                // An RTD export has one sensor cell and one cell for each tag and gives its sensor
+                // back, and a saved RTD configuration names the sensor chosen.
                 dialog.cbInputType.SelectedIndex = 3;
                 dialog.cbTempSensor.SelectedIndex = 1;
                 File.Delete(file);
                 TestApp.Answer(() => TestApp.Call(dialog, "ExportToHTML"), file);
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "<TS>"));
                 Assert.Single(System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(file), "<CJCREF0>"));
+                dialog.cbTempSensor.SelectedIndex = 0;
+                TestApp.Answer(() => TestApp.Call(dialog, "ImportFromHTML"), file);
+                Assert.Equal(1, dialog.cbTempSensor.SelectedIndex);
                 string saved = Path.Combine(Path.GetTempPath(), "rtd.pdc");
                 File.Delete(saved);
                 TestApp.Answer(() => TestApp.Call(dialog, "saveConfigurationToolStripMenuItem_Click", null, System.EventArgs.Empty), saved);
