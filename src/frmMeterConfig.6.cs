@@ -78,9 +78,11 @@ namespace MeterView
                     // The bit string here is 9 + 3 + 4 = 16 characters, so Bin2Hex turns it into
                     // one 16-bit value.
                     DataToWrite = MVHelper.Bin2Hex(DataToWrite);
-                    Upload("20", DataToWrite);
+                    // Only a command that the meter answered counts, so one that fails keeps the
+                    // sequence below 100% and the success message away.
+                    if (Upload("20", DataToWrite))
+                        i++;
 
-                    i++;
                     // The counter is divided as a double and scaled to a percentage. After the first
                     // of 16 steps it is 1 / 16 * 100 = 6.25.
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
@@ -88,8 +90,8 @@ namespace MeterView
                     UpdateProgressButton(PercentDone);
 
                     // COMMAND 32, 0-F - SMART: current scaling
-                    Upload("32", "");
-                    i++;
+                    if (Upload("32", ""))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
 
                     // display2     input2 
@@ -107,22 +109,22 @@ namespace MeterView
 
                     // The "38" prefix comes before the payload for this display value, while the
                     // voltage display below uses "48".
-                    Upload("EF", "38" + DataToWrite);
+                    if (Upload("EF", "38" + DataToWrite))
+                        i++;
                     // The saved config is updated only after the write for that field has been
                     // sent.
                     config.CurrentDisplay1 = txtScalingCurrentDisplay1.Text;
-                    i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     // INPUT
                     DataToWrite = String.Format("{0:X}", 48) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingCurrentInput1.Text));
-                    Upload("EF", DataToWrite);
-                    i++;
+                    if (Upload("EF", DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     // This trigger is sent after the input value has been written.
-                    Upload("EF", "I"); //TRIGUPD_CHAR
-                    i++;
+                    if (Upload("EF", "I")) //TRIGUPD_CHAR
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.CurrentInput1 = txtScalingCurrentInput1.Text;
@@ -153,14 +155,14 @@ namespace MeterView
                     //  temp(-)   units    sensor type
                     DataToWrite += "0100";
                     DataToWrite = MVHelper.Bin2Hex(DataToWrite);
-                    Upload("20", DataToWrite);
-                    i++;
+                    if (Upload("20", DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     // COMMAND 32, 0-F - SMART: current scaling
-                    Upload("32", "");
-                    i++;
+                    if (Upload("32", ""))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
@@ -172,31 +174,31 @@ namespace MeterView
                     DataToWrite = DataToWrite.Substring(2, 2) + DataToWrite.Substring(0, 2) + DataToWrite.Substring(DataToWrite.Length - 2, 2) + DataToWrite.Substring(4, 2);
 
 
-                    Upload("EF", "48" + DataToWrite);
-                    i++;
+                    if (Upload("EF", "48" + DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.VoltageDisplay1 = txtScalingVoltageDisplay1.Text;
                     
                     // INPUT 1: Low Span
                     DataToWrite = String.Format("{0:X}", 64) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput1.Text));
-                    Upload("EF", DataToWrite);
-                    i++;
+                    if (Upload("EF", DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.VoltageInput1 = txtScalingVoltageInput1.Text;
 
                     // INPUT 2: High Span
                     DataToWrite = String.Format("{0:X}", 68) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput2.Text));
-                    Upload("EF", DataToWrite);
-                    i++;
+                    if (Upload("EF", DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     txtScalingVoltageInput2.Text = txtScalingVoltageInput2.Text;
 
                     // TRIGGER UPDATE
-                    Upload("33", "V");  
-                    i++;
+                    if (Upload("33", "V"))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
@@ -273,9 +275,9 @@ namespace MeterView
 
                     // 8 + 1 + 3 + 4 = 16 bits, so this gives four hex digits.
                     DataToWrite = MVHelper.Bin2Hex(DataToWrite);
-                    Upload("20", DataToWrite);
+                    if (Upload("20", DataToWrite))
+                        i++;
 
-                    i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     // ******************* COMMAND 32, 0-F
@@ -298,8 +300,8 @@ namespace MeterView
 
                     // The value chosen for DataToWrite just above is not passed here, because
                     // command 32 is sent with an empty payload.
-                    Upload("32", "");
-                    i++;
+                    if (Upload("32", ""))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
 
                     UpdateProgressButton(PercentDone);
@@ -314,24 +316,24 @@ namespace MeterView
                         DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtAdjust.Text, 0))));
                     }
 
-                    Upload("24", DataToWrite);
-                    i++;
+                    if (Upload("24", DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Adjust = txtAdjust.Text;
 
                     // FILTER
                     DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtFilter.Text, 0))));
-                    Upload("22", DataToWrite);
-                    i++;
+                    if (Upload("22", DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Filter = txtFilter.Text;
 
                     // BYPASS
                     DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtBypass.Text, 0))));
-                    Upload("23", DataToWrite);
-                    i++;
+                    if (Upload("23", DataToWrite))
+                        i++;
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Bypass = txtBypass.Text;
