@@ -43,11 +43,7 @@ namespace MeterView
         {
             Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             // Only the named setting is removed; the others stay.
-            foreach (String key in ConfigurationManager.AppSettings)
-            {
-                if (key == settingName)
-                    config.AppSettings.Settings.Remove(key);
-            }
+            config.AppSettings.Settings.Remove(settingName);
             // ForceSave writes the section even when no change is detected, so the removal reaches
             // the file.
             config.AppSettings.SectionInformation.ForceSave = true;
