@@ -159,8 +159,8 @@ public partial class frmMeterConfig : Form
         // off to the same lock-image handler used by the lock menu item.
         if (!IsLocked)
         {
-            frmUnlocked frmUnlock = new frmUnlocked(this);
-            frmUnlock.ShowDialog();
+            frmUnlocked unlockedForm = new frmUnlocked(this);
+            unlockedForm.ShowDialog();
         }
         else
         {
@@ -170,11 +170,11 @@ public partial class frmMeterConfig : Form
 
     private void changePasswordToolStripMenuItem_Click(object sender, EventArgs e)
     {
-        frmPassword frmPageFromFormConfig = new frmPassword(this);
-        frmPageFromFormConfig.ShowDialog();
+        frmPassword passwordForm = new frmPassword(this);
+        passwordForm.ShowDialog();
     }
 
-    private void button3_Click(object sender, EventArgs e)
+    private void btnClose_Click(object sender, EventArgs e)
     {
         // The keep-alive timer is started when the form loads, so it is stopped here before the
         // form closes.

@@ -34,10 +34,10 @@ namespace MeterView
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.Button btnReadMeter;
         private System.Windows.Forms.Button btnWriteToMeter;
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button btnClose;
         private System.Windows.Forms.PictureBox picImageLock;
         private System.Windows.Forms.ComboBox cbInstalledOption;
-        private System.Windows.Forms.Timer timer1;
+        private System.Windows.Forms.Timer dialogTimer;
         public System.Windows.Forms.OpenFileDialog openFileDialog1;
         public System.Windows.Forms.SaveFileDialog saveFileDialog1;
         private System.Windows.Forms.TextBox txtFirmwareRev;
@@ -52,8 +52,8 @@ namespace MeterView
         {
             this.components = new System.ComponentModel.Container();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.dialogTimer = new System.Windows.Forms.Timer(this.components);
+            this.dialogTimer.Tick += new System.EventHandler(this.dialogTimer_Tick);
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
             this.SuspendLayout();
@@ -200,7 +200,7 @@ namespace MeterView
             // buttons and status line
             this.btnReadMeter = NewButton("Read from meter", 8, this.btnReadMeter_Click);
             this.btnWriteToMeter = NewButton("Write to meter", 138, this.btnWriteToMeter_Click);
-            this.button3 = NewButton("Close", 500, this.button3_Click);
+            this.btnClose = NewButton("Close", 500, this.btnClose_Click);
             this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.statusStrip1.Items.Add(this.toolStripStatusLabel1);

@@ -365,10 +365,10 @@ namespace MeterView
                 {
                     // Hide progress bar
                     UpdateProgressButton(100);
-                    // The timer arms a 3-second auto-close. timer1_Tick sends ESC, which dismisses
+                    // The timer arms a 3-second auto-close. dialogTimer_Tick sends ESC, which dismisses
                     // the success message box below if the operator has not already closed it.
-                    timer1.Interval = 3000;
-                    timer1.Enabled = true;
+                    dialogTimer.Interval = 3000;
+                    dialogTimer.Enabled = true;
                     HideProgressButton(true);
                     toolStripStatusLabel1.Text = "Source of configuration: Meter at address " + FormParent.GetCurrentMeter().Address;
                     MessageBox.Show("Settings successfully written to the meter.");
@@ -398,10 +398,10 @@ namespace MeterView
             }
         }
 
-        private void timer1_Tick(object sender, EventArgs e)
+        private void dialogTimer_Tick(object sender, EventArgs e)
         {
             // The timer is disabled first, so ESC is sent once per arming.
-            timer1.Enabled = false;
+            dialogTimer.Enabled = false;
             SendKeys.Send("{ESC}");
         }
 

@@ -1120,12 +1120,12 @@ namespace MeterView
             //meter is locked, prompt for password
             if (this.LockoutCode != "0000")
             {
-                frmUnlock frmUnlockProgram = new frmUnlock(this);
-                frmUnlockProgram.ShowDialog();
+                frmUnlock unlockForm = new frmUnlock(this);
+                unlockForm.ShowDialog();
 
                 // A wrong password returns here, before RestoreMeter, so a locked meter is never
                 // partly written.
-                if (!UnlockMeter(frmUnlockProgram.Password))
+                if (!UnlockMeter(unlockForm.Password))
                 {
                     MessageBox.Show("Incorrect password. Meter is still locked.", "MeterView 3", MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
