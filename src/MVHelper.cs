@@ -312,7 +312,7 @@ namespace MeterView
             s = s.Replace(" ", "");
             byte[] buffer = new byte[s.Length / 2];
             for (int i = 0; i < s.Length; i += 2)
-                buffer[i / 2] = (byte)Convert.ToByte(s.Substring(i, 2), 16);
+                buffer[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
             return buffer;
         }
 
@@ -338,7 +338,7 @@ namespace MeterView
             for (int i = 0; i < dataToDecode.Length; i += 2)
             {
                 int RXdata = Hex2Dec(dataToDecode.Substring(i, 2));
-                RXdata = RXdata ^ (int)0x52;
+                RXdata = RXdata ^ 0x52;
                 outString = outString + Strings.Chr((RXdata - 19));
             }
             return outString;
@@ -355,7 +355,7 @@ namespace MeterView
             for (int i = 0; i < dataToEncode.Length; i++)
             {
                 TXdata = (Strings.Asc(dataToEncode.Substring(i, 1)));
-                TXdata = (TXdata + (int)19) ^ (int)82;
+                TXdata = (TXdata + 19) ^ 82;
                 outString = outString + Strings.Right("0" + Dec2Hex(TXdata), 2);
             }
             return outString;
@@ -809,7 +809,7 @@ namespace MeterView
             try
             {
                 DataContractJsonSerializer dataContractJsonSerializer = new DataContractJsonSerializer(typeof(T));
-                dataContractJsonSerializer.WriteObject(memoryStream, (object)obj);
+                dataContractJsonSerializer.WriteObject(memoryStream, obj);
                 return Encoding.UTF8.GetString(memoryStream.ToArray());
             }
             finally
@@ -822,7 +822,7 @@ namespace MeterView
         public static T FromJSON<T>(string jsonString)
         {
             DataContractJsonSerializer dataContractJsonSerializer = new DataContractJsonSerializer(typeof(T));
-            MemoryStream memoryStream = (MemoryStream)null;
+            MemoryStream memoryStream = null;
             try
             {
                 // Encoded to UTF-8 because the serializer reads bytes from a stream.
@@ -923,8 +923,7 @@ namespace MeterView
           }
           catch (Exception ex)
           {
-              String errMsg = "Exception creating event log file: " + ex.Message;
-              throw new ApplicationException(errMsg);
+              throw new ApplicationException("Exception creating event log file: " + ex.Message);
           }
       }
     }

@@ -258,8 +258,7 @@ namespace MeterView {
 // ReSharper restore LoopCanBeConvertedToQuery
             }
             catch (Exception x) {
-                var data = "Exception caught in DetectAvailablePort: " + x.Message;
-                MVLogWriter.LogEvent(data, false);
+                MVLogWriter.LogEvent("Exception caught in DetectAvailablePort: " + x.Message, false);
             }
             finally {
                 // The probe port is always closed, even after success. The caller opens its own
@@ -477,8 +476,7 @@ namespace MeterView {
                 }
             }
             catch (Exception x) {
-                String data = "Exception caught in serialPort_QM_DataReceived: " + x.Message;
-                MVLogWriter.LogEvent(data, false);
+                MVLogWriter.LogEvent("Exception caught in serialPort_QM_DataReceived: " + x.Message, false);
             }
         }
 
@@ -537,8 +535,7 @@ namespace MeterView {
                 }
             }
             catch (Exception x) {
-                String data = "Exception in Close: " + x.Message;
-                MVLogWriter.LogEvent(data, false);
+                MVLogWriter.LogEvent("Exception in Close: " + x.Message, false);
             }
         }
 
@@ -651,8 +648,7 @@ namespace MeterView {
                         comPort.Write(buffer, 0, buffer.Length);
                     }
                     catch (FormatException x) {
-                        String data = "FormatException caught in WriteData: " + x.Message;
-                        MVLogWriter.LogEvent(data, false);
+                        MVLogWriter.LogEvent("FormatException caught in WriteData: " + x.Message, false);
                     }
                     break;
                 default:
@@ -733,7 +729,7 @@ namespace MeterView {
                     if (!_eventReceived.WaitOne(2500, false)) {
                         if (count++ > 2) {
                             MessageBox.Show("Meter Timeout waiting on event signal...",
-                                            "MeterView 3",
+                                            MsgBoxCaption,
                                             MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return null;
                         }
@@ -813,14 +809,12 @@ namespace MeterView {
                         queryCount++;
                     }
                     catch (Exception) {
-                        const String errMsg = "Error downloading firmware version.";
-                        throw (new ApplicationException(errMsg));
+                        throw new ApplicationException("Error downloading firmware version.");
                     }
                 }
                 // If the loop ended with no version, a six-character value was never found.
                 if (firmwareVersion == "") {
-                    const string errMsg = "Error downloading firmware version.";
-                    throw (new ApplicationException(errMsg));
+                    throw new ApplicationException("Error downloading firmware version.");
                 }
 
                 // Product id is read with function F0 and cut out of the reply the same way as the
@@ -847,8 +841,7 @@ namespace MeterView {
                 }
             }
             catch (Exception x) {
-                String data = "Exception caught in DetectFirmwareVersion:" + x.Message;
-                throw new ApplicationException(data);
+                throw new ApplicationException("Exception caught in DetectFirmwareVersion:" + x.Message);
             }
             // Saved only after both values are read. An exception above leaves the stored settings
             // as they were.
@@ -960,8 +953,7 @@ namespace MeterView {
                     if (!string.IsNullOrEmpty(queryResult))
                         break;
                     if (++settingCount >= 2) {
-                        const String strMessage = "Failure communicating with meter. Please retry again later.";
-                        MessageBox.Show(strMessage, "MeterView 3", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        MessageBox.Show("Failure communicating with meter. Please retry again later.", MsgBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                         return;
                     }
                 }
@@ -1042,8 +1034,7 @@ namespace MeterView {
                 ParentMeter.ParentSingleForm.frmConfig.toolStripStatusLabel1.Text = "Source of configuration: User defined.";
             }
             catch (Exception x) {
-                var data = "Exception caught in DownloadSettings: " + x.Message;
-                throw new ApplicationException(data);
+                throw new ApplicationException("Exception caught in DownloadSettings: " + x.Message);
             }
         }
 
@@ -2864,8 +2855,7 @@ namespace MeterView {
                 return progress;
             }
             catch (Exception x) {
-                var data = "Exception caught in DownloadSettings: " + x.Message;
-                throw new ApplicationException(data);
+                throw new ApplicationException("Exception caught in DownloadSettings: " + x.Message);
             }
         }
         
@@ -2924,8 +2914,7 @@ namespace MeterView {
             }
             else
                 return;
-            var data = String.Format("User acknowledged relay/alarm 1 on {0}", settings.UISettings.Tag);
-            MVLogWriter.LogEvent(data, false);
+            MVLogWriter.LogEvent(String.Format("User acknowledged relay/alarm 1 on {0}", settings.UISettings.Tag), false);
             while (timesQueried < 3) {
                     // stopComm is false because polling was already stopped above.
                     queryResult = QueryMeter("39", "0", false);
@@ -2955,8 +2944,7 @@ namespace MeterView {
                     ParentMeter.ParentSingleForm.StopComm();
             else
                 return;
-            var data = String.Format("User acknowledged relay/alarm 2 on {0}", settings.UISettings.Tag);
-            MVLogWriter.LogEvent(data, false);
+            MVLogWriter.LogEvent(String.Format("User acknowledged relay/alarm 2 on {0}", settings.UISettings.Tag), false);
                 while (timesQueried < 3) {
                 queryResult = QueryMeter("39", "1", false);
                 if (!string.IsNullOrEmpty(queryResult))
