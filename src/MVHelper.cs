@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Linq;
 using System.IO;
 using System.Text;
@@ -7,20 +6,11 @@ using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using System.Security;
-using System.Security.AccessControl;
-using System.Security.Permissions;
-using System.Security.Cryptography;
 using System.Runtime.Serialization.Json;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Media;
-using System.ServiceProcess;
 using System.Configuration;
-using System.Configuration.Install;
 using Microsoft.VisualBasic;
-using Microsoft.Win32;
-using System.Web;
 using StringExtensions;
 
 namespace MeterView

@@ -1,15 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
-using System.Xml.Serialization;
-using System.Security;
-using System.Security.AccessControl;
-using System.Security.Permissions;
-using System.Security.Cryptography;
-using System.Windows.Forms;
-using System.ServiceProcess;
-using System.Configuration.Install;
-using Microsoft.VisualBasic;
-using Microsoft.Win32;
 using System.Timers;
 
 namespace MeterView
