@@ -57,7 +57,7 @@ namespace MeterView
             {
                 if (!Directory.Exists(logDir))
                 {
-                    DirectoryInfo dirInfo = Directory.CreateDirectory(logDir);
+                    Directory.CreateDirectory(logDir);
                 }
                 File.Create(logFileName).Dispose();  // Create the new file
             }
@@ -103,8 +103,8 @@ namespace MeterView
                 logQueue.Enqueue(log);
                 // A flush happens on request, at 500 queued entries, or when DoPeriodicFlush
                 // agrees; DoPeriodicFlush runs only when the first two are false.
-                if ((forceFlush == true) || (logQueue.Count >= queueSize) || 
-                    (DoPeriodicFlush() == true))
+                if (forceFlush || (logQueue.Count >= queueSize) || 
+                    DoPeriodicFlush())
                 {
                     FlushLog();
                 }
@@ -118,7 +118,7 @@ namespace MeterView
             //Check file size and age
             try
             {
-                if (File.Exists(logFileName) == false)
+                if (!File.Exists(logFileName))
                 {
                     File.Create(logFileName).Dispose();  // Create the new file
                 }
@@ -141,8 +141,7 @@ namespace MeterView
             {
                 // File errors reach LogEvent callers as ApplicationException carrying only the
                 // original message.
-                string caught = "Exception caught in MVLogger::DoPeriodicFlush: " + ex.Message;
-                throw new ApplicationException(caught);
+                throw new ApplicationException("Exception caught in MVLogger::DoPeriodicFlush: " + ex.Message);
             }
         }
 

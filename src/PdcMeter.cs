@@ -1,5 +1,4 @@
 using System;
-using System.Timers;
 
 namespace MeterView
 {
@@ -91,9 +90,6 @@ namespace MeterView
       Address = Id.ToString("00");
       PdcComm = MeterView.PdcComm.Instance(this, Convert.ToInt32(baud), Address, port);
 
-    }
-    ~PdcMeter()
-    {
     }
   }
 }

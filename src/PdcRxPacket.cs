@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using System.Text;
 
 namespace MeterView
@@ -54,7 +53,7 @@ namespace MeterView
                         raise_event();
                         dataReceived.Clear();
                     }
-                    else if ((dataReceived.ToString().Contains("02") == true) && (dataReceived.ToString().Contains("03") == true)
+                    else if (dataReceived.ToString().Contains("02") && dataReceived.ToString().Contains("03")
                               && (dataReceived.ToString().IndexOf("02") < dataReceived.ToString().IndexOf("03")))
                     {
                         // A packet is complete once both "02" and "03" text occur with the first
