@@ -131,12 +131,7 @@ namespace MeterView
         /// </summary>
         public static ConfigSettings GetConfigSettings(String meterId)
         {
-            ConfigSettings thisConfig = MVHelper.ReadConfig(meterId);
-            if (thisConfig == null)
-            {
-                return null;
-            }
-            return thisConfig;
+            return MVHelper.ReadConfig(meterId);
         }
 
         /// <summary>
@@ -145,18 +140,18 @@ namespace MeterView
         /// </summary>
         public static void WriteConfig(string meterId, ConfigSettings settings)
         {
-          String _rootDir = System.Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
+          String rootDir = System.Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
                               + "\\" + MeterView.Properties.Settings.Default.CompanyName;
             // Only IOException is swallowed. Others, such as UnauthorizedAccessException, reach
             // the callers' catch blocks.
             try
             {
-                if (!System.IO.Directory.Exists(_rootDir))
+                if (!System.IO.Directory.Exists(rootDir))
                 {
-                    System.IO.Directory.CreateDirectory(_rootDir);
+                    System.IO.Directory.CreateDirectory(rootDir);
                 }
 
-                string configFilePath = System.IO.Path.Combine(_rootDir, meterId + ".json");
+                string configFilePath = System.IO.Path.Combine(rootDir, meterId + ".json");
                 // FileMode.Create truncates an existing file, so shorter JSON leaves no stale
                 // tail.
                 using (var stream = new FileStream(configFilePath, FileMode.Create, FileAccess.Write))
@@ -226,9 +221,7 @@ namespace MeterView
             {
                 using (XmlReader xmlReader = XmlReader.Create(textReader, settings))
                 {
-                    {
-                        return (T)xmlserializer.Deserialize(xmlReader);
-                    }
+                    return (T)xmlserializer.Deserialize(xmlReader);
                 }
             }
         }
@@ -525,8 +518,7 @@ namespace MeterView
                     j++;
                 }
                 System.Array.Reverse(bytes);
-                float thisVal = BitConverter.ToSingle(bytes, 0);
-                return thisVal;
+                return BitConverter.ToSingle(bytes, 0);
             }
             catch (Exception ex)
             {
@@ -584,7 +576,7 @@ namespace MeterView
         /// </summary>
         public static int GetHexVal(char hex)
         {
-            int val = (int)hex;
+            int val = hex;
             return val - (val < 58 ? 48 : 55);
         }
 
@@ -595,7 +587,6 @@ namespace MeterView
         /// </summary>
         public static string MoveDecimalPoint(string value, int position)
         {
-            string strPos = string.Empty;
             string sign = string.Empty;
             double testDouble = 0;
 
@@ -770,13 +761,12 @@ namespace MeterView
         /// </summary>
         public static Boolean IsNumeric(string value, bool enforceInteger = false)
         {
-            Boolean _outBool = false;
             if (value.Contains("."))
             {
                 double doubleValue;
                 if (!double.TryParse(value, out doubleValue))
                 {
-                    return _outBool;
+                    return false;
                 }
             }
             else
@@ -784,7 +774,7 @@ namespace MeterView
                 Int32 intValue;
                 if (!Int32.TryParse(value, out intValue))
                 {
-                    return _outBool;
+                    return false;
                 }
             }
             return true;
@@ -818,7 +808,7 @@ namespace MeterView
                 // Encoded to UTF-8 because the serializer reads bytes from a stream.
                 byte[] bytes = Encoding.UTF8.GetBytes(jsonString);
                 memoryStream = new MemoryStream(bytes);
-                return (T)dataContractJsonSerializer.ReadObject((Stream)memoryStream);
+                return (T)dataContractJsonSerializer.ReadObject(memoryStream);
             }
             finally
             {
