@@ -240,8 +240,8 @@ namespace MeterView {
                         binAddr += string.Format("{0:X2}", Convert.ToInt32(c));
                     }
 
-                    var buffer2 = MVHelper.StringToByteArray(binAddr);
-                    port.Write(buffer2, 0, buffer2.Length);
+                    var buffer = MVHelper.StringToByteArray(binAddr);
+                    port.Write(buffer, 0, buffer.Length);
                     // Each listed port gets only 1000 ms, so a full scan takes about one second
                     // per silent port.
                     if (_eventReceived.WaitOne(1000, false)) {
@@ -1061,7 +1061,7 @@ namespace MeterView {
                 // Degrees C, "ddd.d", "100 Ohm Pt RTD (385)".
                 var decimalpoint = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(9, 3);
                 var degreeunits = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(8, 1);
-                var ptxpt = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
+                var sensortype = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
 
                 queryResult = MVHelper.Hex2Bin(queryResult.Substring(2, 4));
                 queryResult = queryResult.Substring(0, 8);//do a quick trim on this to get only the input type
@@ -1108,7 +1108,7 @@ namespace MeterView {
                 // The sensor type only means something for temperature inputs, so voltage and
                 // current inputs keep their previous sensor setting.
                 if (ParentMeter.ParentSingleForm.config.InputType != "0 to 10 V" && ParentMeter.ParentSingleForm.config.InputType != "4 to 20 mA") {
-                    switch (ptxpt) {
+                    switch (sensortype) {
                         case "0000":
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "Type J";
                             break;
@@ -1131,7 +1131,7 @@ namespace MeterView {
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "100 Ohm Pt RTD (392)";
                             break;
                     }
-                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(ptxpt);
+                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensortype);
                 }
             }
             progress++;
@@ -1621,7 +1621,7 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 var decimalpoint = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(9, 3);
                 var degreeunits = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(8, 1);
-                var ptxpt = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
+                var sensortype = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
                 queryResult = MVHelper.Hex2Bin(queryResult.Substring(2, 4));
                 queryResult = queryResult.Substring(0, 8); //do a quick trim on this to get only the input type
                 if (queryResult.Equals("00000000")) {
@@ -1660,7 +1660,7 @@ namespace MeterView {
                 }
                 ParentMeter.ParentSingleForm.frmConfig.SetDecimalPoint(decimalpoint);
                 if (ParentMeter.ParentSingleForm.config.InputType != "0 to 10 V" && ParentMeter.ParentSingleForm.config.InputType != "4 to 20 mA") {
-                    switch (ptxpt) {
+                    switch (sensortype) {
                         case "0000":
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "Type J";
                             break;
@@ -1683,7 +1683,7 @@ namespace MeterView {
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "100 Ohm Pt RTD (392)";
                             break;
                     }
-                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(ptxpt);
+                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensortype);
                 }
             }
             progress++;
@@ -2173,7 +2173,7 @@ namespace MeterView {
                     queryResult = extractMsg(queryResult);
                     var decimalpoint = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(9, 3);
                     var degreeunits = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(8, 1);
-                    var ptxpt = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
+                    var sensortype = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
                     queryResult = MVHelper.Hex2Bin(queryResult.Substring(2, 4));
                     queryResult = queryResult.Substring(0, 8); //do a quick trim on this to get only the input type
                     if (queryResult.Equals("00000000")) {
@@ -2214,7 +2214,7 @@ namespace MeterView {
                     ParentMeter.ParentSingleForm.frmConfig.SetDecimalPoint(decimalpoint);
                     if (ParentMeter.ParentSingleForm.config.InputType != "0 to 10 V" &&
                         ParentMeter.ParentSingleForm.config.InputType != "4 to 20 mA") {
-                        switch (ptxpt) {
+                        switch (sensortype) {
                             case "0000":
                                 ParentMeter.ParentSingleForm.config.TemperatureSensor = "Type J";
                                 break;
@@ -2237,7 +2237,7 @@ namespace MeterView {
                                 ParentMeter.ParentSingleForm.config.TemperatureSensor = "100 Ohm Pt RTD (392)";
                                 break;
                         }
-                        ParentMeter.ParentSingleForm.frmConfig.SetSensorType(ptxpt);
+                        ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensortype);
                     }
                 }
                 progress++;
@@ -2964,7 +2964,7 @@ namespace MeterView {
         /// stopped first.
         /// </summary>
         public void RelayAllAcknowledge() {
-             var queryResult = QueryMeter("39", "L",false);
+             QueryMeter("39", "L",false);
         }
 
         /// <summary>
@@ -2973,7 +2973,7 @@ namespace MeterView {
         /// </summary>
         private bool CheckResponse(string functionCode, string response) {
             if (response == "" || //checks for a valid response
-                response.Substring(0, 2).ToString() != "02" || //checks to see if the message starts with the STX command
+                response.Substring(0, 2) != "02" || //checks to see if the message starts with the STX command
                 response.Substring(response.Length - 3, 2) != "03") { //checks to see if the message contains ETX
                 return false;
             }
@@ -3048,8 +3048,7 @@ namespace MeterView {
                     
                     // A timeout still enqueues a packet tagged with the address, so the consumer
                     // marks that meter as failed instead of skipping it.
-                    var errReceived = new PdcRxPacket {DataReceived = "Err",address = address};
-                    bcQueue.Add(errReceived);
+                    bcQueue.Add(new PdcRxPacket {DataReceived = "Err",address = address});
                     ParentMeter.ParentSingleForm.Consume();
                      return;
                 }
