@@ -302,7 +302,7 @@ namespace MeterView
             this.serialSettingsToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.E)));
             this.serialSettingsToolStripMenuItem.Size = new System.Drawing.Size(187, 22);
             this.serialSettingsToolStripMenuItem.Text = "Serial Settings";
-            this.serialSettingsToolStripMenuItem.Click += new System.EventHandler(this.serialSettingsToolStripMenuItem_Click_1);
+            this.serialSettingsToolStripMenuItem.Click += new System.EventHandler(this.serialSettingsToolStripMenuItem_Click);
             // 
             // viewToolStripMenuItem
             // 
@@ -327,7 +327,7 @@ namespace MeterView
             this.showRelayAlertsToolStripMenuItem.Name = "showRelayAlertsToolStripMenuItem";
             this.showRelayAlertsToolStripMenuItem.Size = new System.Drawing.Size(167, 22);
             this.showRelayAlertsToolStripMenuItem.Text = "Show Relay Alerts";
-            this.showRelayAlertsToolStripMenuItem.Click += new System.EventHandler(this.showRelayAltertsToolStripMenuItem_Click);
+            this.showRelayAlertsToolStripMenuItem.Click += new System.EventHandler(this.showRelayAlertsToolStripMenuItem_Click);
             // 
             // commToolStripMenuItem
             // 

@@ -42,7 +42,7 @@ namespace MeterView
 
         private IAsyncResult AsyncResult;
         public frmMeterConfig frmConfig;
-        private frmAlert frm;
+        private frmAlert alertForm;
         private frmLogViewer formLogViewer;
         private frmErrDialog errDialog;
         private int logImageOffset;
@@ -283,7 +283,7 @@ namespace MeterView
 
         public string GetRelay1OnTag(int idx)
         {
-            return btnRelay1[idx].Text.ToString();
+            return btnRelay1[idx].Text;
         }
 
         public void SetRelay1OnTag(int idx, string value)
@@ -293,7 +293,7 @@ namespace MeterView
 
         public string GetRelay2OnTag(int idx)
         {
-            return btnRelay2[idx].Text.ToString();
+            return btnRelay2[idx].Text;
         }
 
         public void SetRelay2OnTag(int idx, string value)
@@ -303,7 +303,7 @@ namespace MeterView
 
         public string GetRelay1OffTag(int idx)
         {
-            return btnRelay1[idx].Text.ToString();
+            return btnRelay1[idx].Text;
         }
 
         public void SetRelay1OffTag(int idx, string value)
@@ -313,7 +313,7 @@ namespace MeterView
 
         public string GetRelay2OffTag(int idx)
         {
-            return btnRelay2[idx].Text.ToString();
+            return btnRelay2[idx].Text;
         }
 
         public void SetRelay2OffTag(int idx, string value)
@@ -433,11 +433,10 @@ namespace MeterView
             try
             {
                 Assembly myAssembly = Assembly.GetExecutingAssembly();
-                Version AppVer = myAssembly.GetName().Version;
-                String ver = AppVer.ToString();
+                String ver = myAssembly.GetName().Version.ToString();
 
                 // upgrade the user settings when the application version changes
-                if (Properties.Settings.Default.ApplicationVersion != AppVer.ToString())
+                if (Properties.Settings.Default.ApplicationVersion != ver)
                 {
                     // Upgrade brings user settings forward from the previous version. Storing the
                     // new version makes it run once per version change; the value is persisted at
@@ -450,10 +449,10 @@ namespace MeterView
                 //show quick setup form on first run
                 if (!Properties.Settings.Default.Configured)
                 {
-                    frmSetup qSetupForm = new frmSetup();
+                    frmSetup setupForm = new frmSetup();
                     // Declining setup and then answering Yes continues without a configuration; No
                     // ends the process at once, and the return is not reached.
-                    if (qSetupForm.ShowDialog(this) != DialogResult.OK)
+                    if (setupForm.ShowDialog(this) != DialogResult.OK)
                     {
                         DialogResult result = MessageBox.Show("MeterView must be configured before proceeding. Please try again.",
                                          "MeterView 3", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -464,7 +463,7 @@ namespace MeterView
                         }
                     }
 
-                    qSetupForm.Dispose();
+                    setupForm.Dispose();
                 }
                 TotalMeters = Properties.Settings.Default.TotalMeters;
                 meterList = new List<PdcMeter>(TotalMeters);
@@ -1211,20 +1210,20 @@ namespace MeterView
                         // The alert form is created lazily on the UI thread and recreated after
                         // the user closes it. While it is visible, a new relay message is logged
                         // but not shown.
-                        if (frm == null)
+                        if (alertForm == null)
                         {
-                            frm = new frmAlert(this);
+                            alertForm = new frmAlert(this);
                         }
 
-                        if (!frm.Visible)
+                        if (!alertForm.Visible)
                         {
-                            if (this.frm.IsDisposed)
+                            if (this.alertForm.IsDisposed)
                             {
-                                this.frm = new frmAlert(this);
+                                this.alertForm = new frmAlert(this);
                             }
 
-                            frm.setDisplayMessage(strInfo);
-                            frm.Show();
+                            alertForm.setDisplayMessage(strInfo);
+                            alertForm.Show();
                         }
                     };
 
@@ -1314,21 +1313,21 @@ namespace MeterView
                     MethodInvoker action = (MethodInvoker)delegate()
                     {
                         // check for the initial condition
-                        if (frm == null)
+                        if (alertForm == null)
                         {
-                            this.frm = new frmAlert(this);
+                            this.alertForm = new frmAlert(this);
                         }
 
-                        if (!frm.Visible)
+                        if (!alertForm.Visible)
                         {
                             // check for closed windows and reopen
-                            if (frm.IsDisposed)
+                            if (alertForm.IsDisposed)
                             {
-                                this.frm = new frmAlert(this);
+                                this.alertForm = new frmAlert(this);
                             }
 
-                            frm.setDisplayMessage(strInfo);
-                            frm.Show();
+                            alertForm.setDisplayMessage(strInfo);
+                            alertForm.Show();
                         }
                     };
 
@@ -2282,7 +2281,7 @@ namespace MeterView
             frm.ShowDialog();
         }
 
-        private void showRelayAltertsToolStripMenuItem_Click(object sender, EventArgs e)
+        private void showRelayAlertsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             this.showRelayAlertsToolStripMenuItem.Checked = !this.showRelayAlertsToolStripMenuItem.Checked;
             Properties.Settings.Default.ShowRelayAlerts = showRelayAlertsToolStripMenuItem.Checked;
@@ -2555,7 +2554,7 @@ namespace MeterView
         #endregion
 
 
-        private void serialSettingsToolStripMenuItem_Click_1(object sender, EventArgs e)
+        private void serialSettingsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // let's show the serial port setup form
             frmSerialSetup serialSetup = new frmSerialSetup(this);
@@ -2752,39 +2751,39 @@ namespace MeterView
                     {
                         CreateDataLogFile();
                     }
-                    TextWriter tw2 = File.AppendText(this.HtmlLogFileName);
+                    TextWriter logFile = File.AppendText(this.HtmlLogFileName);
 
-                    using (HtmlTextWriter tw3 = new HtmlTextWriter(tw2))
+                    using (HtmlTextWriter html = new HtmlTextWriter(logFile))
                     {
                         for (int i = 0; i < TotalMeters; i++)
                         {
                             if (this.meterList[i].IsEnabled)
                             {
-                                tw3.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
-                                tw3.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
-                                tw3.WriteLine("<td>" + this.meterList[i].Address + "</td>");
-                                tw3.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
-                                tw3.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
+                                html.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
+                                html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
+                                html.WriteLine("<td>" + this.meterList[i].Address + "</td>");
+                                html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
+                                html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
                                 // relay states
                                 if (this.meterList[i].Relay1Status == "1")
                                 {
-                                    tw3.WriteLine("<td>OFF</td>");
+                                    html.WriteLine("<td>OFF</td>");
                                 }
                                 else
                                 {
-                                    tw3.WriteLine("<td>ON</td>");
+                                    html.WriteLine("<td>ON</td>");
                                 }
                                 if (this.meterList[i].Relay2Status == "1")
                                 {
-                                    tw3.WriteLine("<td>OFF</td>");
+                                    html.WriteLine("<td>OFF</td>");
                                 }
                                 else
                                 {
-                                    tw3.WriteLine("<td>ON</td>");
+                                    html.WriteLine("<td>ON</td>");
                                 }
                             }
                         }
-                        tw3.Close();
+                        html.Close();
                     }
                 }
                 catch (Exception exception)
@@ -2864,50 +2863,50 @@ namespace MeterView
                     // log a line of data right away
                     if (this.DebugMode)
                     {
-                        TextWriter tw1ext = File.AppendText(this.TxtLogFileName);
-                        tw1ext.Write(dtNow.ToString("MM/dd/yy H:mm:ss" + "\t"));   // log current time
+                        TextWriter textLog = File.AppendText(this.TxtLogFileName);
+                        textLog.Write(dtNow.ToString("MM/dd/yy H:mm:ss" + "\t"));   // log current time
                         for (int i = 0; i < TotalMeters; i++)
                         {
                             if (this.meterList[i].IsEnabled)
                             {
-                                tw1ext.Write(this.meterList[i].CurrentValue + "\t");
+                                textLog.Write(this.meterList[i].CurrentValue + "\t");
                             }
                         }
-                        tw1ext.WriteLine("");
-                        tw1ext.Close();
+                        textLog.WriteLine("");
+                        textLog.Close();
                     }
                     else
                     {
                         // write the HTML log header and the first line of data
-                        TextWriter tw12 = File.AppendText(this.HtmlLogFileName);
+                        TextWriter logFile = File.AppendText(this.HtmlLogFileName);
 
-                        using (HtmlTextWriter tw13 = new HtmlTextWriter(tw12))
+                        using (HtmlTextWriter html = new HtmlTextWriter(logFile))
                         {
-                            tw13.WriteLine("<!DOCTYPE html><html><body>");
-                            tw13.WriteLine("<head><title>PD765 Log File - " + dtNow.Date.ToString() + " " + dtNow.TimeOfDay.ToString() + "</title></head>");
-                            tw13.WriteLine("<body bgcolor=#ffffff>");
-                            tw13.WriteLine("<center><h1><b>PD765 Log File</b></h1><hr>");
-                            tw13.WriteLine("<table border=0><tr><td width=500><b>Name:</b> " + this.HtmlLogFileName + "</td>");
-                            tw13.WriteLine("<td width=300><b>Created:</b> " + dtNow.ToString() + "</td></tr></table>");
-                            tw13.WriteLine("<table border=0><tr><td width=160><b>Serial Port:</b> " + this.meterList[this.CurrentMeter].PdcComm.getPortName().Trim() + "</td>");
-                            tw13.WriteLine("<td width=300><b>Connection speed:</b> " + this.meterList[this.CurrentMeter].PdcComm.getBaudRate() + " Baud</td>");
+                            html.WriteLine("<!DOCTYPE html><html><body>");
+                            html.WriteLine("<head><title>PD765 Log File - " + dtNow.Date.ToString() + " " + dtNow.TimeOfDay.ToString() + "</title></head>");
+                            html.WriteLine("<body bgcolor=#ffffff>");
+                            html.WriteLine("<center><h1><b>PD765 Log File</b></h1><hr>");
+                            html.WriteLine("<table border=0><tr><td width=500><b>Name:</b> " + this.HtmlLogFileName + "</td>");
+                            html.WriteLine("<td width=300><b>Created:</b> " + dtNow.ToString() + "</td></tr></table>");
+                            html.WriteLine("<table border=0><tr><td width=160><b>Serial Port:</b> " + this.meterList[this.CurrentMeter].PdcComm.getPortName().Trim() + "</td>");
+                            html.WriteLine("<td width=300><b>Connection speed:</b> " + this.meterList[this.CurrentMeter].PdcComm.getBaudRate() + " Baud</td>");
 
                             if (this.cbInterval.Text == "Manual")
                             {
-                                tw13.WriteLine("<td width=300><b>Logging rate:</b> manual logging</td></tr></table><hr>");
+                                html.WriteLine("<td width=300><b>Logging rate:</b> manual logging</td></tr></table><hr>");
                             }
                             else
                             {
-                                tw13.WriteLine("<td width=300><b>Logging rate:</b> 1 update every " + this.cbInterval.Text + " " + this.cbIntervalUnits.Text + "</td></tr></table><hr>");
+                                html.WriteLine("<td width=300><b>Logging rate:</b> 1 update every " + this.cbInterval.Text + " " + this.cbIntervalUnits.Text + "</td></tr></table><hr>");
                             }
-                            tw13.WriteLine("<table border=1><b><tr>");
-                            tw13.WriteLine("<td><center><b>Date & Time</b></center></td>");
-                            tw13.WriteLine("<td><center><b>Tag Number</b></center></td>");
-                            tw13.WriteLine("<td><center><b>Address</b></center></td>");
-                            tw13.WriteLine("<td><center><b>Display</b></center></td>");
-                            tw13.WriteLine("<td><center><b>Units</b></center></td>");
-                            tw13.WriteLine("<td><center><b>Relay 1</b></center></td>");
-                            tw13.WriteLine("<td><center><b>Relay 2</b></center></td>");
+                            html.WriteLine("<table border=1><b><tr>");
+                            html.WriteLine("<td><center><b>Date & Time</b></center></td>");
+                            html.WriteLine("<td><center><b>Tag Number</b></center></td>");
+                            html.WriteLine("<td><center><b>Address</b></center></td>");
+                            html.WriteLine("<td><center><b>Display</b></center></td>");
+                            html.WriteLine("<td><center><b>Units</b></center></td>");
+                            html.WriteLine("<td><center><b>Relay 1</b></center></td>");
+                            html.WriteLine("<td><center><b>Relay 2</b></center></td>");
                             // A row is written at once; the timer adds the next one after a full
                             // interval.
                             for (int i = 0; i < TotalMeters; i++)
@@ -2915,31 +2914,31 @@ namespace MeterView
                                 // we want to log only enabled meters...
                                 if (this.meterList[i].IsEnabled)
                                 {
-                                    tw13.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
-                                    tw13.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
-                                    tw13.WriteLine("<td>" + this.meterList[i].Address + "</td>");
-                                    tw13.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
-                                    tw13.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
+                                    html.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
+                                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
+                                    html.WriteLine("<td>" + this.meterList[i].Address + "</td>");
+                                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
+                                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
                                     // relay states
                                     if (this.meterList[i].Relay1Status == "1")
                                     {
-                                        tw13.WriteLine("<td>OFF</td>");
+                                        html.WriteLine("<td>OFF</td>");
                                     }
                                     else
                                     {
-                                        tw13.WriteLine("<td>ON</td>");
+                                        html.WriteLine("<td>ON</td>");
                                     }
                                     if (this.meterList[i].Relay2Status == "1")
                                     {
-                                        tw13.WriteLine("<td>OFF</td>");
+                                        html.WriteLine("<td>OFF</td>");
                                     }
                                     else
                                     {
-                                        tw13.WriteLine("<td>ON</td>");
+                                        html.WriteLine("<td>ON</td>");
                                     }
                                 }
                             }
-                            tw13.Close();
+                            html.Close();
                         }
                     }
 
@@ -2981,8 +2980,8 @@ namespace MeterView
 
                     if (this.DebugMode)
                     {
-                        TextWriter tw3 = File.AppendText(this.TxtLogFileName);
-                        tw3.Close();
+                        TextWriter textLog = File.AppendText(this.TxtLogFileName);
+                        textLog.Close();
                         // a text log has no closing tags
                         return;
                     }
@@ -2993,13 +2992,13 @@ namespace MeterView
                     {
                         Monitor.Enter(_locker, ref lockTaken);
 
-                        TextWriter tw2ext = File.AppendText(this.HtmlLogFileName);
+                        TextWriter logFile = File.AppendText(this.HtmlLogFileName);
 
-                        using (HtmlTextWriter tw3 = new HtmlTextWriter(tw2ext))
+                        using (HtmlTextWriter html = new HtmlTextWriter(logFile))
                         {
-                            tw3.WriteLine("</table></center></table></body></html>");
+                            html.WriteLine("</table></center></table></body></html>");
 
-                            tw3.Close();
+                            html.Close();
                         }
                     }
                     finally
@@ -3267,8 +3266,8 @@ namespace MeterView
             }
 
             // add the ten meter boxes with their labels and buttons
-            int[] JunkX = new int[10] { 22, 22, 22, 22, 185, 185, 185, 185, 352, 352 };
-            int[] JunkY = new int[10] { 26, 106, 186, 266, 26, 106, 186, 266, 26, 106 };
+            int[] slotX = new int[10] { 22, 22, 22, 22, 185, 185, 185, 185, 352, 352 };
+            int[] slotY = new int[10] { 26, 106, 186, 266, 26, 106, 186, 266, 26, 106 };
             int offset = 5;
 
             // In the tab layout the offset is reduced by 20, so 45 moves each box up 25 pixels
@@ -3279,7 +3278,7 @@ namespace MeterView
                 // Page 3, slot 4 becomes meter 34 with the name "groupbox34".
                 groupBox[tabPageIndex * 10 + i] = new GroupBox();
                 AddMeterToForm(groupBox[tabPageIndex * 10 + i], tabPageIndex*10+i, "groupbox" + (tabPageIndex * 10 + i).ToString("00"),
-                                 new Point(JunkX[i], JunkY[i] + offset - YOffSet), tabPage);
+                                 new Point(slotX[i], slotY[i] + offset - YOffSet), tabPage);
             }
         }
         #endregion
@@ -3335,9 +3334,6 @@ namespace MeterView
 
         private void tabControl_MouseClick(object sender, MouseEventArgs e)
         {
-            Type mtype = sender.GetType();
-            string name = mtype.ToString();
-
             // update the form caption
             TabControl control = (TabControl)sender;
             UpdateMainWindowText("MeterView 3.3 - " + control.SelectedTab.Text);
@@ -3369,11 +3365,11 @@ namespace MeterView
                 tabControl.TabPages.Add(tabPage);
             }
             this.Controls.Add(tabControl);
-            int i1 = 0;
+            int pageIndex = 0;
 
             foreach (TabPage t in tabControl.TabPages)
             {
-                DrawTenMeterPage(false, i1++, YOffset, t);
+                DrawTenMeterPage(false, pageIndex++, YOffset, t);
             }
         }
 
@@ -3433,14 +3429,14 @@ namespace MeterView
                     }
                 }
             }
-            string result1 = sb.ToString();
-            if (result1.Length > 0 && result1[result1.Length - 1] == ',')
+            string enabledIds = sb.ToString();
+            if (enabledIds.Length > 0 && enabledIds[enabledIds.Length - 1] == ',')
             {
-                result1 = result1.TrimEnd(new char[] { ',' });
+                enabledIds = enabledIds.TrimEnd(new char[] { ',' });
             }
 
             // update the settings
-            Properties.Settings.Default.ActiveMeters = result1;
+            Properties.Settings.Default.ActiveMeters = enabledIds;
             Properties.Settings.Default.Save();
 
             // log it, writing out the queued events before the program ends
@@ -3478,7 +3474,7 @@ namespace MeterView
 
             if (e.Control && e.KeyCode == Keys.E)
             {
-                serialSettingsToolStripMenuItem_Click_1(new object(), new EventArgs());
+                serialSettingsToolStripMenuItem_Click(new object(), new EventArgs());
                 return;
             }
 

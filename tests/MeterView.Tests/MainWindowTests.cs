@@ -101,7 +101,7 @@ namespace MeterView.Tests
         {
             using (frmSingle form = TestApp.Start(1))
             {
-                Click(form, "showRelayAltertsToolStripMenuItem_Click");
+                Click(form, "showRelayAlertsToolStripMenuItem_Click");
                 Assert.False(Properties.Settings.Default.ShowRelayAlerts);
             }
         }
