@@ -655,7 +655,7 @@ namespace MeterView
                 }
 
                 // set the logging timer interval to the number of milliseconds
-                this.loggingTimer.Interval = (double)this.LogTimerInterval;
+                this.loggingTimer.Interval = this.LogTimerInterval;
 
                 // update the system clock and date display
                 this.tsStatusClock.Text = DateTime.Now.ToString("HH:mm:ss");
@@ -811,8 +811,7 @@ namespace MeterView
                 StackFrame thisFrame = stackTrace.GetFrame(0);
                 // GetFileLineNumber returns 0 when no debug symbols are available.
                 int curLineNumber = thisFrame.GetFileLineNumber();
-                string msg = "Exception caught in frmSingle_Load: " + error.Message + " at line: " + curLineNumber;
-                MessageBox.Show(msg, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Exception caught in frmSingle_Load: " + error.Message + " at line: " + curLineNumber, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -857,15 +856,15 @@ namespace MeterView
             // logged and gives string.Empty.
             try
             {
-                foreach (KeyValuePair<String, String> verb in IdToAddressMap)
+                foreach (KeyValuePair<String, String> entry in IdToAddressMap)
                 {
                     String mId = string.Empty;
-                    if (verb.Value == address)
+                    if (entry.Value == address)
                     {
-                        if (verb.Key.Contains("Meter"))
+                        if (entry.Key.Contains("Meter"))
                         {
                             // metered index portion of key
-                            mId = verb.Key.Replace("Meter", "").Trim();
+                            mId = entry.Key.Replace("Meter", "").Trim();
                             if (meterList[System.Convert.ToInt32(mId)].IsEnabled)
                             {
                                 return mId;
@@ -874,7 +873,7 @@ namespace MeterView
                         else
                         {
                             // no metered key, id only portion key is key
-                            mId = verb.Key.Trim();
+                            mId = entry.Key.Trim();
                             return mId;
 
                         }
@@ -883,8 +882,7 @@ namespace MeterView
             }
             catch (Exception exc)
             {
-                string msg = "IdFromAddress Exception: " + exc.ToString();
-                MVLogWriter.LogEvent(msg, false);
+                MVLogWriter.LogEvent("IdFromAddress Exception: " + exc.ToString(), false);
             }
             // meter id not found...
             return string.Empty;
@@ -971,8 +969,6 @@ namespace MeterView
             this.lblDisplay[meterId].Text = "----";
 
             // actions for relay status
-            RelaySwitchEventArgs relaySwitchEvt = new RelaySwitchEventArgs();
-            relaySwitchEvt.meterIndex = meterId;
             if (String.Equals(MVHelper.GetRelayStatus(meterId), "True", StringComparison.CurrentCultureIgnoreCase))
             {
                 // get the preserved status and handle showing or hiding the Alert labels
@@ -1017,7 +1013,7 @@ namespace MeterView
         {
             // CommStarted is captured before any change, so a restart is attempted only when comms
             // were running on entry.
-            bool isReadWriteEnabled = (bool)CommStarted;
+            bool isReadWriteEnabled = CommStarted;
 
             // get the index from the UI control name
             int index = Convert.ToInt32(groupBoxName.Substring(8, 2));
@@ -1025,7 +1021,7 @@ namespace MeterView
             // branch, so a duplicate id in ActiveMeters switches that meter back off. The meter
             // index is taken from characters 8 and 9 of the name, so "groupbox07" and "groupBox07"
             // both give 7.
-            if (enable == true && this.meterList[index].IsEnabled == false)
+            if (enable && !this.meterList[index].IsEnabled)
             {
                 // enable polling of this meter
                 this.meterList[index].IsEnabled = true;
@@ -1043,7 +1039,7 @@ namespace MeterView
 
                 MVLogWriter.LogEvent("Meter" + index.ToString("00") + " enabled at address " + this.meterList[index].Address, false);
             }
-            else if (this.meterList[index].IsEnabled == true)
+            else if (this.meterList[index].IsEnabled)
             {
                 // disable polling of this meter
                 this.meterList[index].IsEnabled = false;
@@ -1291,7 +1287,7 @@ namespace MeterView
             }
 
             // if the relays are visible the show the alarm/alarm indicators
-            if (String.Equals(configArray[idx].UISettings.RelayMode.ToString(), "True", StringComparison.CurrentCultureIgnoreCase))
+            if (String.Equals(configArray[idx].UISettings.RelayMode, "True", StringComparison.CurrentCultureIgnoreCase))
             {
                 // determine if we need to show the relay alerts
                 Boolean showAlerts = Properties.Settings.Default.ShowRelayAlerts;
@@ -1407,7 +1403,7 @@ namespace MeterView
                 {
                     // S1 is the bit after any fail-safe inversion above; "1" is shown as relay
                     // off (lime).
-                    S1 = SetRelay1Status(meterId, S1, (S1 == "1" ? true : false), firstUpdate);
+                    S1 = SetRelay1Status(meterId, S1, S1 == "1", firstUpdate);
                 }
 
                 // handle the fail safe deal here if necessary
@@ -1437,7 +1433,7 @@ namespace MeterView
                 // perform transition if transition state identified
                 if (updateStatus)
                 {
-                    S2 = SetRelay2Status(meterId, S2, (S2 == "1" ? true : false), firstUpdate);
+                    S2 = SetRelay2Status(meterId, S2, S2 == "1", firstUpdate);
                 }
 
                 // save last relay state
@@ -1446,8 +1442,7 @@ namespace MeterView
             catch (Exception err)
             {
                 // log it.
-                string needle = "Exception caught in UpdateRelays: " + err.Message;
-                MVLogWriter.LogEvent(needle, true);
+                MVLogWriter.LogEvent("Exception caught in UpdateRelays: " + err.Message, true);
             }
 
             return passed;
@@ -1831,7 +1826,7 @@ namespace MeterView
 
                         // consume the queue data to update the UI
                         string s = string.Empty;
-                        PdcRxPacket packet = new PdcRxPacket();
+                        PdcRxPacket packet;
                         // The queue can hold replies for any address, so each packet is mapped
                         // back to a meter by its address. A packet whose address no longer maps to
                         // an enabled meter ends this pass, and the packets behind it stay queued.
@@ -1967,13 +1962,11 @@ namespace MeterView
                     }
                     catch (FormatException fex)
                     {
-                        string err = "Consume() FormatException: " + fex.ToString() + " meter was probably disabled and removed from the pool...";
-                        this.MVLogWriter.LogEvent(err, false);
+                        this.MVLogWriter.LogEvent("Consume() FormatException: " + fex.ToString() + " meter was probably disabled and removed from the pool...", false);
                     }
                     catch (Exception ex)
                     {
-                        string err = "Consume() Exception: " + ex.ToString();
-                        this.MVLogWriter.LogEvent(err, false);
+                        this.MVLogWriter.LogEvent("Consume() Exception: " + ex.ToString(), false);
                     }
                 }
             }).ContinueWith(t => this.MVLogWriter.LogEvent("Task completion: " + t.Exception.InnerException.GetType().Name, false), TaskContinuationOptions.OnlyOnFaulted);
@@ -1983,7 +1976,7 @@ namespace MeterView
         private void logAnimationTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             // update the control animation
-            tsStatusLogging.Image = (Image)logImages[logImageOffset++].ToBitmap();
+            tsStatusLogging.Image = logImages[logImageOffset++].ToBitmap();
             tsStatusLogging.Text = "Logging started.";
             if (logImageOffset > 3)
             {
@@ -2027,8 +2020,7 @@ namespace MeterView
             }
             catch (Exception ex)
             {
-                string s = "Exception caught in SaveMeterSettings: " + (ex.InnerException ?? ex).ToString();
-                MVLogWriter.LogEvent(s, false);
+                MVLogWriter.LogEvent("Exception caught in SaveMeterSettings: " + (ex.InnerException ?? ex).ToString(), false);
             }
         }
 
@@ -2117,7 +2109,7 @@ namespace MeterView
                 }
 
                 // don't enable if no device is selected
-                if (this.meterList[this.CurrentMeter].IsEnabled == false)
+                if (!this.meterList[this.CurrentMeter].IsEnabled)
                 {
                     return;
                 }
@@ -2201,23 +2193,19 @@ namespace MeterView
             }
             catch (UnauthorizedAccessException ex)
             {
-                string err = "UnauthorizedAccessException caught in start: " + ex.Message;
-                MVLogWriter.LogEvent(err, false);
+                MVLogWriter.LogEvent("UnauthorizedAccessException caught in start: " + ex.Message, false);
             }
             catch (ArgumentException ex)
             {
-                string err = "ArgumentException caught in start: " + ex.Message;
-                MVLogWriter.LogEvent(err, false);
+                MVLogWriter.LogEvent("ArgumentException caught in start: " + ex.Message, false);
             }
             catch (System.IO.IOException ex)
             {
-                string err = "IOException caught in start: " + ex.Message;
-                MVLogWriter.LogEvent(err, false);
+                MVLogWriter.LogEvent("IOException caught in start: " + ex.Message, false);
             }
             catch (Exception ex)
             {
-                string err = "Exception caught in start: " + ex.Message;
-                MVLogWriter.LogEvent(err, false);
+                MVLogWriter.LogEvent("Exception caught in start: " + ex.Message, false);
             }
         }
 
@@ -2491,7 +2479,7 @@ namespace MeterView
             }
 
             // set the logging timer interval to the number of milliseconds
-            this.loggingTimer.Interval = (double)this.LogTimerInterval;
+            this.loggingTimer.Interval = this.LogTimerInterval;
 
             // Stored as a string; it is persisted only at the next Settings.Save.
             Properties.Settings.Default.LogTimerInterval = this.LogTimerInterval.ToString();
@@ -2522,7 +2510,7 @@ namespace MeterView
             }
 
             // set the logging timer interval to the number of milliseconds
-            this.loggingTimer.Interval = (double)this.LogTimerInterval;
+            this.loggingTimer.Interval = this.LogTimerInterval;
 
             Properties.Settings.Default.LogTimerInterval = this.LogTimerInterval.ToString();
         }
@@ -3012,8 +3000,7 @@ namespace MeterView
             }
             catch (Exception err)
             {
-                string msg = "Exception caught in btnStartLog_Click: " + err.Message;
-                MVLogWriter.LogEvent(msg, true);
+                MVLogWriter.LogEvent("Exception caught in btnStartLog_Click: " + err.Message, true);
             }
         }
 
@@ -3133,8 +3120,6 @@ namespace MeterView
             this.btnRelay1[0].Text = "Off";
             this.btnRelay1[0].BackColor = System.Drawing.Color.Lime;
             this.btnRelay1[0].Tag = 0;
-            RelaySwitchEventArgs relaySwitchEvt = new RelaySwitchEventArgs();
-            relaySwitchEvt.meterIndex = 0;
             this.btnRelay1[0].Click += new EventHandler(this.btnRelay1_Click);
             this.groupBox[0].Controls.Add(this.btnRelay1[0]);
             //========================================            
