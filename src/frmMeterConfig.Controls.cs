@@ -292,8 +292,8 @@ public partial class frmMeterConfig : Form
             #region Check firmware version
 
             string strFwPrimaryVersion;
-            string strFwSecondaryVersion;
-            FormParent.GetCurrentMeter().PdcComm.DetectFirmwareVersion(out strFwPrimaryVersion, out strFwSecondaryVersion);
+            string strProductId;
+            FormParent.GetCurrentMeter().PdcComm.DetectFirmwareVersion(out strFwPrimaryVersion, out strProductId);
 
             // Firmware 3.2 and above needs no changes. Below 2.5 there is no analog output, and
             // the intensity is fixed at index 2. Versions from 2.5 up to but not including 3.2
@@ -333,8 +333,7 @@ public partial class frmMeterConfig : Form
         {
             // Any failure while loading, whether from the firmware check or the download, ends
             // here. The message assumes a wrong meter address, and the form stays open.
-            String strMessage = "An exception has occurred: "+ex.Message+" Please verify that the correct address is specified for the meter";
-            MessageBox.Show(strMessage, "MeterView 3.3", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show("An exception has occurred: "+ex.Message+" Please verify that the correct address is specified for the meter", "MeterView 3.3", MessageBoxButtons.OK, MessageBoxIcon.Error);
             return;
         }
     }
@@ -628,9 +627,9 @@ public partial class frmMeterConfig : Form
                 return newConfig;
             }
 
-            #region XML File
+            #region JSON File
 
-            //Update the XML files, then write to disk
+            //Update the JSON file, then write to disk
             MVHelper.UpdateConfig("Meter" + theMeter.ToString("00"), newConfig);
 
             #endregion

@@ -268,7 +268,7 @@ namespace MeterView
                 {
                     // Only FileLoadException is caught here. Other I/O errors go up to
                     // ExportToHTML, where an IOException becomes an ApplicationException.
-                    MVLogWriter.LogEvent("File I/O Exception in CreateConfigFile: " + e.Message.ToString(), false);
+                    MVLogWriter.LogEvent("File I/O Exception in CreateConfigFile: " + e.Message, false);
                     return null;
                 }
                 return cfgFileStream;

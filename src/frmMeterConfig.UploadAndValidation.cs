@@ -15,8 +15,8 @@ namespace MeterView
         public void UploadSettings()
         {
             string DataToWrite = string.Empty;
-            string nodeNumber = string.Empty;
-            string FirmwareVersion = string.Empty;
+            string firmwareVersion = string.Empty;
+            string productId = string.Empty;
             int i = 0;
 
             // Polling and the keep-alive timer are stopped before any write, so their traffic
@@ -33,15 +33,15 @@ namespace MeterView
                     return;
 
                 ShowProgressButton("0% completed");
-                // The node number returned here, not the FirmwareVersion string, is what chooses
-                // the upload path below.
-                FormParent.GetCurrentMeter().PdcComm.DetectFirmwareVersion(out nodeNumber, out FirmwareVersion);
-                // The node number is parsed as a float and compared against version ranges. For
+                // The firmware version returned here, not the product id, is what chooses the
+                // upload path below.
+                FormParent.GetCurrentMeter().PdcComm.DetectFirmwareVersion(out firmwareVersion, out productId);
+                // The firmware version is parsed as a float and compared against version ranges. For
                 // example, 1.x takes the inline sequence, 2.0–2.49 takes Upload20Settings,
                 // 2.5–2.99 takes Upload25Settings, and 3.0 or above takes Upload30Settings. A
                 // value below 1.0 writes nothing, but the config is still resynced and saved
                 // afterwards.
-                var DetectedFirmware = Convert.ToSingle(nodeNumber, CultureInfo.InvariantCulture);
+                var DetectedFirmware = Convert.ToSingle(firmwareVersion, CultureInfo.InvariantCulture);
 
                 if (DetectedFirmware >= 1.0 && DetectedFirmware < 2.0)
                 {
@@ -51,7 +51,6 @@ namespace MeterView
                     // COMMAND 20, 0-F - SMARTMPUT: scaling, type of input we're using. 
                     int dp = Convert.ToInt32(config.DecimalPointI);
 
-                    #region THINGS THAT WORK
                     //*** INPUT TYPE  ***\\ 
                     DataToWrite = "000100011"; // B  7 6 5 4 3 2 1
 
@@ -337,7 +336,6 @@ namespace MeterView
                     PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Bypass = txtBypass.Text;
-                    #endregion THINGS THAT WORK
                 }
                 else if (DetectedFirmware >= 2.0 && DetectedFirmware < 2.5)
                 {

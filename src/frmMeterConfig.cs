@@ -67,15 +67,12 @@ namespace MeterView
 
         private void loadConfigurationCtrlToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string initDirectory = "";
-
             // Limits the dialog to .pdc configuration files. Clearing FileName stops the previous
             // selection from being preselected.
             openFileDialog1.Filter = Properties.Settings.Default.CompanyModelName + " Config File (*.pdc)|*.pdc";
             openFileDialog1.FilterIndex = 1;
             openFileDialog1.Multiselect = false;
             openFileDialog1.FileName = "";
-            string temp = openFileDialog1.InitialDirectory + initDirectory;
             DialogResult openFileResult = openFileDialog1.ShowDialog();
             if (openFileResult == DialogResult.OK)
             {
@@ -228,7 +225,7 @@ namespace MeterView
             }
             catch(Exception ex)
             {
-                string message = string.Format("Exception in ExportToHTML: {0}", ex.Message.ToString());
+                string message = string.Format("Exception in ExportToHTML: {0}", ex.Message);
                 MVLogWriter.LogEvent(message);
                 MessageBox.Show(message, "MeterView 3", MessageBoxButtons.OK);
             }
@@ -243,7 +240,7 @@ namespace MeterView
             }
             catch (Exception ex)
             {
-                string message = string.Format("Exception in ImportToHTML: {0}", ex.Message.ToString());
+                string message = string.Format("Exception in ImportToHTML: {0}", ex.Message);
                 MVLogWriter.LogEvent(message);
                 MessageBox.Show(message, "MeterView 3", MessageBoxButtons.OK);
             }
@@ -1067,23 +1064,18 @@ namespace MeterView
                 // culture. That error and any upload exception end up here and are re-thrown as an
                 // ApplicationException carrying only the message, so the caller must be ready for
                 // it.
-                string message = "Exception caught in Restore Meter: " + ex.Message;
-                throw new System.ApplicationException(message);
+                throw new System.ApplicationException("Exception caught in Restore Meter: " + ex.Message);
             }
         }
 
         private void restoreMeterToolStripMenuItem_Click(object sender, EventArgs e)
         {
-
-            string initDirectory = "";
-
             // The dialog is set up the same way as for loading a file, but it is only shown after
             // the user confirms the restore.
             openFileDialog1.Filter = Properties.Settings.Default.CompanyModelName + " Config File (*.pdc)|*.pdc";
             openFileDialog1.FilterIndex = 1;
             openFileDialog1.Multiselect = false;
             openFileDialog1.FileName = "";
-            string temp = openFileDialog1.InitialDirectory + initDirectory;
 
             // Confirm that the user wants to restore the meter
             DialogResult answer = MessageBox.Show("Are you sure you want to restore this meter to a previous configuration?",
