@@ -36,8 +36,8 @@ namespace MeterView
                 // The firmware version returned here, not the product id, is what chooses the
                 // upload path below.
                 FormParent.GetCurrentMeter().PdcComm.DetectFirmwareVersion(out firmwareVersion, out productId);
-                // The firmware version is parsed as a float and compared against version ranges. For
-                // example, 1.x takes the inline sequence, 2.0–2.49 takes Upload20Settings,
+                // The firmware version is parsed as a float and compared against version ranges.
+                // For example, 1.x takes the inline sequence, 2.0–2.49 takes Upload20Settings,
                 // 2.5–2.99 takes Upload25Settings, and 3.0 or above takes Upload30Settings. A
                 // value below 1.0 writes nothing, but the config is still resynced and saved
                 // afterwards.
