@@ -1287,7 +1287,7 @@ namespace MeterView
             }
 
             // if the relays are visible the show the alarm/alarm indicators
-            if (String.Equals(configArray[idx].UISettings.RelayMode, "True", StringComparison.CurrentCultureIgnoreCase))
+            if (String.Equals(configArray[idx].UISettings.RelayMode.ToString(), "True", StringComparison.CurrentCultureIgnoreCase))
             {
                 // determine if we need to show the relay alerts
                 Boolean showAlerts = Properties.Settings.Default.ShowRelayAlerts;
