@@ -84,7 +84,7 @@ namespace MeterView {
             comPort.DataReceived += serialPort_GMR_DataReceived;
             comPort.ErrorReceived += comPort_ErrorReceived;
             ReceiveCompleted += PdcComm_ReceiveCompleted;
-            receivedPacket.PacketReceived += OnPacketRecieved;
+            receivedPacket.PacketReceived += OnPacketReceived;
             // Replies are handled as hex text rather than raw characters, so WriteData expects
             // hex-digit strings in this mode.
             DataMode = DataMode.Hex;
@@ -180,7 +180,7 @@ namespace MeterView {
             port.DataReceived += serialPort_Rx;
             // Subscribes to the same packet event the constructor subscribes to. Both paths end in
             // setting _eventReceived, which is what the waits below depend on.
-            receivedPacket.PacketReceived += OnPacketRecieved;
+            receivedPacket.PacketReceived += OnPacketReceived;
 
             try {
                 // DataReceived is raised only after eight bytes are buffered, so short noise on an
@@ -205,7 +205,7 @@ namespace MeterView {
                     }
                     byte[] buffer = MVHelper.StringToByteArray(binAddr);
                     port.Write(buffer, 0, buffer.Length);
-                    // WaitOne returns true only if serialPort_Rx or OnPacketRecieved set the event
+                    // WaitOne returns true only if serialPort_Rx or OnPacketReceived set the event
                     // within 2000 ms. It is an AutoResetEvent, so a success consumes the signal.
                     if (_eventReceived.WaitOne(2000, false)) {
                         MVLogWriter.LogEvent("Port " + port.PortName + " connection detected", false);
@@ -291,7 +291,7 @@ namespace MeterView {
         /// waiting on _eventReceived, empties the receive accumulator so the next frame starts
         /// clean, and drops unread input bytes.
         /// </summary>
-        private string OnPacketRecieved() {
+        private string OnPacketReceived() {
             _eventReceived.Set();
             receivedDataString.Clear();
             if (!comPort.IsOpen) {
@@ -876,7 +876,7 @@ namespace MeterView {
         public void ResetPacket() {
             receivedPacket.Clear();
             receivedPacket = new PdcRxPacket();
-            receivedPacket.PacketReceived += OnPacketRecieved;
+            receivedPacket.PacketReceived += OnPacketReceived;
         }
         /// <summary>
         /// Reads the meter's product id and firmware version, then runs the download routine for
@@ -884,7 +884,7 @@ namespace MeterView {
         /// ApplicationException.
         /// </summary>
         public void DownloadSettings() {
-            var firmwareversion = 2d;
+            var firmwareVersion = 2d;
             int settingCount, progress, totalQueries;
             String queryResult;
 
@@ -962,9 +962,9 @@ namespace MeterView {
 
                 // The six characters after the quote must parse as a number, such as "2.50", or
                 // ApplicationException is thrown.
-                firmwareversion = Convert.ToDouble(result);
+                firmwareVersion = Convert.ToDouble(result);
                 // Stored with two decimals, so 2.5 is saved as "2.50".
-                Settings.Default.FirmwareRevision = string.Format("{0:0.00}", firmwareversion);
+                Settings.Default.FirmwareRevision = string.Format("{0:0.00}", firmwareVersion);
 
                 receivedPacket.Clear();
 
@@ -1002,13 +1002,13 @@ namespace MeterView {
                 // above 2 and below 2.5 use the 2.5 set. Versions 2.5 to 3 reach the 3.0 set
                 // because the ">= 2" test is only reached when the first two fail. Versions below
                 // 1 match no branch and download nothing.
-                if (firmwareversion >= 1d && firmwareversion <= 2)
+                if (firmwareVersion >= 1d && firmwareVersion <= 2)
                         progress = Download_2_0_Settings(out totalQueries);            
-                else if (firmwareversion > 2 && firmwareversion < 2.5)         
+                else if (firmwareVersion > 2 && firmwareVersion < 2.5)         
                         progress = Download_2_5_Settings(out totalQueries);            
-                else if (firmwareversion >= 2 && firmwareversion <= 3)              
+                else if (firmwareVersion >= 2 && firmwareVersion <= 3)              
                         progress = Download_3_0_Settings(out totalQueries);
-                else if (firmwareversion > 3) {
+                else if (firmwareVersion > 3) {
                     // Above version 3 the 3.0 set runs first, then display dimming is read with
                     // function 19. The digit at position 2 of the decoded reply is the level.
                     Download_3_0_Settings(out totalQueries);
@@ -1520,8 +1520,8 @@ namespace MeterView {
                 // The scaled current is (raw × current gain + current offset) / 100, using slots
                 // 20 and 23 read above. For example, raw 1000 with gain 1 and offset 0 gives
                 // "10.00". The constants loop must run first.
-                var val19 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
-                ParentMeter.ParentSingleForm.config.CurrentInput1 = string.Format("{0:0.00}", val19);
+                var currentInput1 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
+                ParentMeter.ParentSingleForm.config.CurrentInput1 = string.Format("{0:0.00}", currentInput1);
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -1533,8 +1533,8 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var val1A = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
-                ParentMeter.ParentSingleForm.config.CurrentInput2 = string.Format("{0:0.00}", val1A);
+                var currentInput2 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
+                ParentMeter.ParentSingleForm.config.CurrentInput2 = string.Format("{0:0.00}", currentInput2);
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -1548,8 +1548,8 @@ namespace MeterView {
                 queryResult = queryResult.Substring(2, 8);
                 // Voltage inputs use voltage gain slot 19 and voltage offset slot 22 in the same
                 // formula.
-                var val1B = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
-                ParentMeter.ParentSingleForm.config.VoltageInput1 = string.Format("{0:0.00}", val1B);
+                var voltageInput1 = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
+                ParentMeter.ParentSingleForm.config.VoltageInput1 = string.Format("{0:0.00}", voltageInput1);
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -1562,8 +1562,8 @@ namespace MeterView {
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
 
-                var val1C = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
-                ParentMeter.ParentSingleForm.config.VoltageInput2 = string.Format("{0:0.00}", val1C);
+                var voltageInput2 = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
+                ParentMeter.ParentSingleForm.config.VoltageInput2 = string.Format("{0:0.00}", voltageInput2);
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -1992,8 +1992,8 @@ namespace MeterView {
                 // Only two characters from position 4 are used here, unlike the eight-digit reads
                 // of the other inputs.
                 queryResult = queryResult.Substring(4, 2);
-                var val19 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
-                ParentMeter.ParentSingleForm.config.CurrentInput1 = val19.ToString();
+                var currentInput1 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
+                ParentMeter.ParentSingleForm.config.CurrentInput1 = currentInput1.ToString();
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2023,8 +2023,8 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var val1A = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
-                ParentMeter.ParentSingleForm.config.CurrentInput2 = string.Format("{0:0.00}", val1A);
+                var currentInput2 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
+                ParentMeter.ParentSingleForm.config.CurrentInput2 = string.Format("{0:0.00}", currentInput2);
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2072,8 +2072,8 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var val1B = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
-                ParentMeter.ParentSingleForm.config.VoltageInput1 = val1B.ToString();
+                var voltageInput1 = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
+                ParentMeter.ParentSingleForm.config.VoltageInput1 = voltageInput1.ToString();
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2085,8 +2085,8 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var val1C = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
-                ParentMeter.ParentSingleForm.config.VoltageInput2 = val1C.ToString();
+                var voltageInput2 = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
+                ParentMeter.ParentSingleForm.config.VoltageInput2 = voltageInput2.ToString();
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2671,8 +2671,8 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
-                    var val19 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
-                    ParentMeter.ParentSingleForm.config.CurrentInput1 = string.Format("{0:0.00}", val19);
+                    var currentInput1 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
+                    ParentMeter.ParentSingleForm.config.CurrentInput1 = string.Format("{0:0.00}", currentInput1);
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2708,8 +2708,8 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
-                    var val1A = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
-                    ParentMeter.ParentSingleForm.config.CurrentInput2 = string.Format("{0:0.00}", val1A);
+                    var currentInput2 = (MVHelper.HexToFloat(queryResult) * floatParams[20] + floatParams[23]) / 100f;
+                    ParentMeter.ParentSingleForm.config.CurrentInput2 = string.Format("{0:0.00}", currentInput2);
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2745,8 +2745,8 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
-                    var val1B = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
-                    ParentMeter.ParentSingleForm.config.VoltageInput1 = string.Format("{0:0.00}", val1B);
+                    var voltageInput1 = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
+                    ParentMeter.ParentSingleForm.config.VoltageInput1 = string.Format("{0:0.00}", voltageInput1);
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2791,8 +2791,8 @@ namespace MeterView {
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
 
-                    var val1C = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
-                    ParentMeter.ParentSingleForm.config.VoltageInput2 = string.Format("{0:0.00}", val1C);
+                    var voltageInput2 = (MVHelper.HexToFloat(queryResult) * floatParams[19] + floatParams[22]) / 100f;
+                    ParentMeter.ParentSingleForm.config.VoltageInput2 = string.Format("{0:0.00}", voltageInput2);
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;

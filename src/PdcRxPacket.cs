@@ -19,7 +19,7 @@ namespace MeterView
         /// <summary>
         /// Listeners must read DataReceived inside the handler.
         /// </summary>
-        private void raise_event()
+        private void RaisePacketReceived()
         {
             if (PacketReceived != null) PacketReceived();
         }
@@ -47,10 +47,10 @@ namespace MeterView
                         dataReceived.Remove(0, dataReceived.ToString().IndexOf("02"));
                     // Appending an empty string to an empty buffer leaves length 0, so an empty
                     // first chunk is reported as "Err".
-                    if (dataReceived.ToString()   == "Err" || dataReceived.Length == 0)
+                    if (dataReceived.ToString() == "Err" || dataReceived.Length == 0)
                     {
                         retVal = "Err";
-                        raise_event();
+                        RaisePacketReceived();
                         dataReceived.Clear();
                     }
                     else if (dataReceived.ToString().Contains("02") && dataReceived.ToString().Contains("03")
@@ -61,12 +61,12 @@ namespace MeterView
                         // "02" or after "03", becomes the packet.
                         retVal = dataReceived.ToString();
                         // Clean up code to make sure the ETX was not missed.
-                        if (retVal.Length > 45  && (retVal.IndexOf("03") > 45))
+                        if (retVal.Length > 45 && (retVal.IndexOf("03") > 45))
                         {
                             MVLogWriter.LogEvent("ETX (03) missed, discarding packet...", false);
                         }
                         else
-                            raise_event();
+                            RaisePacketReceived();
                         dataReceived.Clear();
                     }
 
@@ -80,7 +80,7 @@ namespace MeterView
                     // Any exception while scanning is reported as an error and drops the buffered
                     // text.
                     retVal = "Err";
-                    raise_event();
+                    RaisePacketReceived();
                     dataReceived.Clear();                    
                 }
             }

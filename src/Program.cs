@@ -15,17 +15,17 @@ namespace MeterView
     {
       Application.EnableVisualStyles();
       Application.SetCompatibleTextRenderingDefault(false);
-      bool dmVal = false;
+      bool debugMode = false;
 
       // Only a single argument equal to "-d" sets the flag passed to frmSingle. Any other
       // arguments are ignored.
       if (args.Length == 1)
       {
         if (args[0] == "-d")
-          dmVal = true;
+          debugMode = true;
       }
 
-      MeterView.frmSingle frmInstance = new MeterView.frmSingle(dmVal);
+      MeterView.frmSingle frmInstance = new MeterView.frmSingle(debugMode);
 
       try
       {

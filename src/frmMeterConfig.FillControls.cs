@@ -376,36 +376,36 @@ namespace MeterView
 
             // Parses "03" back to 3. This value indexes meterList and configArray, so it must lie
             // within their bounds.
-            int id2 = Convert.ToInt32(id);
-            FormParent.SetLabelDisplay(id2, config.UISettings.ForeColor);
-            FormParent.ShowDisplayUnits(id2, string.Equals(config.UISettings.ShowDisplayUnits, "True", StringComparison.CurrentCultureIgnoreCase), config.UISettings.DisplayUnits);
-            FormParent.ShowTag(id2, string.Equals(config.UISettings.ShowTag, "True", StringComparison.CurrentCultureIgnoreCase), config.UISettings.Tag);
+            int meterIndex = Convert.ToInt32(id);
+            FormParent.SetLabelDisplay(meterIndex, config.UISettings.ForeColor);
+            FormParent.ShowDisplayUnits(meterIndex, string.Equals(config.UISettings.ShowDisplayUnits, "True", StringComparison.CurrentCultureIgnoreCase), config.UISettings.DisplayUnits);
+            FormParent.ShowTag(meterIndex, string.Equals(config.UISettings.ShowTag, "True", StringComparison.CurrentCultureIgnoreCase), config.UISettings.Tag);
             // A relay that is on ("0") keeps the on caption and colour it shows.
-            if (FormParent.meterList[id2].Relay1Status != "0")
+            if (FormParent.meterList[meterIndex].Relay1Status != "0")
             {
-                FormParent.SetRelay1OffTag(id2, config.UISettings.Relay1OffTag);
-                FormParent.SetRelay1OffColor(id2, config.UISettings.Relay1OffColor);
+                FormParent.SetRelay1OffTag(meterIndex, config.UISettings.Relay1OffTag);
+                FormParent.SetRelay1OffColor(meterIndex, config.UISettings.Relay1OffColor);
             }
-            if (FormParent.meterList[id2].Relay2Status != "0")
+            if (FormParent.meterList[meterIndex].Relay2Status != "0")
             {
-                FormParent.SetRelay2OffTag(id2, config.UISettings.Relay2OffTag);
-                FormParent.SetRelay2OffColor(id2, config.UISettings.Relay2OffColor);
+                FormParent.SetRelay2OffTag(meterIndex, config.UISettings.Relay2OffTag);
+                FormParent.SetRelay2OffColor(meterIndex, config.UISettings.Relay2OffColor);
             }
 
             // Relays are shown only when the caller asks for it, the meter is enabled and the
             // stored relay mode is "True". Every other case hides them, so this call always sets a
             // definite state.
-            if (updateRelayPos && FormParent.meterList[id2].IsEnabled && string.Equals(config.UISettings.RelayMode, "True", StringComparison.CurrentCultureIgnoreCase))
+            if (updateRelayPos && FormParent.meterList[meterIndex].IsEnabled && string.Equals(config.UISettings.RelayMode, "True", StringComparison.CurrentCultureIgnoreCase))
             {
-                FormParent.ShowRelays(id2, true);
+                FormParent.ShowRelays(meterIndex, true);
             }
             else
             {
-                FormParent.ShowRelays(id2, false);
+                FormParent.ShowRelays(meterIndex, false);
             }
 
             // The parent keeps the config only after the display has been updated from it.
-            FormParent.configArray[id2] = config;
+            FormParent.configArray[meterIndex] = config;
 
             // Repaints the main display so the new colours, units, tag and relay state appear at
             // once.
