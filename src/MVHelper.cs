@@ -1,11 +1,8 @@
 using System;
-using System.Linq;
 using System.IO;
 using System.Text;
 using System.Xml;
-using System.Xml.Linq;
 using System.Xml.Serialization;
-using System.Collections.Generic;
 using System.Runtime.Serialization.Json;
 using System.ComponentModel;
 using System.Windows.Forms;

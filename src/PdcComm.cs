@@ -1,7 +1,6 @@
 #region Includes
 
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,7 +11,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using MeterView.Properties;
-using System.Linq;
 using System.ComponentModel;
 
 #endregion
