@@ -2950,7 +2950,7 @@ namespace MeterView
                     //turn off the animation!
                     this.logAnimationTimer.Enabled = false;
                     this.logAnimationTimer.Stop();
-                    this.tsStatusLogging.Image = (Image)logImages[4].ToBitmap();
+                    this.tsStatusLogging.Image = logImages[4].ToBitmap();
 
                     this.cbInterval.Enabled = true;
                     this.cbIntervalUnits.Enabled = true;
