@@ -67,7 +67,7 @@ namespace MeterView
             {
                 // The count goes up before the division, and the cast makes it floating division.
                 // After the first step this gives 1 / 28.0 * 100 = 3.57.
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -80,7 +80,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -104,7 +104,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             // The config object is created before the first value is stored into it. Later steps
@@ -126,7 +126,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.CurrentInput1 = txtScalingCurrentInput1.Text;
@@ -149,7 +149,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.CurrentDisplay2 = txtScalingCurrentDisplay2.Text;
@@ -165,7 +165,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.CurrentInput2 = txtScalingCurrentInput2.Text;
@@ -180,7 +180,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             // Waits half a second after the current scaling is compiled, before the voltage block
@@ -225,7 +225,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -238,7 +238,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -262,7 +262,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -276,7 +276,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.VoltageDisplay1 = txtScalingVoltageDisplay1.Text;
@@ -300,7 +300,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.VoltageDisplay2 = txtScalingVoltageDisplay2.Text;
@@ -316,7 +316,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double) (TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -329,7 +329,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             // Waits 250 ms after the voltage scaling is compiled, before the setup command.
@@ -463,7 +463,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             // Command 32 goes out with an empty payload after every command 20.
@@ -475,7 +475,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -497,7 +497,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Adjust = txtAdjust.Text;
@@ -514,7 +514,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Filter = txtFilter.Text;
@@ -531,7 +531,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Bypass = txtBypass.Text;
@@ -558,7 +558,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             //============================
@@ -582,7 +582,7 @@ namespace MeterView
                 return percent;
             }
 
-            UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+            UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
 
             config.Relay1Mode = cbRA1Mode.SelectedIndex.ToString();
 
@@ -606,7 +606,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Relay1SetPoint = txtRA1SetPoint.Text;
@@ -644,7 +644,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Relay1ResetPoint = (txtRA1Reset.Text);
@@ -661,7 +661,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Relay1OffDelay = (txtRA1OffDelay.Text);
@@ -686,7 +686,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Relay2Mode = cbRA2Mode.SelectedIndex.ToString();
@@ -709,7 +709,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Relay2SetPoint = (txtRA2SetPoint.Text);
@@ -744,7 +744,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Relay2ResetPoint = (txtRA2Reset.Text);
@@ -761,7 +761,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Relay2OffDelay = (txtRA2OffDelay.Text);
@@ -808,7 +808,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.Cutoff = (txtCutoff.Text);
@@ -831,7 +831,7 @@ namespace MeterView
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             // The text stored is a label, not the "L" or "E" code that was sent.
@@ -853,7 +853,7 @@ namespace MeterView
             }
 
             // The installed check counts as one step, whatever the result.
-            UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+            UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             //MV20 Analog Out Super Config - installed 4-20 mA
             if (String.Equals(txtAnalogOutput.Text, "Installed", StringComparison.CurrentCultureIgnoreCase))
             {
@@ -876,7 +876,7 @@ namespace MeterView
                 }
                 else
                 {
-                    UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                    UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
                 }
 
                 config.AnalogOutDisplay1 = txtAnalogOutDisplay1.Text;
@@ -892,7 +892,7 @@ namespace MeterView
                 }
                 else
                 {
-                    UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                    UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
                 }
 
                 config.AnalogOutOutput1 = txtAnalogOutOutput1.Text;
@@ -917,7 +917,7 @@ namespace MeterView
                 }
                 else
                 {
-                    UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                    UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
                 }
 
                 config.AnalogOutDisplay2 = txtAnalogOutDisplay2.Text;
@@ -933,7 +933,7 @@ namespace MeterView
                 }
                 else
                 {
-                    UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                    UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
                 }
 
                 config.AnalogOutOutput2 = txtAnalogOutOutput2.Text;
@@ -949,7 +949,7 @@ namespace MeterView
                 }
                 else
                 {
-                    UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                    UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
                 }
 
                 config.AnalogOutSensorBreak = txtSensorBreak.Text;
@@ -967,7 +967,7 @@ namespace MeterView
                 config.AnalogOutSensorBreak = "n/a";
                 // The cutoff that was already sent is replaced with "n/a" in the stored config.
                 config.Cutoff = "n/a";
-                UpdateProgressButton((((percent) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton(percent / (double)TotalQueries * 100);
             }
 
            // This runs only when every step above got past its failure check.
@@ -987,7 +987,7 @@ namespace MeterView
             int percent = Upload25Settings();
             // A failure there ends the sequence, with the percentage reached.
             if (PercentDone < 100)
-                return (((percent) / ((double)(TotalQueries))) * 100);
+                return percent / (double)TotalQueries * 100;
             PercentDone = 0;
 
             //============================
@@ -1001,16 +1001,16 @@ namespace MeterView
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                return (((percent) / ((double)(TotalQueries))) * 100);
+                return percent / (double)TotalQueries * 100;
             }
             else
             {
-                UpdateProgressButton((((percent += 1) / ((double)(TotalQueries))) * 100));
+                UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
             config.DisplayDimming = data;
             // Converts the step count to a percentage. For example, 37 steps out of 37 gives 100.
-            PercentDone = (((percent) / ((double)(TotalQueries))) * 100);
+            PercentDone = percent / (double)TotalQueries * 100;
             return PercentDone;
         }
 
