@@ -1159,7 +1159,7 @@ namespace MeterView
             else
             {
                 // action to update the relay control on the UI thread
-                MethodInvoker actionToGuiControl = (MethodInvoker)delegate()
+                MethodInvoker actionToGuiControl = delegate()
                 {
                     this.btnRelay1[idx].BackColor = Color.FromName(configArray[idx].UISettings.Relay1OnColor);
                     this.btnRelay1[idx].Text = configArray[idx].UISettings.Relay1OnTag;
@@ -1200,7 +1200,7 @@ namespace MeterView
                 // showing alerts
                 if (showAlerts && !firstUpdate)
                 {
-                    MethodInvoker action = (MethodInvoker)delegate()
+                    MethodInvoker action = delegate()
                     {
                         // The alert form is created lazily on the UI thread and recreated after
                         // the user closes it. While it is visible, a new relay message is logged
@@ -1305,7 +1305,7 @@ namespace MeterView
                 MVLogWriter.LogEvent(strInfo, false);
                 if (showAlerts && !firstUpdate)
                 {
-                    MethodInvoker action = (MethodInvoker)delegate()
+                    MethodInvoker action = delegate()
                     {
                         // check for the initial condition
                         if (alertForm == null)
@@ -1872,7 +1872,7 @@ namespace MeterView
                                             string errMsg = string.Format("{0} at address {1} communication error.", label, packet.address);
 
                                             // manage the serial line dialog for this event
-                                            MethodInvoker displayAction = (MethodInvoker)delegate()
+                                            MethodInvoker displayAction = delegate()
                                             {
                                                 if (errDialog == null)
                                                 {
