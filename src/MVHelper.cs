@@ -878,7 +878,7 @@ namespace MeterView
         }
 		
       /// <summary>
-      /// Creates Logs\eventLog.dat under the company folder if it is missing. Any failure surfaces
+      /// Creates Logs\eventlog.dat under the company folder if it is missing. Any failure surfaces
       /// as an ApplicationException carrying the original message.
       /// </summary>
       public static void CreateEventLogFile()
@@ -892,7 +892,7 @@ namespace MeterView
                   System.IO.Directory.CreateDirectory(rootDir);
               }
 
-              string eventLogFilePath = rootDir + "\\" + "eventLog.dat";
+              string eventLogFilePath = rootDir + "\\" + "eventlog.dat";
               if (!System.IO.File.Exists(eventLogFilePath))
               {
                   System.IO.File.Create(eventLogFilePath).Dispose();

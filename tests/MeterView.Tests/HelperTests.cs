@@ -58,7 +58,7 @@ namespace MeterView.Tests
         public void TheEventLogFileIsClosedOnceCreated()
         {
             string file = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData),
-                Properties.Settings.Default.CompanyName, "Logs", "eventLog.dat");
+                Properties.Settings.Default.CompanyName, "Logs", "eventlog.dat");
             File.Delete(file);
             MVHelper.CreateEventLogFile();
             File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
