@@ -1429,7 +1429,7 @@ namespace MeterView {
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
                     floatParams[j] = MVHelper.HexToFloat(queryResult);
-                    strFloatParams[j] = string.Format("{0:0.0000000}", MVHelper.HexToFloat(queryResult));
+                    strFloatParams[j] = string.Format("{0:0.0000000}", floatParams[j]);
                 }
             }
             // The 25 reads advance progress by 24.
@@ -1975,7 +1975,7 @@ namespace MeterView {
                 if (!string.IsNullOrEmpty(queryResult)) {
                     protocolResult = queryResult.Substring(2, 8);
                     floatParams[j] = MVHelper.HexToFloat(protocolResult);
-                    strFloatParams[j] = string.Format("{0:0.0000000}", MVHelper.HexToFloat(protocolResult).ToString());
+                    strFloatParams[j] = string.Format("{0:0.0000000}", floatParams[j]);
                 }
             }
             progress += 24;
@@ -2628,7 +2628,7 @@ namespace MeterView {
                     if (!string.IsNullOrEmpty(queryResult)) {
                         protocolResult = queryResult.Substring(2, 8);
                         floatParams[j] = MVHelper.HexToFloat(protocolResult);
-                        strFloatParams[j] = string.Format("{0:0.0000000}", MVHelper.HexToFloat(protocolResult).ToString());
+                        strFloatParams[j] = string.Format("{0:0.0000000}", floatParams[j]);
                     }
                 }
                 progress += 24;
