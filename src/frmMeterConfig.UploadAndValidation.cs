@@ -83,14 +83,14 @@ namespace MeterView
 
                     // The counter is divided as a double and scaled to a percentage. After the first
                     // of 16 steps it is 1 / 16 * 100 = 6.25.
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
 
                     UpdateProgressButton(PercentDone);
 
                     // COMMAND 32, 0-F - SMART: current scaling
                     if (Upload("32", ""))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
 
                     // display2     input2 
                     DataToWrite = "0000" + String.Format("{0:X}", MVHelper.MoveDecimalPoint(txtScalingCurrentDisplay1.Text, 0));
@@ -112,18 +112,18 @@ namespace MeterView
                     // The saved config is updated only after the write for that field has been
                     // sent.
                     config.CurrentDisplay1 = txtScalingCurrentDisplay1.Text;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     // INPUT
                     DataToWrite = String.Format("{0:X}", 48) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingCurrentInput1.Text));
                     if (Upload("EF", DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     // This trigger is sent after the input value has been written.
                     if (Upload("EF", "I")) //TRIGUPD_CHAR
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.CurrentInput1 = txtScalingCurrentInput1.Text;
 
@@ -155,13 +155,13 @@ namespace MeterView
                     DataToWrite = MVHelper.Bin2Hex(DataToWrite);
                     if (Upload("20", DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     // COMMAND 32, 0-F - SMART: current scaling
                     if (Upload("32", ""))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
 
@@ -174,7 +174,7 @@ namespace MeterView
 
                     if (Upload("EF", "48" + DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.VoltageDisplay1 = txtScalingVoltageDisplay1.Text;
                     
@@ -182,7 +182,7 @@ namespace MeterView
                     DataToWrite = String.Format("{0:X}", 64) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput1.Text));
                     if (Upload("EF", DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.VoltageInput1 = txtScalingVoltageInput1.Text;
 
@@ -190,14 +190,14 @@ namespace MeterView
                     DataToWrite = String.Format("{0:X}", 68) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput2.Text));
                     if (Upload("EF", DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     txtScalingVoltageInput2.Text = txtScalingVoltageInput2.Text;
 
                     // TRIGGER UPDATE
                     if (Upload("33", "V"))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
 
                     Thread.Sleep(500); //We have to give the meter a second before writing this command after writing the other one. 
@@ -276,7 +276,7 @@ namespace MeterView
                     if (Upload("20", DataToWrite))
                         i++;
 
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     // ******************* COMMAND 32, 0-F
                     if (cbDecimal.SelectedIndex == 0)
@@ -300,7 +300,7 @@ namespace MeterView
                     // command 32 is sent with an empty payload.
                     if (Upload("32", ""))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
 
                     UpdateProgressButton(PercentDone);
 
@@ -316,7 +316,7 @@ namespace MeterView
 
                     if (Upload("24", DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Adjust = txtAdjust.Text;
 
@@ -324,7 +324,7 @@ namespace MeterView
                     DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtFilter.Text, 0))));
                     if (Upload("22", DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Filter = txtFilter.Text;
 
@@ -332,7 +332,7 @@ namespace MeterView
                     DataToWrite = "+000" + string.Format("{0:000}", Math.Abs(Convert.ToInt32(MVHelper.MoveDecimalPoint(txtBypass.Text, 0))));
                     if (Upload("23", DataToWrite))
                         i++;
-                    PercentDone = i / ((TotalQueries + 0.0d) * 1.0d) * 100;
+                    PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
                     config.Bypass = txtBypass.Text;
                 }
