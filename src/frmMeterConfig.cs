@@ -164,7 +164,13 @@ namespace MeterView
 
             // The input type comes first, since its handler refills the sensors and resets the
             // decimal point, and the decimal point before the values that it reformats.
+            // The sensor cell reads "Type T, 0.1 deg" for the item "Type T (0.1°)", and
+            // "100 ohm RTD, 385" for the item "100 Ohm Pt RTD (385)".
             string sensor = HtmlMarkerValue(html, "TS");
+            if (sensor == "Type T, 0.1 deg")
+                sensor = "Type T (0.1°)";
+            else if (sensor != null && sensor.StartsWith("100 ohm RTD, "))
+                sensor = "100 Ohm Pt RTD (" + sensor.Substring(13) + ")";
             string[] tags = {
                 "INPUTYPE", "TS", "DP", "FUNCTIONTYPE",
                 "INPUT0", "DISPLAY0", "INPUT1", "DISPLAY1",
@@ -187,10 +193,7 @@ namespace MeterView
                 txtAnalogOutDisplay2, txtAnalogOutOutput2, txtSensorBreak };
             for (int i = 0; i < tags.Length; i++)
             {
-                string value = tags[i] == "TS" && sensor == "Type T, 0.1 deg" ? "Type T (0.1°)" : HtmlMarkerValue(html, tags[i]);
-                // The RTD cell reads "100 ohm RTD, 385" for the sensor item "100 Ohm Pt RTD (385)".
-                if (tags[i] == "TS" && sensor != null && sensor.StartsWith("100 ohm RTD, "))
-                    value = "100 Ohm Pt RTD (" + sensor.Substring(13) + ")";
+                string value = tags[i] == "TS" ? sensor : HtmlMarkerValue(html, tags[i]);
                 ComboBox combo = targets[i] as ComboBox;
                 if (value == null)
                     continue;
