@@ -43,8 +43,10 @@ namespace MeterView
                     dataReceived.Append(value);
                     // A stray "03" before the first "02" is dropped with the text before that "02",
                     // so that it cannot keep the next packet from completing.
-                    if (dataReceived.ToString().IndexOf("03") >= 0 && dataReceived.ToString().IndexOf("03") < dataReceived.ToString().IndexOf("02"))
-                        dataReceived.Remove(0, dataReceived.ToString().IndexOf("02"));
+                    int firstEtx = dataReceived.ToString().IndexOf("03");
+                    int firstStx = dataReceived.ToString().IndexOf("02");
+                    if (firstEtx >= 0 && firstEtx < firstStx)
+                        dataReceived.Remove(0, firstStx);
                     // Appending an empty string to an empty buffer leaves length 0, so an empty
                     // first chunk is reported as "Err".
                     if (dataReceived.ToString() == "Err" || dataReceived.Length == 0)
