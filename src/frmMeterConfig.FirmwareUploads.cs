@@ -13,10 +13,8 @@ namespace MeterView
         public int Upload20Settings()
         {
             int percent = 0;
-            // Sets the progress denominator for this block, unless a longer sequence that runs it
-            // first has set its own. Each step that succeeds adds one to percent, so 28 steps reach
-            // 100%. PercentDone stays below 100 until every step is done.
-            TotalQueries = Math.Max(TotalQueries, 28);
+            // Each step that succeeds adds one to percent; the caller has set TotalQueries for the
+            // whole sequence. PercentDone stays below 100 until every step is done.
             PercentDone = 0;
 
             //============================
@@ -789,7 +787,6 @@ namespace MeterView
         /// </summary>
         public int Upload25Settings()
         {
-            TotalQueries = Math.Max(TotalQueries, 36);
             // Upload20Settings runs first. Its returned count is the base for the steps below; when
             // it stopped early, this sequence stops too.
             int percent = Upload20Settings();

@@ -338,10 +338,13 @@ namespace MeterView
                 }
                 else if (DetectedFirmware >= 2.0 && DetectedFirmware < 2.5)
                 {
+                    // The progress denominators: 28 steps for the 2.0 sequence, 36 for 2.5.
+                    TotalQueries = 28;
                     Upload20Settings();
                 }    
                 else if (DetectedFirmware >= 2.5 && DetectedFirmware < 3.0)
                 {
+                    TotalQueries = 36;
                     Upload25Settings();
                 }
                 else if (DetectedFirmware >= 3.0)
