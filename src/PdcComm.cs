@@ -1441,15 +1441,15 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var logNumFirst = Convert.ToSingle(queryResult);
+                var currentDisplay1 = Convert.ToSingle(queryResult);
                 // Display values of 1000 or more in size keep full precision, those from 100 up
                 // get one decimal, and smaller ones two. For example, 123.456 becomes "123.5".
-                if (logNumFirst >= 1000 || logNumFirst <= -1000)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("R");
-                else if (logNumFirst >= 100 || logNumFirst <= -100)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.0");
+                if (currentDisplay1 >= 1000 || currentDisplay1 <= -1000)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("R");
+                else if (currentDisplay1 >= 100 || currentDisplay1 <= -100)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("0.0");
                 else
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.00");
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("0.00");
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -1461,13 +1461,13 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var logNumSecond = Convert.ToSingle(queryResult);
-                if (logNumSecond >= 1000 || logNumSecond <= -1000)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("R");
-                else if (logNumSecond >= 100 || logNumSecond <= -100)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.0");
+                var currentDisplay2 = Convert.ToSingle(queryResult);
+                if (currentDisplay2 >= 1000 || currentDisplay2 <= -1000)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("R");
+                else if (currentDisplay2 >= 100 || currentDisplay2 <= -100)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("0.0");
                 else
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.00");
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("0.00");
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -1479,13 +1479,13 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(3, 7);
-                var vLogNumFirst = Convert.ToSingle(queryResult);
-                if (vLogNumFirst >= 1000 || vLogNumFirst <= -1000)
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("R");
-                else if (vLogNumFirst >= 100 || vLogNumFirst <= -100)
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("0.0");
+                var voltageDisplay1 = Convert.ToSingle(queryResult);
+                if (voltageDisplay1 >= 1000 || voltageDisplay1 <= -1000)
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("R");
+                else if (voltageDisplay1 >= 100 || voltageDisplay1 <= -100)
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.0");
                 else
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("0.00");
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.00");
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -1497,13 +1497,13 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(3, 7);
-                var vLogNumSecond = Convert.ToSingle(queryResult);
-                if (vLogNumSecond >= 1000 || vLogNumSecond <= -1000)
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("R");
-                else if (vLogNumSecond >= 100 || vLogNumSecond <= -100)
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("0.0");
+                var voltageDisplay2 = Convert.ToSingle(queryResult);
+                if (voltageDisplay2 >= 1000 || voltageDisplay2 <= -1000)
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("R");
+                else if (voltageDisplay2 >= 100 || voltageDisplay2 <= -100)
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("0.0");
                 else
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("0.00");
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("0.00");
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2003,13 +2003,13 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var logNumFirst = Convert.ToSingle(queryResult);
-                if (logNumFirst >= 1000 || logNumFirst <= -1000)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("R");
-                else if (logNumFirst >= 100 || logNumFirst <= -100)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.0");
+                var currentDisplay1 = Convert.ToSingle(queryResult);
+                if (currentDisplay1 >= 1000 || currentDisplay1 <= -1000)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("R");
+                else if (currentDisplay1 >= 100 || currentDisplay1 <= -100)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("0.0");
                 else
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.00");
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("0.00");
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2034,13 +2034,13 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(2, 8);
-                var logNumSecond = Convert.ToSingle(queryResult);
-                if (logNumSecond >= 1000 || logNumSecond <= -1000)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("R");
-                else if (logNumSecond >= 100 || logNumSecond <= -100)
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.0");
+                var currentDisplay2 = Convert.ToSingle(queryResult);
+                if (currentDisplay2 >= 1000 || currentDisplay2 <= -1000)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("R");
+                else if (currentDisplay2 >= 100 || currentDisplay2 <= -100)
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("0.0");
                 else
-                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.00");
+                    ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("0.00");
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2052,13 +2052,13 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(3, 7);
-                var vLogNumFirst = Convert.ToSingle(queryResult);
-                if (vLogNumFirst >= 1000 || vLogNumFirst <= -1000)
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("R");
-                else if (vLogNumFirst >= 100 || vLogNumFirst <= -100)
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("0.0");
+                var voltageDisplay1 = Convert.ToSingle(queryResult);
+                if (voltageDisplay1 >= 1000 || voltageDisplay1 <= -1000)
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("R");
+                else if (voltageDisplay1 >= 100 || voltageDisplay1 <= -100)
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.0");
                 else
-                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("0.00");
+                    ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.00");
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2096,8 +2096,8 @@ namespace MeterView {
             queryResult = extractMsg(queryResult);
             if (!string.IsNullOrEmpty(queryResult)) {
                 queryResult = queryResult.Substring(4, 2);
-                var vLogNumSecond = Convert.ToSingle(queryResult);
-                ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString();
+                var voltageDisplay2 = Convert.ToSingle(queryResult);
+                ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString();
             }
             progress++;
             PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2682,19 +2682,19 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
-                    var logNumFirst = Convert.ToSingle(queryResult);
-                    if (logNumFirst >= 1000 || logNumFirst <= -1000)
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("R");
-                    else if (logNumFirst >= 100 || logNumFirst <= -100)
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.0");
+                    var currentDisplay1 = Convert.ToSingle(queryResult);
+                    if (currentDisplay1 >= 1000 || currentDisplay1 <= -1000)
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("R");
+                    else if (currentDisplay1 >= 100 || currentDisplay1 <= -100)
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("0.0");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "d.ddd")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.000");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("0.000");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dd.dd")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("#0.00");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("#0.00");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "ddd.d")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("##0.0");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("##0.0");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dddd")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = logNumFirst.ToString("0.#");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay1 = currentDisplay1.ToString("0.#");
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2719,19 +2719,19 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(2, 8);
-                    var logNumSecond = Convert.ToSingle(queryResult);
-                    if (logNumSecond >= 1000 || logNumSecond <= -1000)
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("R");
-                    else if (logNumSecond >= 100 || logNumSecond <= -100)
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.0");
+                    var currentDisplay2 = Convert.ToSingle(queryResult);
+                    if (currentDisplay2 >= 1000 || currentDisplay2 <= -1000)
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("R");
+                    else if (currentDisplay2 >= 100 || currentDisplay2 <= -100)
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("0.0");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "d.ddd")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.000");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("0.000");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dd.dd")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("#0.00");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("#0.00");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "ddd.d")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("##0.0");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("##0.0");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dddd")
-                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = logNumSecond.ToString("0.#");
+                        ParentMeter.ParentSingleForm.config.CurrentDisplay2 = currentDisplay2.ToString("0.#");
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;
@@ -2756,26 +2756,22 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(3, 7);
-                    var vLogNumFirst = Convert.ToSingle(queryResult);
-                    if (vLogNumFirst >= 1000 || vLogNumFirst <= -1000)
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("R");
-                    else if (vLogNumFirst >= 100 || vLogNumFirst <= -100)
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("0.0");
+                    var voltageDisplay1 = Convert.ToSingle(queryResult);
+                    if (voltageDisplay1 >= 1000 || voltageDisplay1 <= -1000)
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("R");
+                    else if (voltageDisplay1 >= 100 || voltageDisplay1 <= -100)
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.0");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "d.ddd") {
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("0.000");
-                        String.Format("{0,4:0.000}", vLogNumFirst);
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.000");
                     }
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dd.dd") {
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("#0.00");
-                        String.Format("{0,4:0.00}", vLogNumFirst);
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("#0.00");
                     }
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "ddd.d") {
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("##0.0");
-                        String.Format("{0,4:0.0}", vLogNumFirst);
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("##0.0");
                     }
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dddd") {
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = vLogNumFirst.ToString("0.#");
-                        String.Format("{0,4:0.#}", vLogNumFirst);
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.#");
                     }
                 }
                 progress++;
@@ -2802,19 +2798,19 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 if (!string.IsNullOrEmpty(queryResult)) {
                     queryResult = queryResult.Substring(3, 7);
-                    var vLogNumSecond = Convert.ToSingle(queryResult);
-                    if (vLogNumSecond >= 1000 || vLogNumSecond <= -1000)
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("R");
-                    else if (vLogNumSecond >= 100 || vLogNumSecond <= -100)
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("0.0");
+                    var voltageDisplay2 = Convert.ToSingle(queryResult);
+                    if (voltageDisplay2 >= 1000 || voltageDisplay2 <= -1000)
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("R");
+                    else if (voltageDisplay2 >= 100 || voltageDisplay2 <= -100)
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("0.0");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "d.ddd")
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("0.000");
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("0.000");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dd.dd")
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("#0.00");
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("#0.00");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "ddd.d")
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("##0.0");
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("##0.0");
                     else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dddd")
-                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = vLogNumSecond.ToString("0.#");
+                        ParentMeter.ParentSingleForm.config.VoltageDisplay2 = voltageDisplay2.ToString("0.#");
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;
