@@ -319,15 +319,12 @@ namespace MeterView {
                 // raise another event.
                 byte[] buffer = new byte[sp.BytesToRead];
                 sp.Read(buffer, 0, buffer.Length);
-                var tmpData = ByteToHex(buffer);
-                if ((!receivedDataString.ToString().Contains("02") && tmpData.Contains("02"))
+                var chunkHex = ByteToHex(buffer);
+                if ((!receivedDataString.ToString().Contains("02") && chunkHex.Contains("02"))
                     || receivedDataString.ToString().Contains("02")) {
                     if (receivedDataString.ToString().Contains("02")) {
                         receivedDataString.Remove(0, receivedDataString.ToString().IndexOf("02"));
                     }
-                    if (tmpData.Contains("03"))
-                        tmpData.Remove(tmpData.IndexOf("03") + 2, tmpData.Length - tmpData.IndexOf("03") - 2);
-
                     _eventReceived.Set();
                     receivedDataString.Clear();
                 }
@@ -394,8 +391,8 @@ namespace MeterView {
                     return;
 
                 sp.Read(buffer, 0, buffer.Length);
-                var tmpData = ByteToHex(buffer);
-                if ((!receivedDataString.ToString().Contains("02") && tmpData.Contains("02"))
+                var chunkHex = ByteToHex(buffer);
+                if ((!receivedDataString.ToString().Contains("02") && chunkHex.Contains("02"))
                     || receivedDataString.ToString().Contains("02")) {
                     if (receivedDataString.ToString().Contains("02")) {
 
@@ -404,9 +401,9 @@ namespace MeterView {
                         // newest start.
                         receivedDataString.Remove(0, receivedDataString.ToString().IndexOf("02"));
                         receivedDataString.Remove(0, receivedDataString.ToString().LastIndexOf("02"));
-                        if (tmpData.Contains("03") && (tmpData.Length > tmpData.IndexOf("03") + 2))
-                            tmpData = tmpData.Remove(tmpData.IndexOf("03") + 2, tmpData.Length - tmpData.IndexOf("03") - 2);
-                        receivedDataString.Append(tmpData);
+                        if (chunkHex.Contains("03") && (chunkHex.Length > chunkHex.IndexOf("03") + 2))
+                            chunkHex = chunkHex.Remove(chunkHex.IndexOf("03") + 2, chunkHex.Length - chunkHex.IndexOf("03") - 2);
+                        receivedDataString.Append(chunkHex);
                         if (receivedDataString.ToString().Contains("03") &&
                             receivedDataString.ToString().IndexOf("02") < receivedDataString.ToString().IndexOf("03")) {
                             receivedDataString.Remove(0, receivedDataString.ToString().LastIndexOf("02"));
@@ -431,7 +428,7 @@ namespace MeterView {
                         }
                     }
                     else {
-                        receivedDataString.Append(tmpData);
+                        receivedDataString.Append(chunkHex);
                         if (receivedDataString.ToString().Contains("03") &&
                             receivedDataString.ToString().IndexOf("02") < receivedDataString.ToString().IndexOf("03")) {
                             receivedDataString.Remove(0, receivedDataString.ToString().IndexOf("02"));
