@@ -192,7 +192,7 @@ namespace MeterView
                         i++;
                     PercentDone = i / (TotalQueries + 0.0d) * 100;
                     UpdateProgressButton(PercentDone);
-                    txtScalingVoltageInput2.Text = txtScalingVoltageInput2.Text;
+                    config.VoltageInput2 = txtScalingVoltageInput2.Text;
 
                     // TRIGGER UPDATE
                     if (Upload("33", "V"))
