@@ -668,12 +668,12 @@ namespace MeterView
             //MV20 Relay2 Mode, Failsafe, Multicast, Simultaneous Trip
             if (cbRA2Mode.SelectedIndex == 5)
             {
-                data = "1" + (cbFailSafe1.Checked ? "1" : "0") + "7";
+                data = "1" + (cbFailSafe2.Checked ? "1" : "0") + "7";
                 //Multicast; Off Only if failsafe
             }
             else
             {
-                data = "1" + (cbFailSafe1.Checked ? "1" : "0") + (cbRA2Mode.SelectedIndex).ToString();
+                data = "1" + (cbFailSafe2.Checked ? "1" : "0") + (cbRA2Mode.SelectedIndex).ToString();
             }
 
             if (Upload("27", data) == false)
