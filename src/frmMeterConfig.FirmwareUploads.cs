@@ -570,7 +570,7 @@ namespace MeterView
             else
             {
                 // The first digit picks the relay (0 or 1), and the second is the failsafe flag.
-                data = "0" + (cbFailSafe1.Checked ? "1" : "0") + (cbRA1Mode.SelectedIndex).ToString();
+                data = "0" + (cbFailSafe1.Checked ? "1" : "0") + cbRA1Mode.SelectedIndex.ToString();
             }
 
             if (Upload("27", data) == false)
@@ -622,7 +622,7 @@ namespace MeterView
                 return percent;
             }
 
-            config.Relay1OnDelay = (txtRA1Delay.Text);
+            config.Relay1OnDelay = txtRA1Delay.Text;
 
             //============================
             //MV20 Relay1 reset
@@ -645,7 +645,7 @@ namespace MeterView
                 UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
-            config.Relay1ResetPoint = (txtRA1Reset.Text);
+            config.Relay1ResetPoint = txtRA1Reset.Text;
 
             //============================
             //MV20 Relay1 Off delay
@@ -662,7 +662,7 @@ namespace MeterView
                 UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
-            config.Relay1OffDelay = (txtRA1OffDelay.Text);
+            config.Relay1OffDelay = txtRA1OffDelay.Text;
 
             //============================
             //MV20 Relay2 Mode, Failsafe, Multicast, Simultaneous Trip
@@ -673,7 +673,7 @@ namespace MeterView
             }
             else
             {
-                data = "1" + (cbFailSafe2.Checked ? "1" : "0") + (cbRA2Mode.SelectedIndex).ToString();
+                data = "1" + (cbFailSafe2.Checked ? "1" : "0") + cbRA2Mode.SelectedIndex.ToString();
             }
 
             if (Upload("27", data) == false)
@@ -710,7 +710,7 @@ namespace MeterView
                 UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
-            config.Relay2SetPoint = (txtRA2SetPoint.Text);
+            config.Relay2SetPoint = txtRA2SetPoint.Text;
             //============================
             //MV20 Relay2 On delay
             data = "1+000" + Convert.ToInt32(txtRA2Delay.Text).ToString("000"); //value of delay
@@ -722,7 +722,7 @@ namespace MeterView
                 return percent;
             }
 
-            config.Relay2OnDelay = (txtRA2Delay.Text);
+            config.Relay2OnDelay = txtRA2Delay.Text;
 
             //============================
             //MV20 Relay2 reset
@@ -745,7 +745,7 @@ namespace MeterView
                 UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
-            config.Relay2ResetPoint = (txtRA2Reset.Text);
+            config.Relay2ResetPoint = txtRA2Reset.Text;
 
             //============================
             //MV20 Relay2 Off delay
@@ -762,7 +762,7 @@ namespace MeterView
                 UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
-            config.Relay2OffDelay = (txtRA2OffDelay.Text);
+            config.Relay2OffDelay = txtRA2OffDelay.Text;
 
             //============================
             //MV20 Function Type
@@ -808,7 +808,7 @@ namespace MeterView
                 UpdateProgressButton((percent += 1) / (double)TotalQueries * 100);
             }
 
-            config.Cutoff = (txtCutoff.Text);
+            config.Cutoff = txtCutoff.Text;
 
             //============================
             //MV20 Function Type
