@@ -278,7 +278,7 @@ namespace MeterView {
             FieldInfo fieldInfo = typeof(Control).GetField("EventClick", flags);
             object eventClick = fieldInfo.GetValue(sp);
 
-            PropertyInfo propInfo = (sp.GetType()).GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance);
+            PropertyInfo propInfo = sp.GetType().GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance);
             EventHandlerList list = (EventHandlerList)propInfo.GetValue(sp, null);
 
             list.RemoveHandler(eventClick, list[eventClick]);
@@ -675,7 +675,7 @@ namespace MeterView {
             byte[] comBuffer = new byte[msg.Length >> 1];
             int x;
             for (x = 0; x < (msg.Length / 2); x++) {
-                comBuffer[x] = Convert.ToByte((msg.Substring(x * 2, 2)), 16);
+                comBuffer[x] = Convert.ToByte(msg.Substring(x * 2, 2), 16);
             }
             return comBuffer;
         }
