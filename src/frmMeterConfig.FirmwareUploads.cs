@@ -360,7 +360,7 @@ namespace MeterView
 
             // Appends one character. Index 0 gives 1, index 1 gives 0, and index 2 gives 1 again,
             // because of Abs.
-            data += Math.Abs((cbTemperature.SelectedIndex - 1));
+            data += Math.Abs(cbTemperature.SelectedIndex - 1);
 
             // Set decimal point
             if ((cbInputType.SelectedIndex == 2) || (cbInputType.SelectedIndex == 3))
