@@ -1577,7 +1577,7 @@ namespace MeterView
                                 // Mirror of the positive branch: above -100 DecimalPoint applies,
                                 // and at -100 or below one place is kept, so -123.456 becomes
                                 // "-123.5".
-                                if ((val > -100))
+                                if (val > -100)
                                 {
                                     switch (config.DecimalPoint)
                                     {
@@ -1607,7 +1607,7 @@ namespace MeterView
                             {
                                 if (displayVal.IndexOf(".") > -1)
                                 {
-                                    if ((val > 100))
+                                    if (val > 100)
                                     {
                                         switch (config.DecimalPoint)
                                         {
