@@ -2758,18 +2758,14 @@ namespace MeterView {
                         ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("R");
                     else if (voltageDisplay1 >= 100 || voltageDisplay1 <= -100)
                         ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.0");
-                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "d.ddd") {
+                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "d.ddd")
                         ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.000");
-                    }
-                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dd.dd") {
+                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dd.dd")
                         ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("#0.00");
-                    }
-                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "ddd.d") {
+                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "ddd.d")
                         ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("##0.0");
-                    }
-                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dddd") {
+                    else if (ParentMeter.ParentSingleForm.config.DecimalPoint == "dddd")
                         ParentMeter.ParentSingleForm.config.VoltageDisplay1 = voltageDisplay1.ToString("0.#");
-                    }
                 }
                 progress++;
                 PercentDone = progress / (totalQueries + 0.0) * 100;
