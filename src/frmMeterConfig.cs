@@ -258,8 +258,6 @@ namespace MeterView
         {
             string firmwareVersion = "3.03";
             string firmwareBuild = "0010";
-            PdcMeter meter;
-            string title;
             // The settings key is "Meter" plus the meter id padded to two digits. For example, id
             // 3 gives "Meter03".
             config = MVHelper.GetConfigSettings("Meter" + this.FormParent.GetCurrentMeterId().ToString("00"));
@@ -270,7 +268,7 @@ namespace MeterView
             HtmlTextWriter writer = new HtmlTextWriter(w);
             try
             {
-                meter = this.FormParent.GetCurrentMeter();
+                PdcMeter meter = this.FormParent.GetCurrentMeter();
                 // The report shows the address of the connected meter rather than the address
                 // stored with the configuration. Only the in-memory config object is changed.
                 config.MeterAddress = meter.Address;
@@ -285,8 +283,7 @@ namespace MeterView
                 writer.WriteLine("<table width=\"100%\" border=\"0px\">");
                 writer.WriteLine("<tr><td align=\"left\">Printed by MeterView {0} - Build {1}</td>", firmwareVersion, firmwareBuild);
                 writer.WriteLine("<td align=\"right\">Printed on {0}</td></tr>", System.DateTime.Now);
-                title = String.Format("<tr><td colspan=2><h1><center>" + Properties.Settings.Default.CompanyModelName + " Configuration File - Meter #{0}</center></h1></td></tr>", this.FormParent.GetCurrentMeterId().ToString("00"));
-                writer.WriteLine(title);
+                writer.WriteLine(String.Format("<tr><td colspan=2><h1><center>" + Properties.Settings.Default.CompanyModelName + " Configuration File - Meter #{0}</center></h1></td></tr>", this.FormParent.GetCurrentMeterId().ToString("00")));
                 writer.WriteLine("<td width=\"50%\">");
                 writer.WriteLine("<ul style=\"list-style:none\"><h3>Input Configuration</h3>");
                 writer.Write("<li>Input selected: ");
@@ -566,7 +563,7 @@ namespace MeterView
             finally
             {
                 if(writer != null)
-                    ((IDisposable)writer).Dispose();
+                    writer.Dispose();
             }
         }
 
