@@ -273,8 +273,7 @@ namespace MeterView
 
         public void SetLocked()
         {
-            var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
-            picImageLock.Image = lockIcon;
+            picImageLock.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
             this.IsLocked = true;
 
             MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "True");
@@ -282,8 +281,7 @@ namespace MeterView
 
         public void SetUnlocked()
         {
-            var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
-            picImageLock.Image = lockIcon;
+            picImageLock.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
             this.IsLocked = false;
 
             MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "False");
@@ -375,10 +373,9 @@ namespace MeterView
             PdcMeter currentMeter = FormParent.GetCurrentMeter();
 
             // Send "one shot reads" to the meter to clear out the login
-            int i;
             // Five one-shot reads are sent before the lock query so that any pending login on the
             // meter is cleared first.
-            for (i = 0; i < 5; i++)
+            for (int i = 0; i < 5; i++)
                 currentMeter.PdcComm.OneShotRead(currentMeter.Address);
 
             // Now read the meter's lock status
@@ -412,8 +409,7 @@ namespace MeterView
             if (LockoutCode == "0000") // Unlocked
             {
                 // Set Icon to unlocked
-                var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
-                picImageLock.Image = lockIcon;
+                picImageLock.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
                 this.IsLocked = false;
                 MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "False");
                 oPwd = "0000";
@@ -421,8 +417,7 @@ namespace MeterView
             else    // Locked
             {
                 // Set Icon to locked
-                var lockIcon = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
-                picImageLock.Image = lockIcon;
+                picImageLock.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
                 this.IsLocked = true;
                 MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "True");
                 oPwd = this.LockoutCode;
