@@ -673,8 +673,7 @@ namespace MeterView {
         private byte[] HexToByte(string msg) {
             msg = msg.Replace(" ", "");
             byte[] comBuffer = new byte[msg.Length >> 1];
-            int x;
-            for (x = 0; x < (msg.Length / 2); x++) {
+            for (int x = 0; x < msg.Length / 2; x++) {
                 comBuffer[x] = Convert.ToByte(msg.Substring(x * 2, 2), 16);
             }
             return comBuffer;
@@ -2138,19 +2137,14 @@ namespace MeterView {
         /// output option, analog output points and output gain and offset.
         /// </summary>
         private int Download_3_0_Settings(out int oTotalQueries) {
-            
-            int errorCount;
-            int totalQueries;
-            int progress;
-            string queryResult;
             try {
-                errorCount = 0;
-                totalQueries = 60;
-                progress = 2;
+                var errorCount = 0;
+                var totalQueries = 60;
+                var progress = 2;
                 receivedPacket.Clear();
                 // The reply to function 32 is decoded but not stored. The call only takes part in
                 // the sequence and the error count.
-                queryResult = QueryMeter("32", "", true);
+                var queryResult = QueryMeter("32", "", true);
                 if (string.IsNullOrEmpty(queryResult))
                     errorCount++;
                 else
