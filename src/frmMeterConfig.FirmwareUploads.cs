@@ -19,16 +19,13 @@ namespace MeterView
 
             //============================
             //MV20 Super config
-            string data;
-            int intDecimalPos;
-
             // The combo index runs opposite to the decimal position: index 0 gives 3 (bits "011",
             // as the setup command sends and the download reads), and index 3 gives 0 (bits "110").
             // An index outside 0 to 3 appends no decimal bits, so the bit string comes out three
             // bits short.
-            intDecimalPos = 3 - cbDecimal.SelectedIndex;
+            int intDecimalPos = 3 - cbDecimal.SelectedIndex;
             //cmd_1 + compensate + 300DPS + Engineering Units + decimal point + temp display + ambient enable
-            data = "000" + "1" + "00" + "1" + "1"; //set cmd_1, compensate, 300_DPS           
+            string data = "000" + "1" + "00" + "1" + "1"; //set cmd_1, compensate, 300_DPS           
             if (intDecimalPos == 3) //set decimal point
             {
                 data += "011";
@@ -991,7 +988,7 @@ namespace MeterView
             //MV20 Intensity
             string data;
             // Combo index 0 to 4 is sent as intensity "1" to "5".
-            data = (Convert.ToInt32(cbIntensity.SelectedIndex) + 1).ToString();
+            data = (cbIntensity.SelectedIndex + 1).ToString();
             //Intensity from 1-5
 
             if (Upload("19", data) == false)
