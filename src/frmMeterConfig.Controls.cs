@@ -296,11 +296,11 @@ public partial class frmMeterConfig : Form
             // Firmware 3.2 and above needs no changes. Below 2.5 there is no analog output, and
             // the intensity is fixed at index 2. Versions from 2.5 up to but not including 3.2
             // leave all controls as they are.
-            if ((Convert.ToSingle(strFwPrimaryVersion)) >= 3.2)
+            if (Convert.ToSingle(strFwPrimaryVersion) >= 3.2)
             {
                 //FW version is okay....carry on
             }
-            else if ((Convert.ToSingle(strFwPrimaryVersion)) < 2.5)
+            else if (Convert.ToSingle(strFwPrimaryVersion) < 2.5)
             {
                 txtAnalogOutput.Text = "Not installed";
                 cbIntensity.SelectedIndex = 2;
