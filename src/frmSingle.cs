@@ -2742,34 +2742,7 @@ namespace MeterView
 
                     using (HtmlTextWriter html = new HtmlTextWriter(logFile))
                     {
-                        for (int i = 0; i < TotalMeters; i++)
-                        {
-                            if (this.meterList[i].IsEnabled)
-                            {
-                                html.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
-                                html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
-                                html.WriteLine("<td>" + this.meterList[i].Address + "</td>");
-                                html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
-                                html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
-                                // relay states
-                                if (this.meterList[i].Relay1Status == "1")
-                                {
-                                    html.WriteLine("<td>OFF</td>");
-                                }
-                                else
-                                {
-                                    html.WriteLine("<td>ON</td>");
-                                }
-                                if (this.meterList[i].Relay2Status == "1")
-                                {
-                                    html.WriteLine("<td>OFF</td>");
-                                }
-                                else
-                                {
-                                    html.WriteLine("<td>ON</td>");
-                                }
-                            }
-                        }
+                        WriteHtmlLogRows(html, dtNow);
                         html.Close();
                     }
                 }
@@ -2778,6 +2751,43 @@ namespace MeterView
                     string error = "Exception caught in LogTimerProc: " + exception.Message;
                     MVLogWriter.LogEvent(error, true);
                     throw new ApplicationException(error);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes one table row per enabled meter, stamped with the given time, for both the row
+        /// written when logging starts and the rows the logging timer adds.
+        /// </summary>
+        private void WriteHtmlLogRows(HtmlTextWriter html, DateTime dtNow)
+        {
+            for (int i = 0; i < TotalMeters; i++)
+            {
+                // we want to log only enabled meters...
+                if (this.meterList[i].IsEnabled)
+                {
+                    html.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
+                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
+                    html.WriteLine("<td>" + this.meterList[i].Address + "</td>");
+                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
+                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
+                    // relay states
+                    if (this.meterList[i].Relay1Status == "1")
+                    {
+                        html.WriteLine("<td>OFF</td>");
+                    }
+                    else
+                    {
+                        html.WriteLine("<td>ON</td>");
+                    }
+                    if (this.meterList[i].Relay2Status == "1")
+                    {
+                        html.WriteLine("<td>OFF</td>");
+                    }
+                    else
+                    {
+                        html.WriteLine("<td>ON</td>");
+                    }
                 }
             }
         }
@@ -2896,35 +2906,7 @@ namespace MeterView
                             html.WriteLine("<td><center><b>Relay 2</b></center></td>");
                             // A row is written at once; the timer adds the next one after a full
                             // interval.
-                            for (int i = 0; i < TotalMeters; i++)
-                            {
-                                // we want to log only enabled meters...
-                                if (this.meterList[i].IsEnabled)
-                                {
-                                    html.WriteLine("<tr><td>" + dtNow.ToString("MM/dd/yy H:mm:ss") + "</td>");
-                                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].Tag) + "</td>");
-                                    html.WriteLine("<td>" + this.meterList[i].Address + "</td>");
-                                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].CurrentValue) + "</td>");
-                                    html.WriteLine("<td>" + HttpUtility.HtmlEncode(this.meterList[i].EngUnits) + "</td>");
-                                    // relay states
-                                    if (this.meterList[i].Relay1Status == "1")
-                                    {
-                                        html.WriteLine("<td>OFF</td>");
-                                    }
-                                    else
-                                    {
-                                        html.WriteLine("<td>ON</td>");
-                                    }
-                                    if (this.meterList[i].Relay2Status == "1")
-                                    {
-                                        html.WriteLine("<td>OFF</td>");
-                                    }
-                                    else
-                                    {
-                                        html.WriteLine("<td>ON</td>");
-                                    }
-                                }
-                            }
+                            WriteHtmlLogRows(html, dtNow);
                             html.Close();
                         }
                     }
