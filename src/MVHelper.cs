@@ -252,16 +252,23 @@ namespace MeterView
         }
 
         /// <summary>
+        /// Drops the hex text after the first ETX ("03") and keeps the ETX: "31 03 41" gives
+        /// "31 03". Text without "03" comes back unchanged.
+        /// </summary>
+        public static string CutAfterEtx(string hex)
+        {
+            int etx = hex.IndexOf("03");
+            return etx < 0 ? hex : hex.Substring(0, etx + 2);
+        }
+
+        /// <summary>
         /// Turns space-separated hex codes into characters: "41 42" gives "AB". Empty tokens from
         /// doubled spaces are skipped, and so is anything after an ETX ("03").
         /// </summary>
         public static string Hex2DecString(string strHex)
         {
             string outString = "";
-            if (strHex.Contains("03") && strHex.Length > (strHex.IndexOf("03") + 2))
-            {
-                strHex = strHex.Remove(strHex.IndexOf("03") + 2, strHex.Length - strHex.IndexOf("03") - 2);
-            }
+            strHex = CutAfterEtx(strHex);
             string[] sSplit = strHex.Split(' ');
             foreach (string s in sSplit)
             {

@@ -401,8 +401,7 @@ namespace MeterView {
                         // newest start.
                         receivedDataString.Remove(0, receivedDataString.ToString().IndexOf("02"));
                         receivedDataString.Remove(0, receivedDataString.ToString().LastIndexOf("02"));
-                        if (chunkHex.Contains("03") && (chunkHex.Length > chunkHex.IndexOf("03") + 2))
-                            chunkHex = chunkHex.Remove(chunkHex.IndexOf("03") + 2, chunkHex.Length - chunkHex.IndexOf("03") - 2);
+                        chunkHex = MVHelper.CutAfterEtx(chunkHex);
                         receivedDataString.Append(chunkHex);
                         if (receivedDataString.ToString().Contains("03") &&
                             receivedDataString.ToString().IndexOf("02") < receivedDataString.ToString().IndexOf("03")) {
