@@ -659,15 +659,15 @@ public partial class frmMeterConfig : Form
                 // dot at all goes through Convert.ToInt32, which throws on text that is not numeric.
                 formattedValue = String.Format("{0:####.}", Convert.ToDecimal(value));
             }
-            else if ((value.IndexOf(".") == 1))
+            else if (value.IndexOf(".") == 1)
             {
                 formattedValue = Math.Round(Convert.ToDecimal(value), 3).ToString();
             }
-            else if ((value.IndexOf(".") == 2))
+            else if (value.IndexOf(".") == 2)
             {
                 formattedValue = Math.Round(Convert.ToDecimal(value), 2).ToString();
             }
-            else if ((value.IndexOf(".") == 3))
+            else if (value.IndexOf(".") == 3)
             {
                 formattedValue = Math.Round(Convert.ToDecimal(value), 1).ToString();
             }
