@@ -750,13 +750,13 @@ namespace MeterView
         /// </summary>
         public static void RemoveClickEvents<T>(T Value)
         {
-            System.Reflection.FieldInfo f1 = typeof(Control).GetField("EventClick",
+            System.Reflection.FieldInfo eventClickField = typeof(Control).GetField("EventClick",
                 System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-            object obj = f1.GetValue(Value);
+            object eventClickKey = eventClickField.GetValue(Value);
             System.Reflection.PropertyInfo pi = Value.GetType().GetProperty("Events",
                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             EventHandlerList list = (EventHandlerList)pi.GetValue(Value, null);
-            list.RemoveHandler(obj, list[obj]);
+            list.RemoveHandler(eventClickKey, list[eventClickKey]);
         }
 
         /// <summary>
