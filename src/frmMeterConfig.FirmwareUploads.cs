@@ -184,7 +184,7 @@ namespace MeterView
 
             //============================
             //MV20 Voltage display
-            intDecimalPos = (System.Convert.ToInt32(config.DecimalPointV));
+            intDecimalPos = Convert.ToInt32(config.DecimalPointV);
             //cmd_1 + compensate + 300DPS + Engineering Units + decimal point + temp display + ambient enable
             data = "000" + "0" + "00" + "0" + "1"; //set cmd_1, compensate, 300_DPS           
             if (intDecimalPos == 3) //set decimal point
