@@ -864,7 +864,7 @@ namespace MeterView
                         {
                             // metered index portion of key
                             mId = entry.Key.Replace("Meter", "").Trim();
-                            if (meterList[System.Convert.ToInt32(mId)].IsEnabled)
+                            if (meterList[Convert.ToInt32(mId)].IsEnabled)
                             {
                                 return mId;
                             }
