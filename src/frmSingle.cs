@@ -3379,17 +3379,16 @@ namespace MeterView
 
             // convert the array of active meters to a cs format string to avoid unnecessary address scanning
             StringBuilder sb = new StringBuilder();
-            PdcMeter[] array = meterList.ToArray();
             int count = 0;
-            foreach (PdcMeter m in array)
+            foreach (PdcMeter m in meterList)
             {
                 if (m.IsEnabled)
                 {
                     sb.Append(m.MeterId);
-                    // A comma follows each enabled id while the count is below the array length.
+                    // A comma follows each enabled id while the count is below the number of meters.
                     // With {0,3} of 10 enabled this gives "0,3,", trimmed to "0,3", which
                     // frmSingle_Load reads back.
-                    if (++count < array.Length)
+                    if (++count < meterList.Count)
                     {
                         sb.Append(",");
                     }
