@@ -408,18 +408,12 @@ namespace MeterView
             // Determine if meter is locked
             if (LockoutCode == "0000") // Unlocked
             {
-                // Set Icon to unlocked
-                picImageLock.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.unlocked.png"));
-                this.IsLocked = false;
-                MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "False");
+                SetUnlocked();
                 oPwd = "0000";
             }
             else    // Locked
             {
-                // Set Icon to locked
-                picImageLock.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("MeterView.Resources.locked.png"));
-                this.IsLocked = true;
-                MVHelper.UpdateConfigSetting(FormParent.GetCurrentMeterId(), "Locked", "True");
+                SetLocked();
                 oPwd = this.LockoutCode;
             }
             return true;
