@@ -499,8 +499,8 @@ namespace MeterView
         /// </summary>
         public static float Hex2Float(string hexVal)
         {
-            uint num = UInt32.Parse(hexVal, System.Globalization.NumberStyles.AllowHexSpecifier);
-            byte[] floatVals = System.BitConverter.GetBytes(num);
+            uint bits = UInt32.Parse(hexVal, System.Globalization.NumberStyles.AllowHexSpecifier);
+            byte[] floatVals = System.BitConverter.GetBytes(bits);
             return System.BitConverter.ToSingle(floatVals, 0);
         }
 
