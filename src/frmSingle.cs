@@ -1824,7 +1824,7 @@ namespace MeterView
                         }
 
                         // consume the queue data to update the UI
-                        string s = string.Empty;
+                        string reply = string.Empty;
                         PdcRxPacket packet;
                         // The queue can hold replies for any address, so each packet is mapped
                         // back to a meter by its address. A packet whose address no longer maps to
@@ -1836,7 +1836,7 @@ namespace MeterView
                                 // this is the *only* place where data is handled from the serial line
                                 if (packet != null && packet.DataReceived != null && packet.DataReceived != "")
                                 {
-                                    s = packet.DataReceived;
+                                    reply = packet.DataReceived;
 
                                     // since data is not tagged with a meter id we need look up the meter id
                                     string packetMeterId = IdFromAddress(packet.address);
@@ -1853,7 +1853,7 @@ namespace MeterView
                                     meterId = Convert.ToInt32(packetMeterId);
 
                                     // run through the packet list, dispatch to UI
-                                    if (s == "Err")
+                                    if (reply == "Err")
                                     {
                                         // Handle meter time out
                                         if (!hasCommErr[meterId] & ++commErrCount[meterId] > 2)
@@ -1913,7 +1913,7 @@ namespace MeterView
                                         // clear the dead meter flag!
                                         this.meterList[meterId].IsAlive = true;
 
-                                        if (s.Length >= 45)
+                                        if (reply.Length >= 45)
                                         {
                                             // After Remove the string starts at the first "02", so
                                             // the second IndexOf returns 0 and the slice is the 38
@@ -1921,10 +1921,10 @@ namespace MeterView
                                             // characters must remain from the marker on; a reply
                                             // without "02", or with too little after it, throws,
                                             // and the catch below logs it.
-                                            s = s.Remove(0, s.IndexOf("02"));
-                                            s = s.Substring(s.IndexOf("02") + 3, 38);
+                                            reply = reply.Remove(0, reply.IndexOf("02"));
+                                            reply = reply.Substring(reply.IndexOf("02") + 3, 38);
 
-                                            UpdateMeterDisplay(Convert.ToInt32(packetMeterId), MVHelper.Hex2DecString(s));
+                                            UpdateMeterDisplay(Convert.ToInt32(packetMeterId), MVHelper.Hex2DecString(reply));
 
                                             // allow for the possibility of reconnetion
                                             hasCommErr[meterId] = false;
