@@ -274,8 +274,8 @@ namespace MeterView
             {
                 if (s.Length != 0)
                 {
-                    int i = Convert.ToInt32(s, 16);
-                    outString = outString + Char.ConvertFromUtf32(i);
+                    int charCode = Convert.ToInt32(s, 16);
+                    outString = outString + Char.ConvertFromUtf32(charCode);
                 }
             }
 
