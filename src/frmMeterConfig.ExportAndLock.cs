@@ -188,8 +188,8 @@ namespace MeterView
                             html.WriteLine("<td><center></center></td>");
                             continue;
                         }
-                        int n = i - 3;
-                        html.WriteLine("<td><center><CJCREF" + n + ">" + this.lblCJrValues[n].Text + "<CJCREF" + n + "END></center></td>");
+                        int cjcIndex = i - 3;
+                        html.WriteLine("<td><center><CJCREF" + cjcIndex + ">" + this.lblCJrValues[cjcIndex].Text + "<CJCREF" + cjcIndex + "END></center></td>");
                     }
                     if (Convert.ToDouble(Version.FirmwareRevision) >= 2.5)
                     {
