@@ -1860,12 +1860,12 @@ namespace MeterView
                                         {
                                             // assume something is wrong when polling, update display to flash
                                             this.meterList[meterId].IsAlive = false;
-                                            UpdateMeterDisplay(Convert.ToInt32(packetMeterId), "Err");
+                                            UpdateMeterDisplay(meterId, "Err");
 
-                                            ConfigSettings config = MVHelper.GetConfigSettings("Meter" + Convert.ToInt32(packetMeterId).ToString("00"));
+                                            ConfigSettings config = MVHelper.GetConfigSettings("Meter" + meterId.ToString("00"));
                                             if (config == null)
                                             {
-                                                config = configArray[Convert.ToInt32(packetMeterId)];
+                                                config = configArray[meterId];
                                             }
 
                                             var label = string.IsNullOrEmpty(config.UISettings.Tag) ? "Meter #" + packetMeterId : config.UISettings.Tag;
@@ -1924,14 +1924,14 @@ namespace MeterView
                                             reply = reply.Remove(0, reply.IndexOf("02"));
                                             reply = reply.Substring(reply.IndexOf("02") + 3, 38);
 
-                                            UpdateMeterDisplay(Convert.ToInt32(packetMeterId), MVHelper.Hex2DecString(reply));
+                                            UpdateMeterDisplay(meterId, MVHelper.Hex2DecString(reply));
 
                                             // allow for the possibility of reconnetion
                                             hasCommErr[meterId] = false;
                                         }
                                         else
                                         {
-                                            UpdateMeterDisplay(Convert.ToInt32(packetMeterId), "Err");
+                                            UpdateMeterDisplay(meterId, "Err");
                                         }
                                     }
                                 }
