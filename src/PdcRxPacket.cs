@@ -6,7 +6,7 @@ namespace MeterView
     public class PdcRxPacket
     {
         public StringBuilder dataReceived;
-        private string         retVal;
+        private string         lastPacket;
         public string          address;
         public event OnPacketReceived PacketReceived;
         public MVLogger MVLogWriter = MVLogger.Instance;
@@ -33,7 +33,7 @@ namespace MeterView
         {
             get
             {
-                return retVal;
+                return lastPacket;
             }
 
             set
@@ -51,7 +51,7 @@ namespace MeterView
                     // first chunk is reported as "Err".
                     if (dataReceived.ToString() == "Err" || dataReceived.Length == 0)
                     {
-                        retVal = "Err";
+                        lastPacket = "Err";
                         RaisePacketReceived();
                         dataReceived.Clear();
                     }
@@ -61,9 +61,9 @@ namespace MeterView
                         // A packet is complete once both "02" and "03" text occur with the first
                         // "02" before the first "03"; the whole buffer, including any text before
                         // "02" or after "03", becomes the packet.
-                        retVal = dataReceived.ToString();
+                        lastPacket = dataReceived.ToString();
                         // Clean up code to make sure the ETX was not missed.
-                        if (retVal.Length > 45 && (retVal.IndexOf("03") > 45))
+                        if (lastPacket.Length > 45 && (lastPacket.IndexOf("03") > 45))
                         {
                             MVLogWriter.LogEvent("ETX (03) missed, discarding packet...", false);
                         }
@@ -73,15 +73,15 @@ namespace MeterView
                     }
 
                     else if (dataReceived.ToString().IndexOf("02") != dataReceived.ToString().LastIndexOf("02"))
-                        retVal = null;
+                        lastPacket = null;
                     else if (dataReceived.ToString().IndexOf("03") != dataReceived.ToString().LastIndexOf("03"))
-                        retVal = null;
+                        lastPacket = null;
                 }
                 catch (Exception)
                 {
                     // Any exception while scanning is reported as an error and drops the buffered
                     // text.
-                    retVal = "Err";
+                    lastPacket = "Err";
                     RaisePacketReceived();
                     dataReceived.Clear();                    
                 }
