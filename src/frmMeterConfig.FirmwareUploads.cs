@@ -50,7 +50,7 @@ namespace MeterView
             data = MVHelper.Bin2Hex(data);
 
             //Send
-            if (Upload("20", data) == false)
+            if (!Upload("20", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -67,7 +67,7 @@ namespace MeterView
 
             //============================
             //MV20 Transmitter scaling display
-            if (Upload("32", "") == false)
+            if (!Upload("32", ""))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -91,7 +91,7 @@ namespace MeterView
             {
                 data = "0+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtScalingCurrentDisplay1.Text, 0))).ToString("0000"); //set point
             }
-            if (Upload("2A", data) == false)
+            if (!Upload("2A", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -113,7 +113,7 @@ namespace MeterView
             //============================
             //MV20 current point 1 scaling input
             data = string.Format("{0:X}", 25) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingCurrentInput1.Text));
-            if (Upload("35", data) == false)
+            if (!Upload("35", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -136,7 +136,7 @@ namespace MeterView
             {
                 data = "1+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtScalingCurrentDisplay2.Text, 0))).ToString("0000"); //set point
             }
-            if (Upload("2A", data) == false)
+            if (!Upload("2A", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -152,7 +152,7 @@ namespace MeterView
             //============================
             //MV20 current point 2 scaling input
             data = string.Format("{0:X}", 26) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingCurrentInput2.Text));
-            if (Upload("35", data) == false)
+            if (!Upload("35", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -167,7 +167,7 @@ namespace MeterView
 
             //============================
             //MV20 current scaling compiled
-            if (Upload("33", "I") == false)
+            if (!Upload("33", "I"))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -212,7 +212,7 @@ namespace MeterView
             //Add extra zeroes
             data = "00" + data;
 
-            if (Upload("20", data) == false)
+            if (!Upload("20", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -225,7 +225,7 @@ namespace MeterView
 
             //============================
             //MV20 Transmitter scaling display
-            if (Upload("32", "") == false)
+            if (!Upload("32", ""))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -249,7 +249,7 @@ namespace MeterView
                 data = "2+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtScalingVoltageDisplay1.Text, 0))).ToString("0000");
                 //set point
             }
-            if (Upload("2A", data) == false)
+            if (!Upload("2A", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -263,7 +263,7 @@ namespace MeterView
             //============================
             //MV20 voltage point 1 scaling input
             data = string.Format("{0:X}", 27) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput1.Text));
-            if (Upload("35", data) == false)
+            if (!Upload("35", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -287,7 +287,7 @@ namespace MeterView
                 data = "3+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtScalingVoltageDisplay2.Text, 0))).ToString("0000");
                 //set point
             }
-            if (Upload("2A", data) == false)
+            if (!Upload("2A", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -303,7 +303,7 @@ namespace MeterView
             //============================
             //MV20 voltage point 2 scaling input
             data = string.Format("{0:X}", 28) + MVHelper.FloatToHex(100 * Convert.ToSingle(txtScalingVoltageInput2.Text));
-            if (Upload("35", data) == false)
+            if (!Upload("35", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -316,7 +316,7 @@ namespace MeterView
 
             //============================
             //MV20 voltage scaling compiled
-            if (Upload("33", "V") == false)
+            if (!Upload("33", "V"))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -450,7 +450,7 @@ namespace MeterView
                 data = "00" + data;
             }
 
-            if (Upload("20", data) == false)
+            if (!Upload("20", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -462,7 +462,7 @@ namespace MeterView
             }
 
             // Command 32 goes out with an empty payload after every command 20.
-            if (Upload("32", "") == false)
+            if (!Upload("32", ""))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -484,7 +484,7 @@ namespace MeterView
             {
                 data = "+000" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtAdjust.Text, 0))).ToString("000");
             }
-            if (Upload("24", data) == false)
+            if (!Upload("24", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -501,7 +501,7 @@ namespace MeterView
             //MV20 Filter
             data = "+000" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtFilter.Text, 0))).ToString("000");
 
-            if (Upload("22", data) == false)
+            if (!Upload("22", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -518,7 +518,7 @@ namespace MeterView
             //MV20 Bypass
             data = "+000" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtBypass.Text, 0))).ToString("000");
 
-            if (Upload("23", data) == false)
+            if (!Upload("23", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -545,7 +545,7 @@ namespace MeterView
                 data = "+000" + string.Format("{0:D3}", Convert.ToInt32(txtTransDelay.Text));
             }
 
-            if (Upload("29", data) == false)
+            if (!Upload("29", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -570,7 +570,7 @@ namespace MeterView
                 data = "0" + (cbFailSafe1.Checked ? "1" : "0") + cbRA1Mode.SelectedIndex.ToString();
             }
 
-            if (Upload("27", data) == false)
+            if (!Upload("27", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -593,7 +593,7 @@ namespace MeterView
             }
             // Adding a char to a string gives a string. "S" marks a setpoint, and "R" below marks
             // a reset point.
-            if (Upload("26", 'S' + data) == false)
+            if (!Upload("26", 'S' + data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -612,7 +612,7 @@ namespace MeterView
 
             // A leading '1' selects the on-delay and a leading '0' the off-delay. The relay digit
             // comes next.
-            if (Upload("28", '1' + data) == false) //ON_Delay
+            if (!Upload("28", '1' + data)) //ON_Delay
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -631,7 +631,7 @@ namespace MeterView
             {
                 data = "0+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtRA1Reset.Text, 0))).ToString("0000"); //set point
             }
-            if (Upload("26", 'R' + data) == false)
+            if (!Upload("26", 'R' + data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -648,7 +648,7 @@ namespace MeterView
             //MV20 Relay1 Off delay
             data = "0+000" + Convert.ToInt32(txtRA1OffDelay.Text).ToString("000"); //value of delay
 
-            if (Upload("28", '0' + data) == false) //OFF_Delay
+            if (!Upload("28", '0' + data)) //OFF_Delay
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -673,7 +673,7 @@ namespace MeterView
                 data = "1" + (cbFailSafe2.Checked ? "1" : "0") + cbRA2Mode.SelectedIndex.ToString();
             }
 
-            if (Upload("27", data) == false)
+            if (!Upload("27", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -696,7 +696,7 @@ namespace MeterView
             {
                 data = "1+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtRA2SetPoint.Text, 0))).ToString("0000"); //set point
             }
-            if (Upload("26", 'S' + data) == false)
+            if (!Upload("26", 'S' + data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -712,7 +712,7 @@ namespace MeterView
             //MV20 Relay2 On delay
             data = "1+000" + Convert.ToInt32(txtRA2Delay.Text).ToString("000"); //value of delay
 
-            if (Upload("28", '1' + data) == false) //ON_Delay
+            if (!Upload("28", '1' + data)) //ON_Delay
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -731,7 +731,7 @@ namespace MeterView
             {
                 data = "1+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtRA2Reset.Text, 0))).ToString("0000"); //set point
             }
-            if (Upload("26", 'R' + data) == false)
+            if (!Upload("26", 'R' + data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -748,7 +748,7 @@ namespace MeterView
             //MV20 Relay2 Off delay
             data = "1+000" + Convert.ToInt32(txtRA2OffDelay.Text).ToString("000"); //value of delay
 
-            if (Upload("28", '0' + data) == false) //OFF_Delay
+            if (!Upload("28", '0' + data)) //OFF_Delay
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -794,7 +794,7 @@ namespace MeterView
             //============================
             //MV20 Cutoff first
             data = "+00" + Convert.ToSingle(MVHelper.MoveDecimalPoint(txtCutoff.Text, 0)).ToString("0000");
-            if (Upload("47", data) == false)
+            if (!Upload("47", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -817,7 +817,7 @@ namespace MeterView
             {
                 data = "E";
             }
-            if (Upload("48", data) == false)
+            if (!Upload("48", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -862,7 +862,7 @@ namespace MeterView
                     data = "0+00" + Math.Abs(Convert.ToSingle(MVHelper.MoveDecimalPoint(txtAnalogOutDisplay1.Text, 0))).ToString("0000");
                     //Set point
                 }
-                if (Upload("44", data) == false)
+                if (!Upload("44", data))
                 {
                     MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -878,7 +878,7 @@ namespace MeterView
                 // Output Mode point 1 - Output
                 data = "2+00" + Convert.ToSingle(MVHelper.MoveDecimalPoint(txtAnalogOutOutput1.Text, 0)).ToString("0000");
                 //set point
-                if (Upload("44", data) == false)
+                if (!Upload("44", data))
                 {
                     MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -903,7 +903,7 @@ namespace MeterView
                     //Set point
                 }
 
-                if (Upload("44", data) == false)
+                if (!Upload("44", data))
                 {
                     MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -919,7 +919,7 @@ namespace MeterView
                 // Output Mode point 2 - Output
                 data = "3+00" + Convert.ToSingle(MVHelper.MoveDecimalPoint(txtAnalogOutOutput2.Text, 0)).ToString("0000");
                 //set point
-                if (Upload("44", data) == false)
+                if (!Upload("44", data))
                 {
                     MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -935,7 +935,7 @@ namespace MeterView
                 // Output Mode Sensor Break Value
                 data = "0+00" + Convert.ToSingle(MVHelper.MoveDecimalPoint(txtSensorBreak.Text, 0)).ToString("0000");
 
-                if (Upload("43", data) == false)
+                if (!Upload("43", data))
                 {
                     MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                         MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -991,7 +991,7 @@ namespace MeterView
             data = (cbIntensity.SelectedIndex + 1).ToString();
             //Intensity from 1-5
 
-            if (Upload("19", data) == false)
+            if (!Upload("19", data))
             {
                 MessageBox.Show("A communication error occurred. Please try your command again.", "MeterView 3",
                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
