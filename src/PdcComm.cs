@@ -1054,7 +1054,7 @@ namespace MeterView {
                 // Degrees C, "ddd.d", "100 Ohm Pt RTD (385)".
                 var decimalpoint = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(9, 3);
                 var degreeunits = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(8, 1);
-                var sensortype = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
+                var sensorType = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
 
                 queryResult = MVHelper.Hex2Bin(queryResult.Substring(2, 4));
                 queryResult = queryResult.Substring(0, 8);//do a quick trim on this to get only the input type
@@ -1101,7 +1101,7 @@ namespace MeterView {
                 // The sensor type only means something for temperature inputs, so voltage and
                 // current inputs keep their previous sensor setting.
                 if (ParentMeter.ParentSingleForm.config.InputType != "0 to 10 V" && ParentMeter.ParentSingleForm.config.InputType != "4 to 20 mA") {
-                    switch (sensortype) {
+                    switch (sensorType) {
                         case "0000":
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "Type J";
                             break;
@@ -1124,7 +1124,7 @@ namespace MeterView {
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "100 Ohm Pt RTD (392)";
                             break;
                     }
-                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensortype);
+                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensorType);
                 }
             }
             progress++;
@@ -1614,7 +1614,7 @@ namespace MeterView {
                 queryResult = extractMsg(queryResult);
                 var decimalpoint = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(9, 3);
                 var degreeunits = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(8, 1);
-                var sensortype = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
+                var sensorType = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
                 queryResult = MVHelper.Hex2Bin(queryResult.Substring(2, 4));
                 queryResult = queryResult.Substring(0, 8); //do a quick trim on this to get only the input type
                 if (queryResult.Equals("00000000")) {
@@ -1653,7 +1653,7 @@ namespace MeterView {
                 }
                 ParentMeter.ParentSingleForm.frmConfig.SetDecimalPoint(decimalpoint);
                 if (ParentMeter.ParentSingleForm.config.InputType != "0 to 10 V" && ParentMeter.ParentSingleForm.config.InputType != "4 to 20 mA") {
-                    switch (sensortype) {
+                    switch (sensorType) {
                         case "0000":
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "Type J";
                             break;
@@ -1676,7 +1676,7 @@ namespace MeterView {
                             ParentMeter.ParentSingleForm.config.TemperatureSensor = "100 Ohm Pt RTD (392)";
                             break;
                     }
-                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensortype);
+                    ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensorType);
                 }
             }
             progress++;
@@ -2161,7 +2161,7 @@ namespace MeterView {
                     queryResult = extractMsg(queryResult);
                     var decimalpoint = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(9, 3);
                     var degreeunits = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(8, 1);
-                    var sensortype = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
+                    var sensorType = MVHelper.Hex2Bin(queryResult.Substring(2, 4)).Substring(12, 4);
                     queryResult = MVHelper.Hex2Bin(queryResult.Substring(2, 4));
                     queryResult = queryResult.Substring(0, 8); //do a quick trim on this to get only the input type
                     if (queryResult.Equals("00000000")) {
@@ -2202,7 +2202,7 @@ namespace MeterView {
                     ParentMeter.ParentSingleForm.frmConfig.SetDecimalPoint(decimalpoint);
                     if (ParentMeter.ParentSingleForm.config.InputType != "0 to 10 V" &&
                         ParentMeter.ParentSingleForm.config.InputType != "4 to 20 mA") {
-                        switch (sensortype) {
+                        switch (sensorType) {
                             case "0000":
                                 ParentMeter.ParentSingleForm.config.TemperatureSensor = "Type J";
                                 break;
@@ -2225,7 +2225,7 @@ namespace MeterView {
                                 ParentMeter.ParentSingleForm.config.TemperatureSensor = "100 Ohm Pt RTD (392)";
                                 break;
                         }
-                        ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensortype);
+                        ParentMeter.ParentSingleForm.frmConfig.SetSensorType(sensorType);
                     }
                 }
                 progress++;
